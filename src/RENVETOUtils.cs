@@ -1,0 +1,67 @@
+using System;
+using UIKit;
+using Shared.IOS.TBL;
+using Foundation;
+using CoreGraphics;
+
+namespace Shared
+{
+    public class RENVETOUtils
+    {
+        public static void WriteLine(Object mes)
+        {
+            Console.WriteLine(mes);
+        }
+
+        public static void RestartApp()
+        {
+            // The cast throws InvalidCastException if the app delegate is not a
+            // BaseApplicationDelegate.
+            BaseApplicationDelegate mAppDelegate = (BaseApplicationDelegate)UIApplication.SharedApplication.Delegate;
+            mAppDelegate.setRENVETORootViewController();
+        }
+
+        /// <summary>
+        /// The uint is 0xAARRGGBB; 0xFF00FF00 gives opaque green.
+        /// </summary>
+        public static UIColor GetUIColorWithUint(uint uintColor)
+        {
+            var cb = (byte)((uintColor / 256 / 256) % 256);
+            var cg = (byte)((uintColor / 256) % 256);
+            var cr = (byte)((uintColor) % 256);
+            var ca = (byte)((uintColor / 256 / 256 / 256) % 256);
+            var color = UIColor.FromRGBA(cb, cg, cr, ca);
+            return color;
+        }
+        /// <summary>
+        /// Each corner is a distinct bit and can be OR-ed: TopLeft | BottomRight = 9.
+        /// </summary>
+        public static int RectCornerTopLeft = 1;
+        public static int RectCornerTopRight = 1 << 1;
+        public static int RectCornerBottomLeft = 1 << 2;
+        public static int RectCornerBottomRight = 1 << 3;
+
+        public static UIImage createQRCode(String url, int size=500)
+        {
+            return null;
+        }
+
+        public static void OpenUrl(string url)
+        {
+            UIApplication.SharedApplication.OpenUrl(new NSUrl(url));
+        }
+        /// <summary>
+        /// Returns false and opens nothing when CanOpenUrl says no. For custom schemes iOS also
+        /// needs the scheme listed in LSApplicationQueriesSchemes.
+        /// </summary>
+        public static bool OpenApp(string url)
+        {
+            if (UIApplication.SharedApplication.CanOpenUrl(new NSUrl(url)))
+            {
+                UIApplication.SharedApplication.OpenUrl(new NSUrl(url));
+                return true;
+            }else return false;
+        }
+
+    }
+}

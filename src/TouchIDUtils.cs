@@ -1,0 +1,99 @@
+using System;
+using Shared.IOS.TBL;
+using UIKit;
+namespace Shared
+{
+    /// <summary>
+    /// Singleton bridge to the native biometric prompt. Results arrive through
+    /// OnRENVETOTouchIDStateBackEvent, not as return values.
+    /// </summary>
+    public class TouchIDUtils
+    {
+        public EventHandler<TouchIDState> OnRENVETOTouchIDStateBackEvent;
+
+        /// <summary>
+        /// Created once when the type is first used; Instance always returns this same object.
+        /// </summary>
+        static TouchIDUtils ourInstance = new TouchIDUtils();
+
+        public enum TouchIDState
+        {
+            NotSupport,
+            Success,
+            Fail,
+            InputPassword,
+            TouchIDLockout
+        }
+
+        public enum TouchIDSupperType
+        {
+            TouchID,
+            FaceID,
+            None
+        }
+
+        /// <summary>
+        /// Any native type other than Touch ID or Face ID maps to None.
+        /// </summary>
+        public static TouchIDSupperType getTouchIDSupperType()
+        {
+            TouchIDSupperType touchIDSupperType = TouchIDSupperType.None;
+            switch (RENVETOTouchID.SharedInstance.RENVETO_canSupperBiometrics)
+            {
+                case RENVETOTouchIDSupperType.RENVETOTouchIDSupperTypeTouchID:
+                    touchIDSupperType = TouchIDSupperType.TouchID;
+                    break;
+                case RENVETOTouchIDSupperType.RENVETOTouchIDSupperTypeFaceID:
+                    touchIDSupperType = TouchIDSupperType.FaceID;
+                    break;
+                default:
+                    touchIDSupperType = TouchIDSupperType.None;
+                    break;
+            }
+            return touchIDSupperType;
+        }
+        public void showTouchIDWithDescribe(string descTitle, string mLocalizedReason)
+        {
+            // A null title or reason falls back to built-in text. Empty strings are passed on as
+            // given.
+            if (descTitle == null)
+            {
+                descTitle = "输入密码验证";
+            }
+            if (mLocalizedReason == null)
+            {
+                mLocalizedReason = "通过Home键验证已有指纹";
+            }
+            // Only the four native states below raise the event, and any other state raises
+            // nothing. mError is never forwarded.
+            RENVETOTouchID.SharedInstance.RENVETO_showTouchIDWithDescribe(descTitle, mLocalizedReason, (mState, mError) =>
+            {
+                if (mState == RENVETOTouchIDState.RENVETOTouchIDStateNoNotSupport)
+                {
+                    OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.NotSupport);
+                }
+                else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateSuccess)
+                {
+                    OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.Success);
+                }
+                else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateInputPassword)
+                {
+                    OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.InputPassword);
+                }
+                else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateTouchIDLockout)
+                {
+                    OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.TouchIDLockout);
+                }
+            });
+        }
+
+        public static TouchIDUtils Instance
+        {
+            get
+            {
+                return ourInstance;
+            }
+        }
+    }
+
+}

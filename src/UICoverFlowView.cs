@@ -1,0 +1,178 @@
+using System;
+using System.Collections.Generic;
+using CoreGraphics;
+using Foundation;
+using UIKit;
+
+namespace Shared
+{
+    /// <summary>
+    /// Carousel that feeds the native view with each child's RealView. viewList is the managed
+    /// source, and the native array is rebuilt from it.
+    /// </summary>
+    public class UICoverFlowView : View
+    {
+        UIView[] mAndroidViewsList;
+        int pageIndex;
+        List<View> viewList = new List<View>();
+        private ViewGroup Parents;
+        OnSelectChangeListener mOnSelectChangeListener;
+        public Action<int> OnCoverFlowViewClickEvent;
+        public Action<int> OnSelectChangeEvent;
+
+        private Shared.IOS.TBL.RENVETOCoverFlow mRENVETOCoverFlow { set => uiView = value; get => uiView as Shared.IOS.TBL.RENVETOCoverFlow; }
+
+        public UICoverFlowView() : base()
+        {
+            mRENVETOCoverFlow = new IOS.TBL.RENVETOCoverFlow();
+            // One shared parent that every added child receives.
+            Parents = new ViewGroup();
+        }
+
+        private void RefreshFrame()
+        {
+            mRENVETOCoverFlow.InitWithFrameArc(new CGRect(X, Y, Width, Height));
+        }
+
+        public override int Width
+        {
+            get => base.Width;
+            set
+            {
+                base.Width = value;
+                RefreshFrame();
+            }
+        }
+
+        public override int Height
+        {
+            get => base.Height;
+            set
+            {
+                base.Height = value;
+                RefreshFrame();
+            }
+        }
+
+        public override int X
+        {
+            get => base.X;
+            set
+            {
+                base.X = value;
+                RefreshFrame();
+            }
+        }
+
+        public override int Y
+        {
+            get => base.Y;
+            set
+            {
+                base.Y = value;
+                RefreshFrame();
+            }
+        }
+
+        /// <summary>
+        /// Rebuilds the whole native array from viewList on add, RemoveAt and RemoveAll. An empty
+        /// list sends an empty array.
+        /// </summary>
+        private void UpdateViewsList()
+        {
+            mAndroidViewsList = new UIView[viewList.Count];
+            for (int i = 0; i < viewList.Count; i++)
+            {
+                mAndroidViewsList[i] = viewList[i].RealView;
+
+            }
+            mRENVETOCoverFlow.AddCoverFlowViewDatas(mAndroidViewsList);
+        }
+
+        /// <summary>
+        /// Negative values are ignored and leave the current index as it was.
+        /// </summary>
+        public int PageIndex
+        {
+            get => pageIndex;
+            set
+            {
+                if ((value < 0) || (viewList.Count < value))
+                {
+                    return;
+                }
+                pageIndex = value;
+                mRENVETOCoverFlow.SetCoverFlowSelectIndex(pageIndex);
+            }
+        }
+
+        public void Remove(View view)
+        {
+            if (view == null)
+            {
+                return;
+            }
+            viewList.Remove(view);
+        }
+
+        /// <summary>
+        /// Parent is set and Refresh run before UpdateViewsList reads RealView.
+        /// </summary>
+        public void AddChidren(View view)
+        {
+            view.Parent = Parents;
+            view.Refresh();
+            viewList.Add(view);
+            UpdateViewsList();
+
+        }
+
+        public void RemoveAll()
+        {
+            viewList.Clear();
+            UpdateViewsList();
+        }
+
+        /// <summary>
+        /// An index out of range does nothing.
+        /// </summary>
+        public void RemoveAt(int index)
+        {
+            if (GetChildren(index) != null)
+            {
+                viewList.Remove(GetChildren(index));
+                UpdateViewsList();
+            }
+        }
+
+        /// <summary>
+        /// Gives null for any index outside 0 to Count-1, which RemoveAt relies on as its bounds
+        /// check.
+        /// </summary>
+        public View GetChildren(int index)
+        {
+            if (((viewList.Count - 1) < index) || index < 0)
+            {
+                return null;
+            }
+            else return viewList[index];
+        }
+
+        public class OnSelectChangeListener : Shared.IOS.TBL.SelectItemDelegate
+        {
+            [Weak]
+            UICoverFlowView _UICoverFlowView;
+            public OnSelectChangeListener(UICoverFlowView view) : base()
+            {
+                _UICoverFlowView = view;
+            }
+
+            public override void OnSelectItem(nint mSelectIndex)
+            {
+                _UICoverFlowView.OnSelectChangeEvent?.Invoke((int)mSelectIndex);
+            }
+        }
+
+    }
+
+}
