@@ -14,7 +14,7 @@ namespace Shared
 	/// <summary>
 	/// 应用程序运行 委托
 	/// </summary>
-	public class BaseApplicationDelegateForOnPro : UIApplicationDelegate
+	public class BaseApplicationDelegateForOnPro : BaseApplicationDelegate
 	{
 		//系统委托调用方法
 		public static Action<UIApplication, NSDictionary> FinishedLaunchingAction;

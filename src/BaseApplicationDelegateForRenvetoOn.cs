@@ -8,7 +8,7 @@ namespace Shared
     /// App delegate that forwards each lifecycle callback to an optional static Action. Hosts set
     /// these Actions before launch to receive the events.
     /// </summary>
-    public class BaseApplicationDelegateForRenvetoOn : UIApplicationDelegate
+    public class BaseApplicationDelegateForRenvetoOn : BaseApplicationDelegate
     {
         public static Action<UIApplication, NSDictionary> FinishedLaunchingAction;
         public static Action<UIApplication> OnResignActivationAction;

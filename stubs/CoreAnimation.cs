@@ -1,0 +1,42 @@
+// Stand-in for iOS's CoreAnimation framework: a view's layer keeps its properties (corners, border,
+// shadow, mask) for the library to read back; it renders nothing.
+using System;
+using CoreGraphics;
+using Foundation;
+
+namespace CoreAnimation
+{
+	public partial class CALayer : NSObject
+	{
+		readonly UIKit.UIView owner;
+		CGRect frame;
+		public CALayer() { }
+		internal CALayer(UIKit.UIView owner) { this.owner = owner; }
+		/// <summary>A view's layer shares the view's frame.</summary>
+		public CGRect Frame { get => owner?.Frame ?? frame; set { if (owner != null) owner.Frame = value; else frame = value; } }
+		public CGRect Bounds => new CGRect(0, 0, Frame.Width, Frame.Height);
+		public bool MasksToBounds { get; set; }
+		public nfloat CornerRadius { get; set; }
+		public UIKit.UIRectCorner MaskedCorners { get; set; } = UIKit.UIRectCorner.AllCorners;
+		public nfloat BorderWidth { get; set; }
+		public CGColor BorderColor { get; set; }
+		public CGColor BackgroundColor { get; set; }
+		public CGSize ShadowOffset { get; set; }
+		public float ShadowOpacity { get; set; }
+		public CGColor ShadowColor { get; set; }
+		public nfloat ShadowRadius { get; set; }
+		public CALayer Mask { get; set; }
+		public float Opacity { get; set; } = 1;
+		public bool Contains(CGPoint p) => Bounds.Contains(p);
+		public void AddSublayer(CALayer layer) { }
+		public void RemoveFromSuperLayer() { }
+	}
+
+	public partial class CAShapeLayer : CALayer
+	{
+		public CGPath Path { get; set; }
+		public CGColor FillColor { get; set; }
+		public CGColor StrokeColor { get; set; }
+		public nfloat LineWidth { get; set; }
+	}
+}

@@ -1,0 +1,320 @@
+// Stand-in for iOS's Foundation framework: NSObject, strings, collections, data, URLs, user defaults,
+// notifications, the main bundle (the program's base folder) and the calendar, as the library calls them.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Foundation
+{
+	[AttributeUsage(AttributeTargets.All)]
+	public class ExportAttribute : Attribute
+	{
+		public ExportAttribute() { }
+		public ExportAttribute(string selector) { Selector = selector; }
+		public string Selector { get; }
+	}
+
+	[AttributeUsage(AttributeTargets.Class)]
+	public class RegisterAttribute : Attribute
+	{
+		public RegisterAttribute() { }
+		public RegisterAttribute(string name) { }
+	}
+
+	public partial class NSObject : IDisposable
+	{
+		public NSObject() { }
+		public IntPtr Handle => IntPtr.Zero;
+		/// <summary>The main thread is the calling thread here, so the action runs at once.</summary>
+		public void InvokeOnMainThread(Action action) => action();
+		public void BeginInvokeOnMainThread(Action action) => action();
+		public virtual NSObject ValueForKey(NSString key) => null;
+		public void Dispose() { Dispose(true); GC.SuppressFinalize(this); }
+		protected virtual void Dispose(bool disposing) { }
+		public static NSObject FromObject(object obj) => obj as NSObject ?? (obj == null ? null : new NSString(obj.ToString()));
+	}
+
+	public partial class NSString : NSObject, IComparable<NSString>
+	{
+		readonly string value;
+		public NSString(string str) { value = str ?? ""; }
+		public override string ToString() => value;
+		public static implicit operator string(NSString str) => str?.value;
+		public static explicit operator NSString(string str) => new NSString(str);
+		public override bool Equals(object obj) => obj is NSString s && s.value == value;
+		public override int GetHashCode() => value.GetHashCode();
+		public int CompareTo(NSString other) => string.CompareOrdinal(value, other?.value);
+		public nint Length => value.Length;
+	}
+
+	public partial class NSNumber : NSObject
+	{
+		readonly double value;
+		public NSNumber(double value) { this.value = value; }
+		public static NSNumber FromDouble(double value) => new NSNumber(value);
+		public static NSNumber FromFloat(float value) => new NSNumber(value);
+		public static NSNumber FromInt32(int value) => new NSNumber(value);
+		public double DoubleValue => value;
+		public float FloatValue => (float)value;
+		public int Int32Value => (int)value;
+		public override string ToString() => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
+	}
+
+	public partial class NSData : NSObject
+	{
+		readonly byte[] bytes;
+		public NSData(byte[] bytes) { this.bytes = bytes ?? new byte[0]; }
+		public static NSData FromArray(byte[] buffer) => new NSData((byte[])buffer.Clone());
+		public static NSData FromFile(string path) => path != null && System.IO.File.Exists(path) ? new NSData(System.IO.File.ReadAllBytes(path)) : null;
+		public nuint Length => (nuint)bytes.Length;
+		public byte[] ToArray() => (byte[])bytes.Clone();
+		public System.IO.Stream AsStream() => new System.IO.MemoryStream(bytes, false);
+		public bool Save(string file, bool auxiliaryFile, out NSError error)
+		{
+			error = null;
+			try { System.IO.File.WriteAllBytes(file, bytes); return true; }
+			catch (Exception e) { error = new NSError(e.Message); return false; }
+		}
+	}
+
+	public partial class NSError : NSObject
+	{
+		public NSError() { }
+		public NSError(string description) { LocalizedDescription = description; }
+		public NSError(NSString domain, nint code) { Domain = domain; Code = code; LocalizedDescription = domain + " " + code; }
+		public string Domain { get; }
+		public nint Code { get; }
+		public string LocalizedDescription { get; }
+		public override string ToString() => LocalizedDescription;
+	}
+
+	public partial class NSUrl : NSObject
+	{
+		public NSUrl(string url) { AbsoluteString = url; }
+		public NSUrl(string path, bool isDir) { AbsoluteString = "file://" + path; Path = path; }
+		public static NSUrl FromString(string url) => url == null ? null : new NSUrl(url);
+		public static NSUrl FromFilename(string path) => new NSUrl(path, false);
+		public string AbsoluteString { get; }
+		public string Path { get; }
+		public override string ToString() => AbsoluteString;
+	}
+
+	public partial class NSUrlRequest : NSObject
+	{
+		public NSUrlRequest(NSUrl url) { Url = url; }
+		public static NSUrlRequest FromUrl(NSUrl url) => new NSUrlRequest(url);
+		public NSUrl Url { get; }
+	}
+
+	public partial class NSArray : NSObject
+	{
+		protected readonly List<NSObject> items = new List<NSObject>();
+		public NSArray() { }
+		public static NSArray FromObjects(params object[] items)
+		{
+			var array = new NSArray();
+			foreach (var item in items) array.items.Add(NSObject.FromObject(item));
+			return array;
+		}
+		public nuint Count => (nuint)items.Count;
+		public T GetItem<T>(nuint index) where T : NSObject => items[(int)index] as T;
+		public NSObject this[int index] => items[index];
+	}
+
+	public partial class NSMutableArray : NSArray
+	{
+		public void Add(NSObject obj) => items.Add(obj);
+	}
+
+	public partial class NSDictionary : NSObject
+	{
+		protected readonly Dictionary<NSObject, NSObject> items = new Dictionary<NSObject, NSObject>();
+		public NSDictionary() { }
+		public static NSDictionary FromObjectAndKey(NSObject obj, NSObject key)
+		{
+			var d = new NSDictionary();
+			d.items[key] = obj;
+			return d;
+		}
+		public static NSDictionary FromObjectsAndKeys(object[] objects, object[] keys)
+		{
+			var d = new NSDictionary();
+			for (int i = 0; i < objects.Length; i++) d.items[NSObject.FromObject(keys[i])] = NSObject.FromObject(objects[i]);
+			return d;
+		}
+		public NSObject[] Keys => items.Keys.ToArray();
+		public NSObject[] Values => items.Values.ToArray();
+		public nuint Count => (nuint)items.Count;
+		public NSObject ObjectForKey(NSObject key) => key != null && items.TryGetValue(key, out var v) ? v : null;
+		public override NSObject ValueForKey(NSString key) => ObjectForKey(key);
+		public NSObject this[NSObject key] { get => ObjectForKey(key); set => items[key] = value; }
+		public NSObject this[string key] { get => ObjectForKey(new NSString(key)); set => items[new NSString(key)] = value; }
+	}
+
+	public partial class NSMutableDictionary : NSDictionary
+	{
+		public void Add(NSObject key, NSObject value) => items[key] = value;
+		public void SetValueForKey(NSObject value, NSString key) => items[key] = value;
+	}
+
+	/// <summary>Keeps values in memory for the life of the process.</summary>
+	public partial class NSUserDefaults : NSObject
+	{
+		readonly Dictionary<string, object> values = new Dictionary<string, object>();
+		public static NSUserDefaults StandardUserDefaults { get; } = new NSUserDefaults();
+		public string StringForKey(string key) { lock (values) return values.TryGetValue(key, out var v) ? v as string : null; }
+		public void SetString(string value, string key) { lock (values) values[key] = value; }
+		public void RemoveObject(string key) { lock (values) values.Remove(key); }
+		public bool Synchronize() => true;
+	}
+
+	public partial class NSNotification : NSObject
+	{
+		public NSNotification(string name, NSObject obj, NSDictionary userInfo) { Name = name; Object = obj; UserInfo = userInfo; }
+		public string Name { get; }
+		public NSObject Object { get; }
+		public NSDictionary UserInfo { get; }
+	}
+
+	public partial class NSNotificationCenter : NSObject
+	{
+		readonly List<(string name, Action<NSNotification> handler)> observers = new List<(string, Action<NSNotification>)>();
+		public static NSNotificationCenter DefaultCenter { get; } = new NSNotificationCenter();
+		public NSObject AddObserver(NSString name, Action<NSNotification> handler)
+		{
+			lock (observers) observers.Add((name, handler));
+			return new NSObject();
+		}
+		public void PostNotificationName(string name, NSObject obj, NSDictionary userInfo)
+		{
+			Action<NSNotification>[] handlers;
+			lock (observers) handlers = observers.Where(o => o.name == name).Select(o => o.handler).ToArray();
+			var notification = new NSNotification(name, obj, userInfo);
+			foreach (var handler in handlers) handler(notification);
+		}
+	}
+
+	public partial class NSOperationQueue : NSObject
+	{
+		public static NSOperationQueue MainQueue { get; } = new NSOperationQueue();
+		public void AddOperation(Action operation) => operation();
+	}
+
+	/// <summary>The main bundle is the program's base folder.</summary>
+	public partial class NSBundle : NSObject
+	{
+		public static NSBundle MainBundle { get; } = new NSBundle();
+		public string BundlePath => AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
+		public string ResourcePath => BundlePath;
+		public string PathForResource(string name, string ofType)
+		{
+			if (name == null) return null;
+			var path = System.IO.Path.Combine(BundlePath, string.IsNullOrEmpty(ofType) ? name : name + "." + ofType);
+			return System.IO.File.Exists(path) ? path : null;
+		}
+	}
+
+	public enum NSSearchPathDirectory { DocumentDirectory = 9, CachesDirectory = 13 }
+	public enum NSSearchPathDomain { User = 1 }
+
+	public static class NSSearchPath
+	{
+		/// <summary>Caches is Library/Caches under the home folder, as in an iOS sandbox.</summary>
+		public static string[] GetDirectories(NSSearchPathDirectory kind, NSSearchPathDomain domain, bool expandTilde = true)
+		{
+			var home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
+			var path = kind == NSSearchPathDirectory.CachesDirectory ? System.IO.Path.Combine(home, "Library", "Caches") : home;
+			System.IO.Directory.CreateDirectory(path);
+			return new[] { path };
+		}
+	}
+
+	public partial class NSDate : NSObject
+	{
+		public NSDate(DateTime time) { Time = time.ToUniversalTime(); }
+		public NSDate() : this(DateTime.UtcNow) { }
+		public static NSDate Now => new NSDate();
+		public DateTime Time { get; }
+		public static implicit operator DateTime(NSDate date) => date.Time;
+		public static implicit operator NSDate(DateTime time) => new NSDate(time);
+		public double SecondsSinceReferenceDate => (Time - new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
+	}
+
+	[Flags]
+	public enum NSCalendarUnit : ulong { Year = 4, Month = 8, Day = 16, Hour = 32, Minute = 64, Second = 128 }
+
+	public partial class NSDateComponents : NSObject
+	{
+		public nint Year { get; set; }
+		public nint Month { get; set; }
+		public nint Day { get; set; }
+		public nint Hour { get; set; }
+		public nint Minute { get; set; }
+		public nint Second { get; set; }
+	}
+
+	/// <summary>The device's calendar, in the local time zone.</summary>
+	public partial class NSCalendar : NSObject
+	{
+		public static NSCalendar CurrentCalendar { get; } = new NSCalendar();
+		public NSDateComponents Components(NSCalendarUnit units, NSDate date)
+		{
+			var t = date.Time.ToLocalTime();
+			var c = new NSDateComponents();
+			if (units.HasFlag(NSCalendarUnit.Year)) c.Year = t.Year;
+			if (units.HasFlag(NSCalendarUnit.Month)) c.Month = t.Month;
+			if (units.HasFlag(NSCalendarUnit.Day)) c.Day = t.Day;
+			if (units.HasFlag(NSCalendarUnit.Hour)) c.Hour = t.Hour;
+			if (units.HasFlag(NSCalendarUnit.Minute)) c.Minute = t.Minute;
+			if (units.HasFlag(NSCalendarUnit.Second)) c.Second = t.Second;
+			return c;
+		}
+	}
+
+	public partial class NSTimer : NSObject
+	{
+		System.Threading.Timer timer;
+		public static NSTimer CreateRepeatingScheduledTimer(double seconds, Action<NSTimer> action)
+		{
+			var t = new NSTimer();
+			var ms = (int)(seconds * 1000);
+			t.timer = new System.Threading.Timer(_ => action(t), null, ms, ms);
+			return t;
+		}
+		public static NSTimer CreateScheduledTimer(double seconds, Action<NSTimer> action)
+		{
+			var t = new NSTimer();
+			t.timer = new System.Threading.Timer(_ => action(t), null, (int)(seconds * 1000), System.Threading.Timeout.Infinite);
+			return t;
+		}
+		public void Invalidate() { timer?.Dispose(); timer = null; }
+		public bool IsValid => timer != null;
+	}
+
+	public enum NSLigatureType { None, Default, All }
+	public enum NSUnderlineStyle { None = 0, Single = 1 }
+	public partial class NSParagraphStyle : NSObject { }
+	public partial class NSShadow : NSObject { }
+
+	public partial class NSAttributedString : NSObject
+	{
+		public NSAttributedString(string str, UIKit.UIFont font = null, UIKit.UIColor foregroundColor = null, UIKit.UIColor backgroundColor = null, UIKit.UIColor strokeColor = null, NSParagraphStyle paragraphStyle = null, NSLigatureType ligatures = NSLigatureType.Default, float kerning = 0, NSUnderlineStyle underlineStyle = NSUnderlineStyle.None, NSShadow shadow = null, float strokeWidth = 0, NSUnderlineStyle strikethroughStyle = NSUnderlineStyle.None)
+		{ Value = str; Font = font; ForegroundColor = foregroundColor; }
+		public string Value { get; }
+		public UIKit.UIFont Font { get; }
+		public UIKit.UIColor ForegroundColor { get; }
+		public override string ToString() => Value;
+	}
+}
+
+namespace Foundation
+{
+	public partial class NSSet : NSObject
+	{
+		readonly NSObject[] objects;
+		public NSSet(params NSObject[] objs) { objects = objs ?? new NSObject[0]; }
+		public NSObject AnyObject => objects.Length > 0 ? objects[0] : null;
+		public nuint Count => (nuint)objects.Length;
+		public T[] ToArray<T>() where T : NSObject => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<T>(objects));
+	}
+}

@@ -1,0 +1,490 @@
+// Stand-in for UIKit's colours, fonts, images and controls (buttons, labels, text input, scroll views,
+// sliders, pickers, gesture recognizers). Each keeps its state; the keyboard's and finger's parts are
+// calls a host makes (typing, Return, a gesture reaching a state), and the control then does what iOS does.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using System.Reflection;
+using CoreGraphics;
+using Foundation;
+
+namespace UIKit
+{
+	public partial class UIColor : NSObject
+	{
+		readonly nfloat r, g, b, a;
+		public UIColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { r = red; g = green; b = blue; a = alpha; }
+		public static UIColor FromRGBA(byte red, byte green, byte blue, byte alpha) => new UIColor(red / 255f, green / 255f, blue / 255f, alpha / 255f);
+		public static UIColor FromRGBA(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor(red, green, blue, alpha);
+		public static UIColor FromRGB(byte red, byte green, byte blue) => FromRGBA(red, green, blue, (byte)255);
+		public static UIColor FromWhiteAlpha(nfloat white, nfloat alpha) => new UIColor(white, white, white, alpha);
+		public static UIColor FromCGColor(CGColor color) => new UIColor(color.Components[0], color.Components[1], color.Components[2], color.Components[3]);
+		public static UIColor Clear => new UIColor(0, 0, 0, 0);
+		public static UIColor White => new UIColor(1, 1, 1, 1);
+		public static UIColor Black => new UIColor(0, 0, 0, 1);
+		public static UIColor Gray => new UIColor(0.5f, 0.5f, 0.5f, 1);
+		public static UIColor LightGray => new UIColor(2 / 3f, 2 / 3f, 2 / 3f, 1);
+		public static UIColor Red => new UIColor(1, 0, 0, 1);
+		public static UIColor Blue => new UIColor(0, 0, 1, 1);
+		public static UIColor Green => new UIColor(0, 1, 0, 1);
+		public CGColor CGColor => new CGColor(r, g, b, a);
+		public void GetRGBA(out nfloat red, out nfloat green, out nfloat blue, out nfloat alpha) { red = r; green = g; blue = b; alpha = a; }
+		public UIColor ColorWithAlpha(nfloat alpha) => new UIColor(r, g, b, alpha);
+		public override bool Equals(object obj) => obj is UIColor c && c.r == r && c.g == g && c.b == b && c.a == a;
+		public override int GetHashCode() => r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode();
+		public override string ToString() => $"UIColor({(int)Math.Round(r * 255)},{(int)Math.Round(g * 255)},{(int)Math.Round(b * 255)},{(int)Math.Round(a * 255)})";
+	}
+
+	public partial class UIFont : NSObject
+	{
+		UIFont(string name, nfloat size) { Name = name; PointSize = size; }
+		public string Name { get; }
+		public string FamilyName => Name;
+		public nfloat PointSize { get; }
+		public nfloat LineHeight => PointSize * 1.2f;
+		public static UIFont SystemFontOfSize(nfloat size) => new UIFont(".SFUI-Regular", size);
+		public static UIFont BoldSystemFontOfSize(nfloat size) => new UIFont(".SFUI-Semibold", size);
+		public static UIFont FromName(string name, nfloat size) => name == null ? null : new UIFont(name, size);
+		public UIFont WithSize(nfloat size) => new UIFont(Name, size);
+		public override string ToString() => $"{Name} {PointSize}";
+	}
+
+	public static class UIStringDrawing
+	{
+		/// <summary>A plain estimate: each character is as wide as 0.6 of the font size (a CJK one, a whole size).</summary>
+		public static CGSize StringSize(this string text, UIFont font)
+		{
+			var size = font?.PointSize ?? 17;
+			double w = 0;
+			foreach (var c in text ?? "") w += c > 0x2E80 ? size : size * 0.6;
+			return new CGSize(Math.Ceiling(w), Math.Ceiling((double)(size * 1.2f)));
+		}
+		public static CGSize StringSize(this NSString text, UIFont font) => StringSize(text?.ToString(), font);
+	}
+
+	public enum UITextAlignment { Left, Center, Right, Justified, Natural }
+	public enum UILineBreakMode { WordWrap, CharacterWrap, Clip, HeadTruncation, TailTruncation, MiddleTruncation }
+	public enum UIControlContentHorizontalAlignment { Center, Left, Right, Fill }
+	public enum UIControlContentVerticalAlignment { Center, Top, Bottom, Fill }
+	[Flags] public enum UIControlState : ulong { Normal = 0, Highlighted = 1, Disabled = 2, Selected = 4 }
+	public enum UIKeyboardType { Default, AsciiCapable, NumbersAndPunctuation, Url, NumberPad, PhonePad, NamePhonePad, EmailAddress, DecimalPad }
+	public enum UITextContentType { Password, Username }
+	public enum UIButtonType { Custom, System }
+
+	public struct UIEdgeInsets
+	{
+		public nfloat Top, Left, Bottom, Right;
+		public UIEdgeInsets(nfloat top, nfloat left, nfloat bottom, nfloat right) { Top = top; Left = left; Bottom = bottom; Right = right; }
+		public static readonly UIEdgeInsets Zero;
+	}
+
+	public partial class UILabel : UIView
+	{
+		public UILabel() { }
+		public UILabel(CGRect frame) : base(frame) { }
+		public virtual string Text { get; set; }
+		public UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
+		public UIColor TextColor { get; set; } = UIColor.Black;
+		public UITextAlignment TextAlignment { get; set; }
+		public nint Lines { get; set; } = 1;
+		public UILineBreakMode LineBreakMode { get; set; } = UILineBreakMode.TailTruncation;
+		public bool AdjustsFontSizeToFitWidth { get; set; }
+		public NSAttributedString AttributedText { get; set; }
+	}
+
+	public partial class UIControl : UIView
+	{
+		public UIControl() { }
+		public UIControl(CGRect frame) : base(frame) { }
+		public virtual bool Enabled { get; set; } = true;
+		public virtual bool Selected { get; set; }
+		public bool Highlighted { get; set; }
+		public UIControlContentHorizontalAlignment HorizontalAlignment { get; set; }
+		public UIControlContentVerticalAlignment VerticalAlignment { get; set; }
+		public event EventHandler TouchUpInside;
+		public event EventHandler TouchDown;
+		public event EventHandler ValueChanged;
+		public event EventHandler EditingChanged;
+		public event EventHandler EditingDidBegin;
+		public event EventHandler EditingDidEnd;
+		/// <summary>Raises the control's event as UIKit does when the user acts on it.</summary>
+		public void SendActionForControlEvents(UIControlEvent events)
+		{
+			if (events.HasFlag(UIControlEvent.TouchDown)) TouchDown?.Invoke(this, EventArgs.Empty);
+			if (events.HasFlag(UIControlEvent.TouchUpInside)) TouchUpInside?.Invoke(this, EventArgs.Empty);
+			if (events.HasFlag(UIControlEvent.ValueChanged)) ValueChanged?.Invoke(this, EventArgs.Empty);
+			if (events.HasFlag(UIControlEvent.EditingChanged)) EditingChanged?.Invoke(this, EventArgs.Empty);
+			if (events.HasFlag(UIControlEvent.EditingDidBegin)) EditingDidBegin?.Invoke(this, EventArgs.Empty);
+			if (events.HasFlag(UIControlEvent.EditingDidEnd)) EditingDidEnd?.Invoke(this, EventArgs.Empty);
+		}
+		/// <summary>A control tracks a touch itself: down inside, up inside raises TouchUpInside.</summary>
+		public override void TouchesBegan(NSSet touches, UIEvent evt) { if (Enabled) TouchDown?.Invoke(this, EventArgs.Empty); }
+		public override void TouchesEnded(NSSet touches, UIEvent evt)
+		{
+			if (Enabled && touches.AnyObject is UITouch t && PointInside(t.LocationInView(this), evt)) TouchUpInside?.Invoke(this, EventArgs.Empty);
+		}
+	}
+
+	[Flags]
+	public enum UIControlEvent : ulong { TouchDown = 1, TouchUpInside = 1 << 6, ValueChanged = 1 << 12, EditingDidBegin = 1 << 16, EditingChanged = 1 << 17, EditingDidEnd = 1 << 18 }
+
+	public partial class UIButton : UIControl
+	{
+		readonly Dictionary<UIControlState, string> titles = new Dictionary<UIControlState, string>();
+		readonly Dictionary<UIControlState, UIColor> titleColors = new Dictionary<UIControlState, UIColor>();
+		readonly Dictionary<UIControlState, UIImage> backgroundImages = new Dictionary<UIControlState, UIImage>();
+		readonly Dictionary<UIControlState, UIImage> images = new Dictionary<UIControlState, UIImage>();
+		public UIButton() { TitleLabel = new UILabel(); }
+		public UIButton(CGRect frame) : base(frame) { TitleLabel = new UILabel(); }
+		public UIButton(UIButtonType type) : this() { }
+		public virtual UILabel TitleLabel { get; }
+		[Obsolete] public virtual UILineBreakMode LineBreakMode { get => TitleLabel.LineBreakMode; set => TitleLabel.LineBreakMode = value; }
+		public UIImageView ImageView { get; } = new UIImageView();
+		public UIEdgeInsets ContentEdgeInsets { get; set; }
+		public UIEdgeInsets TitleEdgeInsets { get; set; }
+		public UIEdgeInsets ImageEdgeInsets { get; set; }
+		UIControlState State => !Enabled ? UIControlState.Disabled : Selected ? UIControlState.Selected : UIControlState.Normal;
+		static T ForState<T>(Dictionary<UIControlState, T> map, UIControlState state) where T : class
+			=> map.TryGetValue(state, out var v) ? v : map.TryGetValue(UIControlState.Normal, out v) ? v : null;
+		public void SetTitle(string title, UIControlState forState) { titles[forState] = title; TitleLabel.Text = CurrentTitle; }
+		public string Title(UIControlState state) => ForState(titles, state);
+		public string CurrentTitle => ForState(titles, State);
+		public void SetTitleColor(UIColor color, UIControlState forState) { titleColors[forState] = color; TitleLabel.TextColor = CurrentTitleColor; }
+		public UIColor TitleColor(UIControlState state) => ForState(titleColors, state);
+		public UIColor CurrentTitleColor => ForState(titleColors, State) ?? UIColor.White;
+		public void SetBackgroundImage(UIImage image, UIControlState forState) => backgroundImages[forState] = image;
+		public UIImage BackgroundImageForState(UIControlState state) => ForState(backgroundImages, state);
+		public UIImage CurrentBackgroundImage => ForState(backgroundImages, State);
+		public void SetImage(UIImage image, UIControlState forState) { images[forState] = image; ImageView.Image = image; }
+		public UIImage CurrentImage => ForState(images, State);
+		[Obsolete] public UIFont Font { get => TitleLabel.Font; set => TitleLabel.Font = value; }
+		public override bool Enabled { get => base.Enabled; set { base.Enabled = value; if (TitleLabel != null) { TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; } } }
+		public override bool Selected { get => base.Selected; set { base.Selected = value; TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; } }
+	}
+
+	public partial class UIImageView : UIView
+	{
+		public UIImageView() { }
+		public UIImageView(CGRect frame) : base(frame) { }
+		public UIImageView(UIImage image) { Image = image; if (image != null) Frame = new CGRect(0, 0, image.Size.Width, image.Size.Height); }
+		public virtual UIImage Image { get; set; }
+		public UIImage[] AnimationImages { get; set; }
+		public double AnimationDuration { get; set; }
+		public bool IsAnimating { get; private set; }
+		public void StartAnimating() => IsAnimating = true;
+		public void StopAnimating() => IsAnimating = false;
+	}
+
+	/// <summary>Finds and calls the method a delegate exports for an Objective-C selector, as the runtime does.</summary>
+	static class Selectors
+	{
+		public static bool TryInvoke(object target, string selector, object[] args, out object result)
+		{
+			result = null;
+			if (target == null) return false;
+			foreach (var m in target.GetType().GetMethods(BindingFlags.Instance | BindingFlags.Public | BindingFlags.NonPublic))
+			{
+				if (m.GetCustomAttributes(typeof(ExportAttribute), true).OfType<ExportAttribute>().Any(e => e.Selector == selector))
+				{
+					result = m.Invoke(target, args);
+					return true;
+				}
+			}
+			return false;
+		}
+	}
+
+	public interface IUITextFieldDelegate { }
+	public interface IUITextViewDelegate { }
+
+	/// <summary>A text field. The keyboard's part: Type, DeleteBackward, PressReturn; focus through Become/ResignFirstResponder.</summary>
+	public partial class UITextField : UIControl
+	{
+		public UITextField() { }
+		public UITextField(CGRect frame) : base(frame) { }
+		public virtual string Text { get; set; } = "";
+		public string Placeholder { get; set; }
+		public NSAttributedString AttributedPlaceholder { get; set; }
+		public UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
+		public UIColor TextColor { get; set; } = UIColor.Black;
+		public UITextAlignment TextAlignment { get; set; }
+		public bool SecureTextEntry { get; set; }
+		public UIKeyboardType KeyboardType { get; set; }
+		public UITextContentType TextContentType { get; private set; }
+		public void SetTextContentType(UITextContentType type) => TextContentType = type;
+		public UIImage Background { get; set; }
+		public IUITextFieldDelegate Delegate { get; set; }
+		public Func<UITextField, bool> ShouldReturn { get; set; }
+		public override bool BecomeFirstResponder()
+		{
+			if (IsFirstResponder || !Enabled) return IsFirstResponder;
+			base.BecomeFirstResponder();
+			SendActionForControlEvents(UIControlEvent.EditingDidBegin);
+			return true;
+		}
+		public override bool ResignFirstResponder()
+		{
+			if (!IsFirstResponder) return true;
+			base.ResignFirstResponder();
+			SendActionForControlEvents(UIControlEvent.EditingDidEnd);
+			return true;
+		}
+		/// <summary>The keyboard types text at the end of the field.</summary>
+		public void InsertText(string text) { Text = (Text ?? "") + text; SendActionForControlEvents(UIControlEvent.EditingChanged); }
+		/// <summary>The keyboard's delete key.</summary>
+		public virtual void DeleteBackward()
+		{
+			if (string.IsNullOrEmpty(Text)) return;
+			Text = Text.Substring(0, Text.Length - 1);
+			SendActionForControlEvents(UIControlEvent.EditingChanged);
+		}
+		/// <summary>The keyboard's Return key: the delegate's textFieldShouldReturn: is asked.</summary>
+		public bool PressReturn()
+		{
+			if (ShouldReturn != null) return ShouldReturn(this);
+			return Selectors.TryInvoke(Delegate, "textFieldShouldReturn:", new object[] { this }, out var r) && (bool)r;
+		}
+	}
+
+	public partial class UITextView : UIView
+	{
+		public UITextView() { }
+		public UITextView(CGRect frame) : base(frame) { }
+		public virtual string Text { get; set; } = "";
+		public UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
+		public UIColor TextColor { get; set; } = UIColor.Black;
+		public UITextAlignment TextAlignment { get; set; }
+		public bool SecureTextEntry { get; set; }
+		public bool Editable { get; set; } = true;
+		public UIKeyboardType KeyboardType { get; set; }
+		public UIEdgeInsets TextContainerInset { get; set; }
+		public IUITextViewDelegate Delegate { get; set; }
+		void Tell(string selector) => Selectors.TryInvoke(Delegate, selector, new object[] { this }, out _);
+		public override bool BecomeFirstResponder()
+		{
+			if (IsFirstResponder) return true;
+			base.BecomeFirstResponder();
+			Tell("textViewDidBeginEditing:");
+			return true;
+		}
+		public override bool ResignFirstResponder()
+		{
+			if (!IsFirstResponder) return true;
+			base.ResignFirstResponder();
+			Tell("textViewDidEndEditing:");
+			return true;
+		}
+		/// <summary>The keyboard types text at the end; the delegate hears textViewDidChange:.</summary>
+		public void InsertText(string text) { Text = (Text ?? "") + text; Tell("textViewDidChange:"); }
+		public virtual void DeleteBackward()
+		{
+			if (string.IsNullOrEmpty(Text)) return;
+			Text = Text.Substring(0, Text.Length - 1);
+			Tell("textViewDidChange:");
+		}
+	}
+
+	public enum UIScrollViewIndicatorStyle { Default, Black, White }
+
+	/// <summary>A scroll view: the content offset is the bounds' origin, so subviews move under it.
+	/// The finger's part of a drag is Drag(offset), which moves the offset and raises UIKit's events.</summary>
+	public partial class UIScrollView : UIView
+	{
+		public UIScrollView() { }
+		public UIScrollView(CGRect frame) : base(frame) { }
+		public CGSize ContentSize { get; set; }
+		public CGPoint ContentOffset
+		{
+			get => BoundsOrigin;
+			set { BoundsOrigin = value; Scrolled?.Invoke(this, EventArgs.Empty); }
+		}
+		public UIEdgeInsets ContentInset { get; set; }
+		public bool ScrollEnabled { get; set; } = true;
+		public bool PagingEnabled { get; set; }
+		public bool Bounces { get; set; } = true;
+		public bool AlwaysBounceVertical { get; set; }
+		public bool AlwaysBounceHorizontal { get; set; }
+		public bool ShowsHorizontalScrollIndicator { get; set; } = true;
+		public bool ShowsVerticalScrollIndicator { get; set; } = true;
+		public bool DelaysContentTouches { get; set; } = true;
+		public bool CanCancelContentTouches { get; set; } = true;
+		public bool Dragging { get; private set; }
+		public bool Decelerating { get; private set; }
+		public event EventHandler Scrolled;
+		public event EventHandler DraggingStarted;
+		public event EventHandler<DraggingEventArgs> DraggingEnded;
+		public event EventHandler DecelerationStarted;
+		public event EventHandler DecelerationEnded;
+		public event EventHandler ScrollAnimationEnded;
+		public void SetContentOffset(CGPoint contentOffset, bool animated)
+		{
+			ContentOffset = contentOffset;
+			if (animated) ScrollAnimationEnded?.Invoke(this, EventArgs.Empty);
+		}
+		public void ScrollRectToVisible(CGRect rect, bool animated)
+		{
+			var o = ContentOffset;
+			nfloat x = o.X, y = o.Y;
+			if (rect.Right > x + Frame.Width) x = rect.Right - Frame.Width;
+			if (rect.X < x) x = rect.X;
+			if (rect.Bottom > y + Frame.Height) y = rect.Bottom - Frame.Height;
+			if (rect.Y < y) y = rect.Y;
+			SetContentOffset(new CGPoint(x, y), animated);
+		}
+		/// <summary>The finger's part of a drag: the offset follows the finger through the given offsets;
+		/// on release with decelerate the scroll view settles (on a page when paging) and reports it.</summary>
+		public void Drag(CGPoint[] offsets, bool decelerate)
+		{
+			if (!ScrollEnabled) return;
+			Dragging = true;
+			DraggingStarted?.Invoke(this, EventArgs.Empty);
+			foreach (var o in offsets) ContentOffset = o;
+			Dragging = false;
+			DraggingEnded?.Invoke(this, new DraggingEventArgs(decelerate));
+			if (!decelerate) return;
+			Decelerating = true;
+			DecelerationStarted?.Invoke(this, EventArgs.Empty);
+			if (PagingEnabled && Frame.Width > 0 && Frame.Height > 0)
+			{
+				var last = ContentOffset;
+				ContentOffset = new CGPoint(Math.Round(last.X / Frame.Width) * Frame.Width, Math.Round(last.Y / Frame.Height) * Frame.Height);
+			}
+			Decelerating = false;
+			DecelerationEnded?.Invoke(this, EventArgs.Empty);
+		}
+	}
+
+	public class DraggingEventArgs : EventArgs
+	{
+		public DraggingEventArgs(bool decelerate) { Decelerate = decelerate; }
+		public bool Decelerate { get; }
+	}
+
+	public partial class UIPageControl : UIControl
+	{
+		public UIPageControl() { }
+		public UIPageControl(CGRect frame) : base(frame) { }
+		public nint Pages { get; set; }
+		public nint CurrentPage { get; set; }
+		public bool HidesForSinglePage { get; set; }
+		public UIColor PageIndicatorTintColor { get; set; }
+		public UIColor CurrentPageIndicatorTintColor { get; set; }
+	}
+
+	public partial class UISlider : UIControl
+	{
+		float value;
+		public UISlider() { }
+		public UISlider(CGRect frame) : base(frame) { }
+		public float MinValue { get; set; }
+		public float MaxValue { get; set; } = 1;
+		public float Value { get => value; set => this.value = Math.Max(MinValue, Math.Min(MaxValue, value)); }
+		public void SetValue(float value, bool animated) => Value = value;
+		public UIColor MinimumTrackTintColor { get; set; }
+		public UIColor MaximumTrackTintColor { get; set; }
+		public UIColor ThumbTintColor { get; set; }
+		readonly Dictionary<UIControlState, UIImage> thumbImages = new Dictionary<UIControlState, UIImage>();
+		public void SetThumbImage(UIImage image, UIControlState forState) => thumbImages[forState] = image;
+		public UIImage ThumbImage(UIControlState state) => thumbImages.TryGetValue(state, out var i) ? i : null;
+		public bool Continuous { get; set; } = true;
+		/// <summary>The finger moves the thumb: the value changes and ValueChanged fires.</summary>
+		public void SlideTo(float value)
+		{
+			Value = value;
+			SendActionForControlEvents(UIControlEvent.ValueChanged);
+		}
+	}
+
+	public enum UIDatePickerMode { Time, Date, DateAndTime, CountDownTimer }
+	public partial class UIDatePicker : UIControl
+	{
+		public UIDatePicker() { }
+		public UIDatePicker(CGRect frame) : base(frame) { }
+		public UIDatePickerMode Mode { get; set; } = UIDatePickerMode.DateAndTime;
+		public NSDate Date { get; set; } = NSDate.Now;
+		public NSDate MinimumDate { get; set; }
+		public NSDate MaximumDate { get; set; }
+		public NSLocale Locale { get; set; }
+		public void SetDate(NSDate date, bool animated) => Date = date;
+		/// <summary>The finger turns the wheels to a date: the date changes and ValueChanged fires.</summary>
+		public void Choose(NSDate date) { Date = date; SendActionForControlEvents(UIControlEvent.ValueChanged); }
+	}
+
+	public enum UIActivityIndicatorViewStyle { WhiteLarge, White, Gray }
+	public partial class UIActivityIndicatorView : UIView
+	{
+		public UIActivityIndicatorView() { }
+		public UIActivityIndicatorView(CGRect frame) : base(frame) { }
+		public UIActivityIndicatorView(UIActivityIndicatorViewStyle style) { ActivityIndicatorViewStyle = style; }
+		public UIActivityIndicatorViewStyle ActivityIndicatorViewStyle { get; set; }
+		public UIColor Color { get; set; }
+		public bool HidesWhenStopped { get; set; } = true;
+		public bool IsAnimating { get; private set; }
+		public void StartAnimating() => IsAnimating = true;
+		public void StopAnimating() => IsAnimating = false;
+	}
+
+	public enum UIGestureRecognizerState { Possible, Began, Changed, Ended, Cancelled, Failed, Recognized = Ended }
+
+	/// <summary>A gesture recognizer. The finger's part is Recognize(state, point): the recognizer reaches
+	/// that state at a point of its view and fires its action, as UIKit does.</summary>
+	public partial class UIGestureRecognizer : NSObject
+	{
+		readonly Action<UIGestureRecognizer> action;
+		protected UIGestureRecognizer() { }
+		protected UIGestureRecognizer(Action<UIGestureRecognizer> action) { this.action = action; }
+		public UIView View { get; internal set; }
+		public UIGestureRecognizerState State { get; private set; }
+		public bool Enabled { get; set; } = true;
+		public bool CancelsTouchesInView { get; set; } = true;
+		CGPoint location;
+		public CGPoint LocationInView(UIView view) => View == null ? location : View.ConvertPointToView(location, view);
+		public void Recognize(UIGestureRecognizerState state, CGPoint pointInView)
+		{
+			if (!Enabled) return;
+			State = state;
+			location = pointInView;
+			action?.Invoke(this);
+		}
+	}
+
+	public partial class UITapGestureRecognizer : UIGestureRecognizer
+	{
+		public UITapGestureRecognizer(Action action) : base(_ => action()) { }
+		public UITapGestureRecognizer(Action<UITapGestureRecognizer> action) : base(g => action((UITapGestureRecognizer)g)) { }
+		public nuint NumberOfTapsRequired { get; set; } = 1;
+	}
+
+	public partial class UILongPressGestureRecognizer : UIGestureRecognizer
+	{
+		public UILongPressGestureRecognizer(Action action) : base(_ => action()) { }
+		public UILongPressGestureRecognizer(Action<UILongPressGestureRecognizer> action) : base(g => action((UILongPressGestureRecognizer)g)) { }
+		public double MinimumPressDuration { get; set; } = 0.5;
+	}
+
+	public partial class UIPanGestureRecognizer : UIGestureRecognizer
+	{
+		public UIPanGestureRecognizer(Action<UIPanGestureRecognizer> action) : base(g => action((UIPanGestureRecognizer)g)) { }
+	}
+
+	public partial class UIBezierPath : NSObject
+	{
+		public CGRect Bounds { get; private set; }
+		public CGPath CGPath { get; } = new CGPath();
+		public static UIBezierPath FromRoundedRect(CGRect rect, UIRectCorner corners, CGSize radii) => new UIBezierPath { Bounds = rect };
+		public static UIBezierPath FromRoundedRect(CGRect rect, nfloat cornerRadius) => new UIBezierPath { Bounds = rect };
+		public static UIBezierPath FromRect(CGRect rect) => new UIBezierPath { Bounds = rect };
+		public void AddClip() { }
+		public void Fill() { }
+		public void Stroke() { }
+	}
+}
+
+namespace Foundation
+{
+	public partial class NSLocale : NSObject
+	{
+		public NSLocale(string identifier) { Identifier = identifier; }
+		public string Identifier { get; }
+	}
+}
