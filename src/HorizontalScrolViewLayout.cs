@@ -1,5 +1,6 @@
 namespace Shared
 {
+    using System;
     using CoreGraphics;
     using UIKit;
 

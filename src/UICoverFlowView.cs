@@ -25,6 +25,7 @@ namespace Shared
         public UICoverFlowView() : base()
         {
             mRENVETOCoverFlow = new IOS.TBL.RENVETOCoverFlow();
+            mRENVETOCoverFlow.Delegate = mOnSelectChangeListener = new OnSelectChangeListener(this);
             // One shared parent that every added child receives.
             Parents = new ViewGroup();
         }
@@ -75,7 +76,7 @@ namespace Shared
         }
 
         /// <summary>
-        /// Rebuilds the whole native array from viewList on add, RemoveAt and RemoveAll. An empty
+        /// Rebuilds the whole native array from viewList on add, Remove, RemoveAt and RemoveAll. An empty
         /// list sends an empty array.
         /// </summary>
         private void UpdateViewsList()
@@ -90,14 +91,14 @@ namespace Shared
         }
 
         /// <summary>
-        /// Negative values are ignored and leave the current index as it was.
+        /// Values outside 0 to Count-1 are ignored and leave the current index as it was.
         /// </summary>
         public int PageIndex
         {
             get => pageIndex;
             set
             {
-                if ((value < 0) || (viewList.Count < value))
+                if ((value < 0) || (viewList.Count <= value))
                 {
                     return;
                 }
@@ -113,6 +114,7 @@ namespace Shared
                 return;
             }
             viewList.Remove(view);
+            UpdateViewsList();
         }
 
         /// <summary>

@@ -107,12 +107,12 @@ namespace Shared
         }
         /// <summary>
         /// Linked columns: each first-list item keys its own second-column list. ["A","B"] with
-        /// [["a1","a2"],["b1"]] becomes [{A:[a1,a2]},{B:[b1]}]. A null first list or unequal counts
+        /// [["a1","a2"],["b1"]] becomes [{A:[a1,a2]},{B:[b1]}]. A null list or unequal counts
         /// sends nothing.
         /// </summary>
         public void setPicker(List<string> mFirstList, List<List<string>> mSecondList)
         {
-            if (mFirstList == null)
+            if (mFirstList == null || mSecondList == null)
             {
                 return;
             }

@@ -47,7 +47,7 @@ namespace Shared
         {
             // Only the first '?' separates the query; it is re-appended to the bundle path as a
             // file URL.
-            string[] urlArr = url.Split("?");
+            string[] urlArr = url.Split('?');
             url = urlArr[0];
             string args = null;
             if(1 < urlArr.Length)

@@ -42,8 +42,12 @@ namespace System
 		public override string ToString() => v.ToString();
 		public string ToString(string format, IFormatProvider provider) => v.ToString(format, provider);
 	}
+
+	/// <summary>Xamarin's marker for a weak reference to a native object; nothing to do on Mono.</summary>
+	[AttributeUsage(AttributeTargets.Field | AttributeTargets.Property)]
+	public sealed class WeakAttribute : Attribute { }
 }
 
-/// <summary>Xamarin's marker for a weak reference to a native object; nothing to do on Mono.</summary>
+/// <summary>The same marker as [Weak] in files that do not import System; Xamarin's marker for a weak reference to a native object; nothing to do on Mono.</summary>
 [System.AttributeUsage(System.AttributeTargets.Field | System.AttributeTargets.Property)]
 public sealed class WeakAttribute : System.Attribute { }

@@ -29,6 +29,8 @@ namespace UIKit
 		public static UIColor Green => new UIColor(0, 1, 0, 1);
 		public CGColor CGColor => new CGColor(r, g, b, a);
 		public void GetRGBA(out nfloat red, out nfloat green, out nfloat blue, out nfloat alpha) { red = r; green = g; blue = b; alpha = a; }
+		/// <summary>Makes the colour the current context's fill and stroke; drawing renders nothing.</summary>
+		public void SetColor() => UIGraphics.GetCurrentContext()?.SetFillColor(CGColor);
 		public UIColor ColorWithAlpha(nfloat alpha) => new UIColor(r, g, b, alpha);
 		public override bool Equals(object obj) => obj is UIColor c && c.r == r && c.g == g && c.b == b && c.a == a;
 		public override int GetHashCode() => r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode();
@@ -138,7 +140,7 @@ namespace UIKit
 		public UIButton(CGRect frame) : base(frame) { TitleLabel = new UILabel(); }
 		public UIButton(UIButtonType type) : this() { }
 		public virtual UILabel TitleLabel { get; }
-		[Obsolete] public virtual UILineBreakMode LineBreakMode { get => TitleLabel.LineBreakMode; set => TitleLabel.LineBreakMode = value; }
+		public virtual UILineBreakMode LineBreakMode { get => TitleLabel.LineBreakMode; set => TitleLabel.LineBreakMode = value; }
 		public UIImageView ImageView { get; } = new UIImageView();
 		public UIEdgeInsets ContentEdgeInsets { get; set; }
 		public UIEdgeInsets TitleEdgeInsets { get; set; }
@@ -157,7 +159,7 @@ namespace UIKit
 		public UIImage CurrentBackgroundImage => ForState(backgroundImages, State);
 		public void SetImage(UIImage image, UIControlState forState) { images[forState] = image; ImageView.Image = image; }
 		public UIImage CurrentImage => ForState(images, State);
-		[Obsolete] public UIFont Font { get => TitleLabel.Font; set => TitleLabel.Font = value; }
+		public UIFont Font { get => TitleLabel.Font; set => TitleLabel.Font = value; }
 		public override bool Enabled { get => base.Enabled; set { base.Enabled = value; if (TitleLabel != null) { TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; } } }
 		public override bool Selected { get => base.Selected; set { base.Selected = value; TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; } }
 	}
@@ -258,6 +260,8 @@ namespace UIKit
 		public bool Editable { get; set; } = true;
 		public UIKeyboardType KeyboardType { get; set; }
 		public UIEdgeInsets TextContainerInset { get; set; }
+		public UITextContentType TextContentType { get; private set; }
+		public void SetTextContentType(UITextContentType type) => TextContentType = type;
 		public IUITextViewDelegate Delegate { get; set; }
 		void Tell(string selector) => Selectors.TryInvoke(Delegate, selector, new object[] { this }, out _);
 		public override bool BecomeFirstResponder()

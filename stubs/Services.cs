@@ -1,0 +1,116 @@
+// Stand-in for iOS's UserNotifications, NetworkExtension (hotspot configuration), SystemConfiguration
+// (reachability and the joined Wi-Fi network), MediaPlayer (the system volume view) and AVFoundation
+// (the video player), and Xamarin.Essentials' DeviceInfo. The device's state is set by the host (the
+// network joined, what the Wi-Fi join answers, the device model); the rest keeps its state.
+using System;
+using System.Collections.Generic;
+using CoreGraphics;
+using Foundation;
+using UIKit;
+
+namespace UserNotifications
+{
+	[Flags] public enum UNAuthorizationOptions : ulong { None = 0, Badge = 1, Sound = 2, Alert = 4 }
+	public partial class UNUserNotificationCenter : NSObject
+	{
+		public static UNUserNotificationCenter Current { get; } = new UNUserNotificationCenter();
+	}
+}
+
+namespace NetworkExtension
+{
+	public partial class NEHotspotConfiguration : NSObject
+	{
+		public NEHotspotConfiguration(string ssid) { Ssid = ssid; }
+		public NEHotspotConfiguration(string ssid, string passphrase, bool isWep) { Ssid = ssid; Passphrase = passphrase; IsWep = isWep; }
+		public string Ssid { get; }
+		public string Passphrase { get; }
+		public bool IsWep { get; }
+		public bool JoinOnce { get; set; }
+	}
+
+	public partial class NEHotspotConfigurationManager : NSObject
+	{
+		public static NEHotspotConfigurationManager SharedManager { get; } = new NEHotspotConfigurationManager();
+		/// <summary>The device's answer to the next join: null for success, else the error.</summary>
+		public Func<NEHotspotConfiguration, NSError> Answer = c => null;
+		public NEHotspotConfiguration LastConfiguration { get; private set; }
+		public void ApplyConfiguration(NEHotspotConfiguration configuration, Action<NSError> completionHandler)
+		{
+			LastConfiguration = configuration;
+			var error = Answer(configuration);
+			System.Threading.Tasks.Task.Run(() => completionHandler?.Invoke(error));
+		}
+	}
+}
+
+namespace SystemConfiguration
+{
+	[Flags] public enum NetworkReachabilityFlags : uint { Reachable = 2, ConnectionRequired = 4, IsWWAN = 1 << 18 }
+
+	/// <summary>How the device reaches the network now; the host sets Current.</summary>
+	public partial class NetworkReachability : IDisposable
+	{
+		public static NetworkReachabilityFlags Current = NetworkReachabilityFlags.Reachable;
+		public NetworkReachability(System.Net.IPAddress address) { }
+		public bool TryGetFlags(out NetworkReachabilityFlags flags) { flags = Current; return true; }
+		public void Dispose() { }
+	}
+
+	public static class CaptiveNetwork
+	{
+		public static readonly NSString NetworkInfoKeySSID = new NSString("SSID");
+		/// <summary>The Wi-Fi network the device has joined, or null; the host sets it.</summary>
+		public static string JoinedSsid;
+		public static int TryGetSupportedInterfaces(out string[] supportedInterfaces) { supportedInterfaces = new[] { "en0" }; return 0; }
+		public static int TryCopyCurrentNetworkInfo(string interfaceName, out NSDictionary currentNetworkInfo)
+		{
+			currentNetworkInfo = JoinedSsid == null ? null : NSDictionary.FromObjectAndKey(new NSString(JoinedSsid), NetworkInfoKeySSID);
+			return 0;
+		}
+	}
+}
+
+namespace MediaPlayer
+{
+	/// <summary>The system volume view: its slider is the device's media volume (0..1).</summary>
+	public partial class MPVolumeView : UIView
+	{
+		public MPVolumeView(CGRect frame) : base(frame) { AddSubview(new UISlider(new CGRect(0, 0, frame.Width, frame.Height))); }
+	}
+}
+
+namespace AVFoundation
+{
+	public partial class AVPlayerItem : NSObject
+	{
+		public AVPlayerItem(NSUrl url) { Url = url; }
+		public NSUrl Url { get; }
+	}
+
+	/// <summary>A player: it keeps its item and whether it plays; no media is decoded.</summary>
+	public partial class AVPlayer : NSObject
+	{
+		public AVPlayer(NSUrl url) { CurrentItem = new AVPlayerItem(url); }
+		public AVPlayerItem CurrentItem { get; private set; }
+		public float Rate { get; private set; }
+		public void Play() => Rate = 1;
+		public void Pause() => Rate = 0;
+		public void ReplaceCurrentItemWithPlayerItem(AVPlayerItem item) => CurrentItem = item;
+	}
+
+	public partial class AVPlayerLayer : CoreAnimation.CALayer
+	{
+		public static AVPlayerLayer FromPlayer(AVPlayer player) => new AVPlayerLayer { Player = player };
+		public AVPlayer Player { get; set; }
+	}
+}
+
+namespace Xamarin.Essentials
+{
+	/// <summary>The device's model identifier, e.g. "iPhone11,6"; the host sets it.</summary>
+	public static class DeviceInfo
+	{
+		public static string Model { get; set; } = "iPhone10,4";
+	}
+}
