@@ -100,7 +100,7 @@ namespace Shared
                         {
                             string newCurrentStr = currentDeviceStr.Replace("iPhone", "").Split(',')[0];
                             double type = 1;
-                            double.TryParse(newCurrentStr, out type);
+                            if (!double.TryParse(newCurrentStr, out type)) type = 1;
                             return type;
                         }
                     default:

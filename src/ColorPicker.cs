@@ -109,16 +109,16 @@ namespace Shared
                 var ppint = checked((int)((point.X * Image.Size.Width) / Frame.Width));
                 var ppiny = checked((int)((point.Y * Image.Size.Height) / Frame.Height));
 
-                // Touches past the right or bottom edge are clamped to the image size; negative
-                // values are not clamped.
-                if (Image.Size.Width < ppint)
+                // Touches at or past the right or bottom edge are clamped to the last pixel;
+                // negative values are not clamped.
+                if (Image.Size.Width <= ppint)
                 {
-                    ppint = (int)Image.Size.Width;
+                    ppint = (int)Image.Size.Width - 1;
                 }
 
-                if (Image.Size.Height < ppiny)
+                if (Image.Size.Height <= ppiny)
                 {
-                    ppiny = (int)Image.Size.Height;
+                    ppiny = (int)Image.Size.Height - 1;
                 }
 
                 var cgImage = Image.CGImage;
@@ -137,7 +137,7 @@ namespace Shared
                 context.SetBlendMode(CoreGraphics.CGBlendMode.Copy);
                 // Shifts the image so pixel (ppint, ppiny) sits at the origin; the Y term flips
                 // from UIKit's top-down rows to CoreGraphics' bottom-up space.
-                context.TranslateCTM(-ppint, ppiny - Image.Size.Height);
+                context.TranslateCTM(-ppint, ppiny + 1 - Image.Size.Height);
                 context.DrawImage(new CoreGraphics.CGRect(0, 0, Image.Size.Width, Image.Size.Height), cgImage);
 
                 float red = (float)pixelData[0] / 255.0f;

@@ -56,7 +56,7 @@ namespace Shared {
 						remoteFromSuperview(backView);
 						// The row index is read from Tag, not the loop variable, so each handler
 						// maps back to its own item.
-						Text = AdapterStr[(int)button.Tag];
+						CurrentRow = (int)button.Tag;
 						SelectedItemChanged?.Invoke(this, (int)button.Tag);
 					};
 					backView.AddSubview(button);

@@ -91,8 +91,8 @@ namespace Shared
                 green = green * 255;
                 blue = blue * 255;
                 alpha = alpha * 255;
-                // Getter packs as RRGGBBAA, so it does not give back the value the setter took.
-                return (uint)(red * 256 * 256 * 256 + green * 256 * 256 + blue * 256 + alpha);
+                // Packs as 0xAARRGGBB, the layout the setter reads, so it gives back the value set.
+                return (uint)(alpha * 256 * 256 * 256 + red * 256 * 256 + green * 256 + blue);
             }
         }
 

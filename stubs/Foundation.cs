@@ -69,6 +69,16 @@ namespace Foundation
 		public nuint Length => (nuint)bytes.Length;
 		public byte[] ToArray() => (byte[])bytes.Clone();
 		public System.IO.Stream AsStream() => new System.IO.MemoryStream(bytes, false);
+		/// <summary>As iOS prints data: hex in groups of four bytes, "&lt;0a1b2c3d 4e5f&gt;".</summary>
+		public override string Description
+		{
+			get
+			{
+				var hex = new System.Text.StringBuilder("<");
+				for (int i = 0; i < bytes.Length; i++) hex.Append(i > 0 && i % 4 == 0 ? " " : "").Append(bytes[i].ToString("x2"));
+				return hex.Append('>').ToString();
+			}
+		}
 		public bool Save(string file, bool auxiliaryFile, out NSError error)
 		{
 			error = null;

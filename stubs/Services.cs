@@ -1,6 +1,6 @@
 // Stand-in for iOS's UserNotifications, NetworkExtension (hotspot configuration), SystemConfiguration
-// (reachability and the joined Wi-Fi network), MediaPlayer (the system volume view) and AVFoundation
-// (the video player), and Xamarin.Essentials' DeviceInfo. The device's state is set by the host (the
+// (reachability and the joined Wi-Fi network), MediaPlayer (the system volume view)
+// and Xamarin.Essentials' DeviceInfo. The device's state is set by the host (the
 // network joined, what the Wi-Fi join answers, the device model); the rest keeps its state.
 using System;
 using System.Collections.Generic;
@@ -77,32 +77,6 @@ namespace MediaPlayer
 	public partial class MPVolumeView : UIView
 	{
 		public MPVolumeView(CGRect frame) : base(frame) { AddSubview(new UISlider(new CGRect(0, 0, frame.Width, frame.Height))); }
-	}
-}
-
-namespace AVFoundation
-{
-	public partial class AVPlayerItem : NSObject
-	{
-		public AVPlayerItem(NSUrl url) { Url = url; }
-		public NSUrl Url { get; }
-	}
-
-	/// <summary>A player: it keeps its item and whether it plays; no media is decoded.</summary>
-	public partial class AVPlayer : NSObject
-	{
-		public AVPlayer(NSUrl url) { CurrentItem = new AVPlayerItem(url); }
-		public AVPlayerItem CurrentItem { get; private set; }
-		public float Rate { get; private set; }
-		public void Play() => Rate = 1;
-		public void Pause() => Rate = 0;
-		public void ReplaceCurrentItemWithPlayerItem(AVPlayerItem item) => CurrentItem = item;
-	}
-
-	public partial class AVPlayerLayer : CoreAnimation.CALayer
-	{
-		public static AVPlayerLayer FromPlayer(AVPlayer player) => new AVPlayerLayer { Player = player };
-		public AVPlayer Player { get; set; }
 	}
 }
 

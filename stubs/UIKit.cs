@@ -345,6 +345,11 @@ namespace UIKit
 		public void RegisterUserNotificationSettings(UIUserNotificationSettings settings) => CurrentUserNotificationSettings = settings;
 		public void RegisterForRemoteNotifications() => IsRegisteredForRemoteNotifications = true;
 		public void RegisterForRemoteNotificationTypes(UIRemoteNotificationType types) { EnabledRemoteNotificationTypes = types; IsRegisteredForRemoteNotifications = true; }
+		/// <summary>The push service hands the registered app its device token, as iOS does.</summary>
+		public void DeliverDeviceToken(byte[] token)
+		{
+			if (IsRegisteredForRemoteNotifications) (Delegate as UIApplicationDelegate)?.RegisteredForRemoteNotifications(this, new NSData(token));
+		}
 	}
 
 	public interface IUIApplicationDelegate { }

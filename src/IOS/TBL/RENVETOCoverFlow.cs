@@ -1,0 +1,74 @@
+using System;
+using CoreGraphics;
+using Foundation;
+using UIKit;
+
+namespace Shared.IOS.TBL
+{
+	/// <summary>Told the new index when the user swipes the cover flow to another item.</summary>
+	public class SelectItemDelegate : NSObject
+	{
+		public virtual void OnSelectItem(nint mSelectIndex) { }
+	}
+
+	/// <summary>
+	/// The given views side by side in order, each half the width and the full height, the selected one
+	/// centred with its neighbours half shown. A finger's horizontal drag past Threshold moves one item
+	/// (left to the next, right to the previous) and tells the delegate; selecting from code tells nobody.
+	/// </summary>
+	public class RENVETOCoverFlow : UIView
+	{
+		const double Threshold = 30;
+		UIView[] items = new UIView[0];
+		int selectIndex;
+		double startX;
+
+		public SelectItemDelegate Delegate { get; set; }
+
+		public RENVETOCoverFlow() { ClipsToBounds = true; }
+
+		public void InitWithFrameArc(CGRect frame)
+		{
+			Frame = frame;
+			Relayout();
+		}
+
+		public void AddCoverFlowViewDatas(UIView[] views)
+		{
+			foreach (var v in items) if (v.Superview == this) v.RemoveFromSuperview();
+			items = views ?? new UIView[0];
+			foreach (var v in items) AddSubview(v);
+			selectIndex = Math.Max(0, Math.Min(selectIndex, items.Length - 1));
+			Relayout();
+		}
+
+		public void SetCoverFlowSelectIndex(nint index)
+		{
+			if (index < 0 || index >= items.Length) return;
+			selectIndex = (int)index;
+			Relayout();
+		}
+
+		void Relayout()
+		{
+			double w = Bounds.Width / 2;
+			for (int i = 0; i < items.Length; i++)
+				items[i].Frame = new CGRect(w / 2 + (i - selectIndex) * w, 0, w, Bounds.Height);
+		}
+
+		/// <summary>The cover flow takes every touch inside it, as its pan gesture does on iOS.</summary>
+		public override UIView HitTest(CGPoint point, UIEvent uievent) => base.HitTest(point, uievent) == null ? null : this;
+
+		public override void TouchesBegan(NSSet touches, UIEvent evt) => startX = ((UITouch)touches.AnyObject).LocationInView(this).X;
+
+		public override void TouchesEnded(NSSet touches, UIEvent evt)
+		{
+			double dx = ((UITouch)touches.AnyObject).LocationInView(this).X - startX;
+			int next = selectIndex + (dx < -Threshold ? 1 : dx > Threshold ? -1 : 0);
+			if (next == selectIndex || next < 0 || next >= items.Length) return;
+			selectIndex = next;
+			Animate(0.25, Relayout);
+			Delegate?.OnSelectItem(next);
+		}
+	}
+}
