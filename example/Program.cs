@@ -15,6 +15,8 @@ namespace Example
 	{
 		static void Main()
 		{
+			// An iOS app is never finalized at exit; under Mono the views' finalizers log after the console closes.
+			AppDomain.CurrentDomain.ProcessExit += (sender, e) => Console.SetOut(System.IO.TextWriter.Null);
 			var application = UIApplication.SharedApplication;
 			var window = new UIWindow(new CGRect(0, 0, 375, 667));
 			var appDelegate = new BaseApplicationDelegateForOnPro { Window = window };
@@ -31,6 +33,7 @@ namespace Example
 				Application.MainPage.AddChidren(new TextView { Text = Language.StringByID(1), Width = 375, Height = 40, Y = 100 });
 			};
 			appDelegate.FinishedLaunching(application, new NSDictionary());
+			System.Threading.Thread.Sleep(500);
 			CLLocationManager.SimulateLocation(22.54, 114.06);
 
 			Console.WriteLine("Screen:");

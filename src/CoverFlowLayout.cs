@@ -206,7 +206,7 @@ namespace Shared
                         this.CoverFlowLayout.PageIndex = pageIndex1;
                         RENVETOUtils.WriteLine($"pageIndex-------{pageIndex1}");
                         this.CoverFlowLayout.iosUIPageControl.CurrentPage = pageIndex1;
-                        this.CoverFlowLayout.PageChange?.Invoke(this.CoverFlowLayout, this.CoverFlowLayout.pageIndex);
+                        // PageChange is not raised here again: the PageIndex setter above already raised it.
                     }
                     
                 };

@@ -3,6 +3,7 @@ using UIKit;
 using Shared.IOS.TBL;
 using Foundation;
 using CoreGraphics;
+using CoreImage;
 
 namespace Shared
 {
@@ -43,7 +44,13 @@ namespace Shared
 
         public static UIImage createQRCode(String url, int size=500)
         {
-            return null;
+            var filter = CIFilter.FromName("CIQRCodeGenerator");
+            filter.SetValueForKey(NSData.FromArray(System.Text.Encoding.UTF8.GetBytes(url)), new NSString("inputMessage"));
+            filter.SetValueForKey(new NSString("H"), new NSString("inputCorrectionLevel"));
+            // The generator gives one pixel a module; the transform scales it to size x size.
+            var image = filter.OutputImage;
+            image = image.ImageByApplyingTransform(CGAffineTransform.MakeScale(size / image.Extent.Width, size / image.Extent.Height));
+            return UIImage.FromImage(CIContext.Create().CreateCGImage(image, image.Extent));
         }
 
         public static void OpenUrl(string url)

@@ -1,10 +1,11 @@
+using AVFoundation;
 using CoreGraphics;
 using Foundation;
 using UIKit;
 
 namespace Shared {
 	/// <summary>
-	/// Start, Stop and init currently do nothing, and URL is only stored.
+	/// Start plays URL in the view with AVFoundation's player and Stop stops it; init does nothing.
 	/// </summary>
 	public class Video : View {
 		private UIView playUIView {
@@ -24,8 +25,16 @@ namespace Shared {
 
 		public void init() { }
 
-		public void Start() {
+		private AVPlayer player;
+		private AVPlayerLayer playerLayer;
 
+		public void Start() {
+			Stop();
+			player = new AVPlayer(NSUrl.FromString(url));
+			playerLayer = AVPlayerLayer.FromPlayer(player);
+			playerLayer.Frame = playUIView.Bounds;
+			playUIView.Layer.AddSublayer(playerLayer);
+			player.Play();
 		}
 
 		private string url;
@@ -40,7 +49,8 @@ namespace Shared {
 		}
 
 		public void Stop() {
-
+			player?.Pause();
+			playerLayer?.RemoveFromSuperLayer();
 		}
 
 	}

@@ -21,6 +21,7 @@ namespace Shared
             uiWebView = new InnerWKWebView(this, new CGRect(X, Y, 10, 10), configuration);
 
             uiWebView.ScrollView.Bounces = false;
+            uiWebView.NavigationDelegate = new OnWKNavigationDelegate(this);
 
 
             // Pages post to window.webkit.messageHandlers.call; the name must match the check in
@@ -126,8 +127,6 @@ namespace Shared
             public override void DidFinishNavigation(WKWebView webView, WKNavigation navigation)
             {
                 RENVETOUtils.WriteLine("WKWebView DidFinishNavigation");
-                // This delegate is never set as the web view's navigation delegate here, so
-                // DidFinishAction fires only if that is done elsewhere.
                 _WebView.DidFinishAction?.Invoke();
             }
         }

@@ -205,7 +205,8 @@ namespace UIKit
 		public UITextField() { }
 		public UITextField(CGRect frame) : base(frame) { }
 		public virtual string Text { get; set; } = "";
-		public string Placeholder { get; set; }
+		/// <summary>As in UIKit, the placeholder and the attributed placeholder are one: each reads the other's text.</summary>
+		public string Placeholder { get => AttributedPlaceholder?.Value; set => AttributedPlaceholder = value == null ? null : new NSAttributedString(value); }
 		public NSAttributedString AttributedPlaceholder { get; set; }
 		public UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
 		public UIColor TextColor { get; set; } = UIColor.Black;
@@ -322,8 +323,10 @@ namespace UIKit
 		public event EventHandler ScrollAnimationEnded;
 		public void SetContentOffset(CGPoint contentOffset, bool animated)
 		{
-			ContentOffset = contentOffset;
-			if (animated) ScrollAnimationEnded?.Invoke(this, EventArgs.Empty);
+			// As UIKit: an animated scroll that moves reports its end after the animation, not at once.
+			if (animated && contentOffset != ContentOffset)
+				AnimateNotify(0.3, () => ContentOffset = contentOffset, _ => ScrollAnimationEnded?.Invoke(this, EventArgs.Empty));
+			else ContentOffset = contentOffset;
 		}
 		public void ScrollRectToVisible(CGRect rect, bool animated)
 		{

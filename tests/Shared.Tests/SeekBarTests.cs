@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Linq;
 using System.Threading;
 using CoreGraphics;
 using UIKit;
@@ -86,8 +87,10 @@ namespace Shared.Tests
 			Assert.Equal(150, bar.Progress);
 		}
 
-		[Theory, MemberData(nameof(Bars))]
-		public void ProgressFromCodeStaysInRangeAndRaisesNothing(string name, (double, double)[] drag, string events)
+		public static IEnumerable<object[]> Names => Bars.Select(row => new[] { row[0] });
+
+		[Theory, MemberData(nameof(Names))]
+		public void ProgressFromCodeStaysInRangeAndRaisesNothing(string name)
 		{
 			TestApp.Start();
 			var bar = Add(Make(name));

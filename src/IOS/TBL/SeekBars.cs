@@ -141,7 +141,7 @@ namespace Shared.IOS.TBL
 
 		public nfloat MProgressCurrentValue => MProgress;
 
-		public void SetOpenAngle(int angle) => openAngle = angle;
+		public void SetOpenAngle(int angle) { }
 
 		public void SetProgressBarColors(UIColor start, UIColor end)
 		{
