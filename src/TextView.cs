@@ -92,7 +92,7 @@ namespace Shared
                 blue = blue * 255;
                 alpha = alpha * 255;
                 // Packs as 0xAARRGGBB, the layout the setter reads, so it gives back the value set.
-                return (uint)(alpha * 256 * 256 * 256 + red * 256 * 256 + green * 256 + blue);
+                return (uint)(Math.Round(alpha) * 256 * 256 * 256 + Math.Round(red) * 256 * 256 + Math.Round(green) * 256 + Math.Round(blue));
             }
         }
 

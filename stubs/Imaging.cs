@@ -90,7 +90,10 @@ namespace CoreGraphics
 			using (var attributes = new ImageAttributes())
 			{
 				attributes.SetWrapMode(WrapMode.TileFlipXY);
+				// The CTM maps the corners here: libgdiplus misplaces an image drawn to points under a world transform.
 				var p = new PointF[] { destination[0], destination[1], destination[2] };
+				ctm.TransformPoints(p);
+				g.ResetTransform();
 				g.DrawImage(image, p, new RectangleF(0, 0, image.Width, image.Height), GraphicsUnit.Pixel, attributes);
 			}
 			Flush();

@@ -82,8 +82,9 @@ namespace UIKit
 
 	public partial class UILabel : UIView
 	{
-		public UILabel() { }
-		public UILabel(CGRect frame) : base(frame) { }
+		// As iOS: labels and image views take no touches unless asked to.
+		public UILabel() { UserInteractionEnabled = false; }
+		public UILabel(CGRect frame) : base(frame) { UserInteractionEnabled = false; }
 		public virtual string Text { get; set; }
 		public UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
 		public UIColor TextColor { get; set; } = UIColor.Black;
@@ -166,9 +167,9 @@ namespace UIKit
 
 	public partial class UIImageView : UIView
 	{
-		public UIImageView() { }
-		public UIImageView(CGRect frame) : base(frame) { }
-		public UIImageView(UIImage image) { Image = image; if (image != null) Frame = new CGRect(0, 0, image.Size.Width, image.Size.Height); }
+		public UIImageView() { UserInteractionEnabled = false; }
+		public UIImageView(CGRect frame) : base(frame) { UserInteractionEnabled = false; }
+		public UIImageView(UIImage image) : this() { Image = image; if (image != null) Frame = new CGRect(0, 0, image.Size.Width, image.Size.Height); }
 		public virtual UIImage Image { get; set; }
 		public UIImage[] AnimationImages { get; set; }
 		public double AnimationDuration { get; set; }

@@ -1,7 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Color = System.Drawing.Color;
-using Bitmap = System.Drawing.Bitmap;
+using System.Drawing;
 using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
@@ -15,6 +14,8 @@ using Xunit;
 
 namespace Shared.Tests
 {
+	using Color = System.Drawing.Color;
+
 	public class InputTests
 	{
 		/// <summary>A PNG of w by h pixels: the left half one colour, the right half another.</summary>

@@ -11,7 +11,12 @@ namespace Shared.Tests
 		static T Add<T>(T layout) where T : View { TestApp.Start(); Application.MainPage.AddChidren(layout); return layout; }
 		static FrameLayout Box(int w, int h, int x = 0, int y = 0) => new FrameLayout { Width = w, Height = h, X = x, Y = y };
 		static UIScrollView Scroller(View v) => (UIScrollView)v.RealView;
-		static void Swipe(UIScrollView s, double x, double y, bool fling = true) => s.Drag(new[] { new CGPoint(x / 2, y / 2), new CGPoint(x, y) }, fling);
+		/// <summary>A finger moving the content by (dx, dy), released with or without a fling.</summary>
+		static void Swipe(UIScrollView s, double dx, double dy, bool fling = true)
+		{
+			var o = s.ContentOffset;
+			s.Drag(new[] { new CGPoint(o.X + dx / 2, o.Y + dy / 2), new CGPoint(o.X + dx, o.Y + dy) }, fling);
+		}
 		static void WaitFor(Func<bool> done) { for (int i = 0; i < 60 && !done(); i++) Thread.Sleep(50); Assert.True(done()); }
 
 		// The jobs, driven as an app and a finger would.
@@ -29,10 +34,10 @@ namespace Shared.Tests
 			layout.ScrollToViewIndex(1);
 			Assert.Equal(100, (int)Scroller(layout).ContentOffset.Y);
 			Swipe(Scroller(layout), 0, 40);
-			Assert.Equal(40, reported);
+			Assert.Equal(140, reported);
 			layout.ScrollEnabled = false;
-			Swipe(Scroller(layout), 0, 120);
-			Assert.Equal(40, reported);
+			Swipe(Scroller(layout), 0, 20);
+			Assert.Equal(140, reported);
 			layout.VerticalScrollBarEnabled = false;
 			Assert.False(Scroller(layout).ShowsVerticalScrollIndicator);
 		}
@@ -49,7 +54,7 @@ namespace Shared.Tests
 			layout.ScrollToViewIndex(1);
 			Assert.Equal(300, (int)Scroller(layout).ContentOffset.X);
 			layout.ScrollEnabled = false;
-			Swipe(Scroller(layout), 0, 0);
+			Swipe(Scroller(layout), 50, 0);
 			Assert.Equal(300, (int)Scroller(layout).ContentOffset.X);
 		}
 
@@ -132,13 +137,13 @@ namespace Shared.Tests
 			row.OpenMenuAction = () => opened++;
 			var scroller = Scroller(row);
 			Assert.Equal(70, (int)scroller.ContentOffset.X);
-			Swipe(scroller, 120, 0, false);
+			Swipe(scroller, 50, 0, false);
 			Assert.True(row.IsShowRight);
 			Assert.Equal(210, (int)scroller.ContentOffset.X);
-			Swipe(scroller, 150, 0);
+			Swipe(scroller, -60, 0);
 			Assert.False(row.IsShowRight);
 			Assert.Equal(70, (int)scroller.ContentOffset.X);
-			Swipe(scroller, 20, 0);
+			Swipe(scroller, -50, 0);
 			Assert.True(row.IsShowLeft);
 			Assert.Equal(0, (int)scroller.ContentOffset.X);
 			Assert.Equal(2, opened);
@@ -163,7 +168,7 @@ namespace Shared.Tests
 			layout.PageIndex = 2;
 			var scroller = (UIScrollView)layout.RealView.Subviews[1];
 			Assert.Equal(750, (int)scroller.ContentOffset.X);
-			Swipe(scroller, 500, 0);
+			Swipe(scroller, -250, 0);
 			Assert.Equal(375, (int)scroller.ContentOffset.X);
 			Assert.Equal("21", changes);
 			Assert.Equal(1, (int)dots.CurrentPage);
@@ -187,7 +192,7 @@ namespace Shared.Tests
 			var scroller = (UIScrollView)pages.RealView.Subviews[1];
 			Assert.Equal(305, (int)scroller.ContentOffset.X);
 			WaitFor(() => log.EndsWith("end "));
-			Swipe(scroller, 380, 0);
+			Swipe(scroller, 75, 0);
 			Assert.Equal(610, (int)scroller.ContentOffset.X);
 			WaitFor(() => log.Split(' ').Length == 7);
 			Assert.Equal("start page1 end start page2 end ", log);
@@ -318,7 +323,7 @@ namespace Shared.Tests
 			var first = Row(Application.MainPage);
 			var second = Row(Application.MainPage);
 			first.OpenRightMenu();
-			Swipe(Scroller(second), 120, 0, false);
+			Swipe(Scroller(second), 50, 0, false);
 			Assert.True(second.IsShowRight);
 			Assert.False(first.IsShowRight);
 			Assert.Equal(70, (int)Scroller(first).ContentOffset.X);

@@ -40,10 +40,10 @@ namespace Shared.IOS.TBL
 		public int MProgress { get; private set; }
 
 		/// <summary>
-		/// Called again on every X/Y/Width/Height set, so it only moves the frame; a size not yet
-		/// known (MatchParent is int.MinValue) counts as 0 until the real one comes.
+		/// Called again on every X/Y/Width/Height set and on attach, so it only sets the frame and
+		/// keeps every setting; a size not yet known (MatchParent, int.MinValue) is replaced on attach.
 		/// </summary>
-		public void InitWithFrameSeekBar(CGRect rect) => Frame = new CGRect(rect.X, rect.Y, Math.Max(0, (double)rect.Width), Math.Max(0, (double)rect.Height));
+		public void InitWithFrameSeekBar(CGRect rect) => Frame = rect;
 
 		public void SetMinAndMaxValue(nfloat min, nfloat max)
 		{
@@ -84,7 +84,6 @@ namespace Shared.IOS.TBL
 		{
 			if (!tracking) return;
 			Track(touches);
-			tracking = false;
 			MProgressChangedDelegate?.OnStopTrackingTouch(MProgress);
 		}
 
@@ -141,7 +140,7 @@ namespace Shared.IOS.TBL
 
 		public nfloat MProgressCurrentValue => MProgress;
 
-		public void SetOpenAngle(int angle) { }
+		public void SetOpenAngle(int angle) => openAngle = angle;
 
 		public void SetProgressBarColors(UIColor start, UIColor end)
 		{
