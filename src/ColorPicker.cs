@@ -111,14 +111,14 @@ namespace Shared
 
                 // Touches at or past the right or bottom edge are clamped to the last pixel;
                 // negative values are not clamped.
-                if (Image.Size.Width < ppint)
+                if (Image.Size.Width <= ppint)
                 {
-                    ppint = (int)Image.Size.Width;
+                    ppint = (int)Image.Size.Width - 1;
                 }
 
-                if (Image.Size.Height < ppiny)
+                if (Image.Size.Height <= ppiny)
                 {
-                    ppiny = (int)Image.Size.Height;
+                    ppiny = (int)Image.Size.Height - 1;
                 }
 
                 var cgImage = Image.CGImage;

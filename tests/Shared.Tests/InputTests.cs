@@ -215,7 +215,7 @@ namespace Shared.Tests
 			}
 			finally
 			{
-				if (old != null) File.WriteAllText(ini, old);
+				if (old != null) File.WriteAllText(ini, old); else File.Delete(ini);
 				Language.CurrentLanguage = "English";
 				Language.UpdateLanguage();
 			}

@@ -85,15 +85,15 @@ namespace Shared.Tests
 			var got = new List<int>();
 			Volume.VolumeChange = got.Add;
 			Volume.Init();
-			Volume.MusicVolume = 50;
-			Assert.Equal(0.5f, slider.Value);
-			SystemVolume(0.5);
+			Volume.MusicVolume = 30;
+			Assert.Equal(0.3f, slider.Value);
+			SystemVolume(0.3);
 			Assert.Empty(got);
 			SystemVolume(0.6875);
 			Assert.Equal(new[] { 68 }, got.Distinct());
 			// Within 2 s of the user's change the app's set is dropped.
 			Volume.MusicVolume = 20;
-			Assert.Equal(0.5f, slider.Value);
+			Assert.Equal(0.3f, slider.Value);
 			Volume.VolumeChange = null;
 		}
 

@@ -32,8 +32,8 @@ namespace Shared.IOS.TBL
 		public bool IsProgressTextShow { get; set; } = true;
 		public UIColor MProgressTextColor { get; set; }
 		public int MProgressTextSize { get; set; }
-		protected double min = 0, max = 100;
-		protected bool offline;
+		double min = 0, max = 100;
+		bool offline;
 		string unit;
 		bool tracking;
 
@@ -69,8 +69,8 @@ namespace Shared.IOS.TBL
 
 		public override void TouchesBegan(NSSet touches, UIEvent evt)
 		{
-			if (!IsClickable) return;
-			tracking = true;
+			tracking = IsClickable;
+			if (!tracking) return;
 			MProgressChangedDelegate?.OnStartTrackingTouch();
 			Track(touches);
 		}
@@ -91,12 +91,9 @@ namespace Shared.IOS.TBL
 
 		void Track(NSSet touches)
 		{
-			double f = FractionAt(((UITouch)touches.AnyObject).LocationInView(this));
-			f = double.IsNaN(f) ? 0 : Math.Max(0, Math.Min(1, f));
-			int progress = (int)Math.Round(min + f * (max - min));
-			if (progress == MProgress) return;
-			SetProgress(progress);
-			MProgressChangedDelegate?.OnProgressChanged(MProgress);
+			int old = MProgress;
+			SetProgress(Math.Round(min + FractionAt(((UITouch)touches.AnyObject).LocationInView(this)) * (max - min)));
+			if (MProgress != old) MProgressChangedDelegate?.OnProgressChanged(MProgress);
 		}
 	}
 
@@ -135,8 +132,8 @@ namespace Shared.IOS.TBL
 	/// </summary>
 	public abstract class RENVETOBaseArcSeekBar : RENVETOBaseSeekBar
 	{
-		protected int openAngle = 90;
-		protected UIColor progressStartColor, progressEndColor;
+		int openAngle = 90;
+		UIColor progressStartColor, progressEndColor;
 
 		public nfloat MProgressCurrentValue => MProgress;
 

@@ -50,7 +50,7 @@ namespace com.renveto.on
                     value = (float)Math.Round(value, 2, MidpointRounding.AwayFromZero);
                     // A notification matching the value we set ourselves is not reported, which
                     // avoids a feedback loop.
-                    if (VolumeChange != null && (beforeVolume * 100 != value))
+                    if (VolumeChange != null && (Math.Round(beforeVolume * 100, 2, MidpointRounding.AwayFromZero) != value))
                     {
                         VolumeChange((int)value);
                     }
