@@ -13,11 +13,10 @@ namespace AVFoundation
 	public partial class AVPlayer : NSObject
 	{
 		public AVPlayer(NSUrl url) { CurrentItem = new AVPlayerItem(url); }
-		public AVPlayerItem CurrentItem { get; private set; }
+		public AVPlayerItem CurrentItem { get; }
 		public float Rate { get; private set; }
 		public void Play() => Rate = 1;
 		public void Pause() => Rate = 0;
-		public void ReplaceCurrentItemWithPlayerItem(AVPlayerItem item) => CurrentItem = item;
 	}
 
 	public partial class AVPlayerLayer : CoreAnimation.CALayer

@@ -28,8 +28,20 @@ namespace CoreAnimation
 		public CALayer Mask { get; set; }
 		public float Opacity { get; set; } = 1;
 		public bool Contains(CGPoint p) => Bounds.Contains(p);
-		public void AddSublayer(CALayer layer) { }
-		public void RemoveFromSuperLayer() { }
+		readonly System.Collections.Generic.List<CALayer> sublayers = new System.Collections.Generic.List<CALayer>();
+		public CALayer SuperLayer { get; private set; }
+		public CALayer[] Sublayers => sublayers.ToArray();
+		public void AddSublayer(CALayer layer)
+		{
+			layer.RemoveFromSuperLayer();
+			sublayers.Add(layer);
+			layer.SuperLayer = this;
+		}
+		public void RemoveFromSuperLayer()
+		{
+			SuperLayer?.sublayers.Remove(this);
+			SuperLayer = null;
+		}
 	}
 
 	public partial class CAShapeLayer : CALayer

@@ -91,10 +91,12 @@ namespace UIKit
 		public string ButtonTitle(nint index) => buttons[(int)index];
 		public event EventHandler<UIButtonEventArgs> Clicked;
 		public event EventHandler<UIButtonEventArgs> Dismissed;
-		public void Show() => Visible = true;
+		/// <summary>The alert shows on the key window, above everything.</summary>
+		public void Show() { Visible = true; UIApplication.SharedApplication.KeyWindow?.AddSubview(this); }
 		public void DismissWithClickedButtonIndex(nint index, bool animated)
 		{
 			Visible = false;
+			RemoveFromSuperview();
 			Dismissed?.Invoke(this, new UIButtonEventArgs(index));
 		}
 		/// <summary>The user taps a button of the shown alert.</summary>

@@ -34,18 +34,23 @@ namespace Shared.Tests
 		public void SelectPictureSavesTheCentredCropAtOutputHeight()
 		{
 			TestApp.Start();
+			var rootPath = Application.RootPath;
 			Application.RootPath = Directory.CreateDirectory(Path.Combine(Path.GetTempPath(), Guid.NewGuid().ToString())).FullName + "/";
-			string path = null;
-			CropImage.SelectPicture(p => path = p, "head.png", 2, 1, 50);
-			Assert.Equal(UIImagePickerControllerSourceType.PhotoLibrary, Picker().SourceType);
-			Picker().Pick(Photo());
+			try
+			{
+				string path = null;
+				CropImage.SelectPicture(p => path = p, "head.png", 2, 1, 50);
+				Assert.Equal(UIImagePickerControllerSourceType.PhotoLibrary, Picker().SourceType);
+				Picker().Pick(Photo());
 
-			Assert.Equal(Application.RootPath + "head.png", path);
-			var saved = UIImage.FromFile(path);
-			Assert.Equal(new CoreGraphics.CGSize(100, 50), saved.Size);
-			foreach (var (x, y) in new[] { (0, 0), (99, 0), (0, 49), (99, 49) })
-				Assert.Equal(UIColor.Red, saved.PixelAt(x, y));
-			Assert.Null(Picker());
+				Assert.Equal(Application.RootPath + "head.png", path);
+				var saved = UIImage.FromFile(path);
+				Assert.Equal(new CoreGraphics.CGSize(100, 50), saved.Size);
+				foreach (var (x, y) in new[] { (0, 0), (99, 0), (0, 49), (99, 49) })
+					Assert.Equal(UIColor.Red, saved.PixelAt(x, y));
+				Assert.Null(Picker());
+			}
+			finally { Directory.Delete(Application.RootPath, true); Application.RootPath = rootPath; }
 		}
 
 		[Fact]

@@ -226,6 +226,9 @@ namespace Shared.Tests
 		{
 			var name = "input-" + Guid.NewGuid().ToString("N");
 			var skin = Path.Combine(FileUtils.RootPath, name);
+			// FileUtils keeps the root it saw first; other tests may have moved Application's since.
+			var root = Application.RootPath;
+			Application.RootPath = FileUtils.RootPath;
 			try
 			{
 				Assert.True(FileUtils.WriteFileByBytes(name + ".bin", new byte[] { 1, 2, 3 }));
@@ -243,6 +246,7 @@ namespace Shared.Tests
 			}
 			finally
 			{
+				Application.RootPath = root;
 				Application.Skin = null;
 				foreach (var ext in new[] { ".bin", ".txt", ".png" }) File.Delete(Path.Combine(FileUtils.RootPath, name + ext));
 				if (Directory.Exists(skin)) Directory.Delete(skin, true);

@@ -64,7 +64,7 @@ namespace Shared.Tests
 			new MusicInfo();
 			var url = $"http://{new NetWiFi().IpAddress}:{Server.Port}/?f=song.mp3";
 			try { Assert.Equal(song, Get(url)); }
-			finally { Server.Stop(); }
+			finally { Server.Stop(); File.Delete(Path.Combine(Caches, "song.mp3")); }
 			Assert.Throws<WebException>(() => new WebClient().DownloadData(url));
 		}
 
@@ -185,7 +185,7 @@ namespace Shared.Tests
 				Assert.Empty(Get($"http://127.0.0.1:{Server.Port}/?f=missing.mp3"));
 				Assert.Empty(Get($"http://127.0.0.1:{Server.Port}/?f=..%2Fsecret.txt"));
 			}
-			finally { Server.Stop(); }
+			finally { Server.Stop(); File.Delete(Path.Combine(Caches, "..", "secret.txt")); }
 		}
 
 		[Fact]
