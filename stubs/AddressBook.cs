@@ -1,5 +1,5 @@
 // Stand-in for iOS's AddressBook and AddressBookUI (the people picker). The user's part is the host's
-// call: answering the access request (AddressBookAccess.UserAllows), picking a person or cancelling on
+// call: answering the access request (ABAddressBook.UserAllows), picking a person or cancelling on
 // the presented picker.
 using System;
 using System.Collections.Generic;

@@ -24,9 +24,7 @@ namespace CoreAnimation
 		public CGSize ShadowOffset { get; set; }
 		public float ShadowOpacity { get; set; }
 		public CGColor ShadowColor { get; set; }
-		public nfloat ShadowRadius { get; set; }
 		public CALayer Mask { get; set; }
-		public float Opacity { get; set; } = 1;
 		public bool Contains(CGPoint p) => Bounds.Contains(p);
 		readonly System.Collections.Generic.List<CALayer> sublayers = new System.Collections.Generic.List<CALayer>();
 		public CALayer SuperLayer { get; private set; }
@@ -47,8 +45,5 @@ namespace CoreAnimation
 	public partial class CAShapeLayer : CALayer
 	{
 		public CGPath Path { get; set; }
-		public CGColor FillColor { get; set; }
-		public CGColor StrokeColor { get; set; }
-		public nfloat LineWidth { get; set; }
 	}
 }

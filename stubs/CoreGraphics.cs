@@ -45,14 +45,9 @@ namespace CoreGraphics
 		public nfloat Top => Y;
 		public nfloat Right => X + Width;
 		public nfloat Bottom => Y + Height;
-		public nfloat GetMinX() => X;
-		public nfloat GetMinY() => Y;
 		public nfloat GetMidX() => X + Width / 2;
 		public nfloat GetMidY() => Y + Height / 2;
-		public nfloat GetMaxX() => X + Width;
-		public nfloat GetMaxY() => Y + Height;
 		public bool Contains(CGPoint p) => p.X >= X && p.X < X + Width && p.Y >= Y && p.Y < Y + Height;
-		public bool IntersectsWith(CGRect r) => r.X < Right && X < r.Right && r.Y < Bottom && Y < r.Bottom;
 		public static bool operator ==(CGRect a, CGRect b) => a.X == b.X && a.Y == b.Y && a.Width == b.Width && a.Height == b.Height;
 		public static bool operator !=(CGRect a, CGRect b) => !(a == b);
 		public override bool Equals(object obj) => obj is CGRect r && r == this;
@@ -77,9 +72,6 @@ namespace CoreGraphics
 			a.x0 * b.xx + a.y0 * b.xy + b.x0, a.x0 * b.yx + a.y0 * b.yy + b.y0);
 		public static CGAffineTransform Rotate(CGAffineTransform t, nfloat angle) => Multiply(MakeRotation(angle), t);
 		public static CGAffineTransform Scale(CGAffineTransform t, nfloat sx, nfloat sy) => Multiply(MakeScale(sx, sy), t);
-		public static CGAffineTransform Translate(CGAffineTransform t, nfloat tx, nfloat ty) => Multiply(MakeTranslation(tx, ty), t);
-		public bool IsIdentity => xx == 1 && yx == 0 && xy == 0 && yy == 1 && x0 == 0 && y0 == 0;
-		public CGPoint TransformPoint(CGPoint p) => new CGPoint(xx * p.X + xy * p.Y + x0, yx * p.X + yy * p.Y + y0);
 		public override string ToString() => $"[{xx}, {yx}, {xy}, {yy}, {x0}, {y0}]";
 	}
 
@@ -107,11 +99,7 @@ namespace CoreGraphics
 	/// <summary>A path keeps nothing: drawing renders nothing here.</summary>
 	public partial class CGPath : IDisposable
 	{
-		public void MoveToPoint(nfloat x, nfloat y) { }
-		public void AddLineToPoint(nfloat x, nfloat y) { }
 		public void AddArc(nfloat x, nfloat y, nfloat radius, nfloat startAngle, nfloat endAngle, bool clockwise) { }
-		public void AddRect(CGRect rect) { }
-		public void CloseSubpath() { }
 		public void Dispose() { }
 	}
 

@@ -24,10 +24,8 @@ namespace Foundation
 	public partial class NSObject : IDisposable
 	{
 		public NSObject() { }
-		public IntPtr Handle => IntPtr.Zero;
 		/// <summary>The main thread is the calling thread here, so the action runs at once.</summary>
 		public void InvokeOnMainThread(Action action) => action();
-		public void BeginInvokeOnMainThread(Action action) => action();
 		public virtual NSObject ValueForKey(NSString key) => null;
 		public void Dispose() { Dispose(true); GC.SuppressFinalize(this); }
 		protected virtual void Dispose(bool disposing) { }
@@ -52,11 +50,7 @@ namespace Foundation
 		readonly double value;
 		public NSNumber(double value) { this.value = value; }
 		public static NSNumber FromDouble(double value) => new NSNumber(value);
-		public static NSNumber FromFloat(float value) => new NSNumber(value);
 		public static NSNumber FromInt32(int value) => new NSNumber(value);
-		public double DoubleValue => value;
-		public float FloatValue => (float)value;
-		public int Int32Value => (int)value;
 		public override string ToString() => value.ToString(System.Globalization.CultureInfo.InvariantCulture);
 	}
 
@@ -103,7 +97,6 @@ namespace Foundation
 		public NSUrl(string url) { AbsoluteString = url; }
 		public NSUrl(string path, bool isDir) { AbsoluteString = "file://" + path; Path = path; }
 		public static NSUrl FromString(string url) => url == null ? null : new NSUrl(url);
-		public static NSUrl FromFilename(string path) => new NSUrl(path, false);
 		public string AbsoluteString { get; }
 		public string Path { get; }
 		public override string ToString() => AbsoluteString;
@@ -127,7 +120,6 @@ namespace Foundation
 			return array;
 		}
 		public nuint Count => (nuint)items.Count;
-		public T GetItem<T>(nuint index) where T : NSObject => items[(int)index] as T;
 		public NSObject this[int index] => items[index];
 	}
 
@@ -175,7 +167,6 @@ namespace Foundation
 		public string StringForKey(string key) { lock (values) return values.TryGetValue(key, out var v) ? v as string : null; }
 		public void SetString(string value, string key) { lock (values) values[key] = value; }
 		public void RemoveObject(string key) { lock (values) values.Remove(key); }
-		public bool Synchronize() => true;
 	}
 
 	public partial class NSNotification : NSObject
@@ -215,7 +206,6 @@ namespace Foundation
 	{
 		public static NSBundle MainBundle { get; } = new NSBundle();
 		public string BundlePath => AppDomain.CurrentDomain.BaseDirectory.TrimEnd('/', '\\');
-		public string ResourcePath => BundlePath;
 		public string PathForResource(string name, string ofType)
 		{
 			if (name == null) return null;
@@ -247,7 +237,6 @@ namespace Foundation
 		public DateTime Time { get; }
 		public static implicit operator DateTime(NSDate date) => date.Time;
 		public static implicit operator NSDate(DateTime time) => new NSDate(time);
-		public double SecondsSinceReferenceDate => (Time - new DateTime(2001, 1, 1, 0, 0, 0, DateTimeKind.Utc)).TotalSeconds;
 	}
 
 	[Flags]
@@ -279,26 +268,6 @@ namespace Foundation
 			if (units.HasFlag(NSCalendarUnit.Second)) c.Second = t.Second;
 			return c;
 		}
-	}
-
-	public partial class NSTimer : NSObject
-	{
-		System.Threading.Timer timer;
-		public static NSTimer CreateRepeatingScheduledTimer(double seconds, Action<NSTimer> action)
-		{
-			var t = new NSTimer();
-			var ms = (int)(seconds * 1000);
-			t.timer = new System.Threading.Timer(_ => action(t), null, ms, ms);
-			return t;
-		}
-		public static NSTimer CreateScheduledTimer(double seconds, Action<NSTimer> action)
-		{
-			var t = new NSTimer();
-			t.timer = new System.Threading.Timer(_ => action(t), null, (int)(seconds * 1000), System.Threading.Timeout.Infinite);
-			return t;
-		}
-		public void Invalidate() { timer?.Dispose(); timer = null; }
-		public bool IsValid => timer != null;
 	}
 
 	public enum NSLigatureType { None, Default, All }

@@ -52,13 +52,10 @@ namespace CoreGraphics
 		public void ConcatCTM(CGAffineTransform t) => ctm.Multiply(new Matrix((float)t.xx, (float)t.yx, (float)t.xy, (float)t.yy, (float)t.x0, (float)t.y0), MatrixOrder.Prepend);
 		public void SetBlendMode(CGBlendMode mode) => compositing = mode == CGBlendMode.Copy ? CompositingMode.SourceCopy : CompositingMode.SourceOver;
 		public void SetFillColor(CGColor color) => fill = ToColor(color);
-		public void SetStrokeColor(CGColor color) { }
 		public void SetLineWidth(nfloat width) { }
 		public void SetLineCap(CGLineCap cap) { }
 		public void AddArc(nfloat x, nfloat y, nfloat radius, nfloat startAngle, nfloat endAngle, bool clockwise) { }
-		public void AddPath(CGPath path) { }
 		public void StrokePath() { }
-		public void FillPath() { }
 		public void Clip() { }
 		public void DrawLinearGradient(CGGradient gradient, CGPoint startPoint, CGPoint endPoint, CGGradientDrawingOptions options) { }
 
@@ -133,7 +130,6 @@ namespace UIKit
 		public CGImage CGImage => new CGImage(bitmap);
 		public CGSize Size => Orientation >= UIImageOrientation.Left && Orientation <= UIImageOrientation.Right || Orientation >= UIImageOrientation.LeftMirrored
 			? new CGSize(bitmap.Height, bitmap.Width) : new CGSize(bitmap.Width, bitmap.Height);
-		public nfloat CurrentScale => 1;
 
 		static UIImage Decode(Stream stream)
 		{
@@ -145,7 +141,6 @@ namespace UIKit
 			if (string.IsNullOrEmpty(filename) || !File.Exists(filename)) return null;
 			using (var stream = new MemoryStream(File.ReadAllBytes(filename))) return Decode(stream);
 		}
-		public static UIImage FromBundle(string name) => FromFile(NSBundle.MainBundle.PathForResource(name, null) ?? NSBundle.MainBundle.PathForResource(name, "png"));
 		public static UIImage LoadFromData(NSData data)
 		{
 			if (data == null) return null;

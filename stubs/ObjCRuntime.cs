@@ -1,4 +1,4 @@
-// Stand-in for Xamarin's ObjCRuntime: an Objective-C class is the managed type here.
+// Stand-in for Xamarin's ObjCRuntime (an Objective-C class is the managed type here) and CoreFoundation.
 using System;
 
 namespace ObjCRuntime
@@ -23,10 +23,6 @@ namespace Foundation
 
 namespace CoreFoundation
 {
-	/// <summary>Stand-in for CoreFoundation's dispatch queue: the main queue runs work at once, as InvokeOnMainThread does.</summary>
-	public partial class DispatchQueue
-	{
-		public static DispatchQueue MainQueue { get; } = new DispatchQueue();
-		public void DispatchAsync(Action action) => action();
-	}
+	/// <summary>CoreFoundation's dispatch queue: ColorPicker imports the namespace and calls nothing in it.</summary>
+	public partial class DispatchQueue { }
 }

@@ -10,11 +10,8 @@ using UIKit;
 
 namespace UserNotifications
 {
-	[Flags] public enum UNAuthorizationOptions : ulong { None = 0, Badge = 1, Sound = 2, Alert = 4 }
-	public partial class UNUserNotificationCenter : NSObject
-	{
-		public static UNUserNotificationCenter Current { get; } = new UNUserNotificationCenter();
-	}
+	/// <summary>The library imports the namespace and calls nothing in it.</summary>
+	public partial class UNUserNotificationCenter : NSObject { }
 }
 
 namespace NetworkExtension
@@ -26,7 +23,6 @@ namespace NetworkExtension
 		public string Ssid { get; }
 		public string Passphrase { get; }
 		public bool IsWep { get; }
-		public bool JoinOnce { get; set; }
 	}
 
 	public partial class NEHotspotConfigurationManager : NSObject

@@ -16,9 +16,6 @@ namespace UIKit
 		public UIColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { r = red; g = green; b = blue; a = alpha; }
 		public static UIColor FromRGBA(byte red, byte green, byte blue, byte alpha) => new UIColor(red / 255f, green / 255f, blue / 255f, alpha / 255f);
 		public static UIColor FromRGBA(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor(red, green, blue, alpha);
-		public static UIColor FromRGB(byte red, byte green, byte blue) => FromRGBA(red, green, blue, (byte)255);
-		public static UIColor FromWhiteAlpha(nfloat white, nfloat alpha) => new UIColor(white, white, white, alpha);
-		public static UIColor FromCGColor(CGColor color) => new UIColor(color.Components[0], color.Components[1], color.Components[2], color.Components[3]);
 		public static UIColor Clear => new UIColor(0, 0, 0, 0);
 		public static UIColor White => new UIColor(1, 1, 1, 1);
 		public static UIColor Black => new UIColor(0, 0, 0, 1);
@@ -31,7 +28,6 @@ namespace UIKit
 		public void GetRGBA(out nfloat red, out nfloat green, out nfloat blue, out nfloat alpha) { red = r; green = g; blue = b; alpha = a; }
 		/// <summary>Makes the colour the current context's fill and stroke; drawing renders nothing.</summary>
 		public void SetColor() => UIGraphics.GetCurrentContext()?.SetFillColor(CGColor);
-		public UIColor ColorWithAlpha(nfloat alpha) => new UIColor(r, g, b, alpha);
 		public override bool Equals(object obj) => obj is UIColor c && c.r == r && c.g == g && c.b == b && c.a == a;
 		public override int GetHashCode() => r.GetHashCode() ^ g.GetHashCode() ^ b.GetHashCode() ^ a.GetHashCode();
 		public override string ToString() => $"UIColor({(int)Math.Round(r * 255)},{(int)Math.Round(g * 255)},{(int)Math.Round(b * 255)},{(int)Math.Round(a * 255)})";
@@ -41,11 +37,8 @@ namespace UIKit
 	{
 		UIFont(string name, nfloat size) { Name = name; PointSize = size; }
 		public string Name { get; }
-		public string FamilyName => Name;
 		public nfloat PointSize { get; }
-		public nfloat LineHeight => PointSize * 1.2f;
 		public static UIFont SystemFontOfSize(nfloat size) => new UIFont(".SFUI-Regular", size);
-		public static UIFont BoldSystemFontOfSize(nfloat size) => new UIFont(".SFUI-Semibold", size);
 		public static UIFont FromName(string name, nfloat size) => name == null ? null : new UIFont(name, size);
 		public UIFont WithSize(nfloat size) => new UIFont(Name, size);
 		public override string ToString() => $"{Name} {PointSize}";
@@ -91,8 +84,6 @@ namespace UIKit
 		public UITextAlignment TextAlignment { get; set; }
 		public nint Lines { get; set; } = 1;
 		public UILineBreakMode LineBreakMode { get; set; } = UILineBreakMode.TailTruncation;
-		public bool AdjustsFontSizeToFitWidth { get; set; }
-		public NSAttributedString AttributedText { get; set; }
 	}
 
 	public partial class UIControl : UIView
@@ -136,7 +127,6 @@ namespace UIKit
 		readonly Dictionary<UIControlState, string> titles = new Dictionary<UIControlState, string>();
 		readonly Dictionary<UIControlState, UIColor> titleColors = new Dictionary<UIControlState, UIColor>();
 		readonly Dictionary<UIControlState, UIImage> backgroundImages = new Dictionary<UIControlState, UIImage>();
-		readonly Dictionary<UIControlState, UIImage> images = new Dictionary<UIControlState, UIImage>();
 		public UIButton() { TitleLabel = new UILabel(); }
 		public UIButton(CGRect frame) : base(frame) { TitleLabel = new UILabel(); }
 		public UIButton(UIButtonType type) : this() { }
@@ -144,8 +134,6 @@ namespace UIKit
 		public virtual UILineBreakMode LineBreakMode { get => TitleLabel.LineBreakMode; set => TitleLabel.LineBreakMode = value; }
 		public UIImageView ImageView { get; } = new UIImageView();
 		public UIEdgeInsets ContentEdgeInsets { get; set; }
-		public UIEdgeInsets TitleEdgeInsets { get; set; }
-		public UIEdgeInsets ImageEdgeInsets { get; set; }
 		UIControlState State => !Enabled ? UIControlState.Disabled : Selected ? UIControlState.Selected : UIControlState.Normal;
 		static T ForState<T>(Dictionary<UIControlState, T> map, UIControlState state) where T : class
 			=> map.TryGetValue(state, out var v) ? v : map.TryGetValue(UIControlState.Normal, out v) ? v : null;
@@ -153,13 +141,9 @@ namespace UIKit
 		public string Title(UIControlState state) => ForState(titles, state);
 		public string CurrentTitle => ForState(titles, State);
 		public void SetTitleColor(UIColor color, UIControlState forState) { titleColors[forState] = color; TitleLabel.TextColor = CurrentTitleColor; }
-		public UIColor TitleColor(UIControlState state) => ForState(titleColors, state);
 		public UIColor CurrentTitleColor => ForState(titleColors, State) ?? UIColor.White;
 		public void SetBackgroundImage(UIImage image, UIControlState forState) => backgroundImages[forState] = image;
-		public UIImage BackgroundImageForState(UIControlState state) => ForState(backgroundImages, state);
 		public UIImage CurrentBackgroundImage => ForState(backgroundImages, State);
-		public void SetImage(UIImage image, UIControlState forState) { images[forState] = image; ImageView.Image = image; }
-		public UIImage CurrentImage => ForState(images, State);
 		public UIFont Font { get => TitleLabel.Font; set => TitleLabel.Font = value; }
 		public override bool Enabled { get => base.Enabled; set { base.Enabled = value; if (TitleLabel != null) { TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; } } }
 		public override bool Selected { get => base.Selected; set { base.Selected = value; TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; } }
@@ -171,8 +155,6 @@ namespace UIKit
 		public UIImageView(CGRect frame) : base(frame) { UserInteractionEnabled = false; }
 		public UIImageView(UIImage image) : this() { Image = image; if (image != null) Frame = new CGRect(0, 0, image.Size.Width, image.Size.Height); }
 		public virtual UIImage Image { get; set; }
-		public UIImage[] AnimationImages { get; set; }
-		public double AnimationDuration { get; set; }
 		public bool IsAnimating { get; private set; }
 		public void StartAnimating() => IsAnimating = true;
 		public void StopAnimating() => IsAnimating = false;
@@ -259,9 +241,7 @@ namespace UIKit
 		public UIColor TextColor { get; set; } = UIColor.Black;
 		public UITextAlignment TextAlignment { get; set; }
 		public bool SecureTextEntry { get; set; }
-		public bool Editable { get; set; } = true;
 		public UIKeyboardType KeyboardType { get; set; }
-		public UIEdgeInsets TextContainerInset { get; set; }
 		public UITextContentType TextContentType { get; private set; }
 		public void SetTextContentType(UITextContentType type) => TextContentType = type;
 		public IUITextViewDelegate Delegate { get; set; }
@@ -290,7 +270,6 @@ namespace UIKit
 		}
 	}
 
-	public enum UIScrollViewIndicatorStyle { Default, Black, White }
 
 	/// <summary>A scroll view: the content offset is the bounds' origin, so subviews move under it.
 	/// The finger's part of a drag is Drag(offset), which moves the offset and raises UIKit's events.</summary>
@@ -308,12 +287,8 @@ namespace UIKit
 		public bool ScrollEnabled { get; set; } = true;
 		public bool PagingEnabled { get; set; }
 		public bool Bounces { get; set; } = true;
-		public bool AlwaysBounceVertical { get; set; }
-		public bool AlwaysBounceHorizontal { get; set; }
 		public bool ShowsHorizontalScrollIndicator { get; set; } = true;
 		public bool ShowsVerticalScrollIndicator { get; set; } = true;
-		public bool DelaysContentTouches { get; set; } = true;
-		public bool CanCancelContentTouches { get; set; } = true;
 		public bool Dragging { get; private set; }
 		public bool Decelerating { get; private set; }
 		public event EventHandler Scrolled;
@@ -374,9 +349,6 @@ namespace UIKit
 		public UIPageControl(CGRect frame) : base(frame) { }
 		public nint Pages { get; set; }
 		public nint CurrentPage { get; set; }
-		public bool HidesForSinglePage { get; set; }
-		public UIColor PageIndicatorTintColor { get; set; }
-		public UIColor CurrentPageIndicatorTintColor { get; set; }
 	}
 
 	public partial class UISlider : UIControl
@@ -390,17 +362,8 @@ namespace UIKit
 		public void SetValue(float value, bool animated) => Value = value;
 		public UIColor MinimumTrackTintColor { get; set; }
 		public UIColor MaximumTrackTintColor { get; set; }
-		public UIColor ThumbTintColor { get; set; }
 		readonly Dictionary<UIControlState, UIImage> thumbImages = new Dictionary<UIControlState, UIImage>();
 		public void SetThumbImage(UIImage image, UIControlState forState) => thumbImages[forState] = image;
-		public UIImage ThumbImage(UIControlState state) => thumbImages.TryGetValue(state, out var i) ? i : null;
-		public bool Continuous { get; set; } = true;
-		/// <summary>The finger moves the thumb: the value changes and ValueChanged fires.</summary>
-		public void SlideTo(float value)
-		{
-			Value = value;
-			SendActionForControlEvents(UIControlEvent.ValueChanged);
-		}
 	}
 
 	public enum UIDatePickerMode { Time, Date, DateAndTime, CountDownTimer }
@@ -410,10 +373,6 @@ namespace UIKit
 		public UIDatePicker(CGRect frame) : base(frame) { }
 		public UIDatePickerMode Mode { get; set; } = UIDatePickerMode.DateAndTime;
 		public NSDate Date { get; set; } = NSDate.Now;
-		public NSDate MinimumDate { get; set; }
-		public NSDate MaximumDate { get; set; }
-		public NSLocale Locale { get; set; }
-		public void SetDate(NSDate date, bool animated) => Date = date;
 		/// <summary>The finger turns the wheels to a date: the date changes and ValueChanged fires.</summary>
 		public void Choose(NSDate date) { Date = date; SendActionForControlEvents(UIControlEvent.ValueChanged); }
 	}
@@ -426,7 +385,6 @@ namespace UIKit
 		public UIActivityIndicatorView(UIActivityIndicatorViewStyle style) { ActivityIndicatorViewStyle = style; }
 		public UIActivityIndicatorViewStyle ActivityIndicatorViewStyle { get; set; }
 		public UIColor Color { get; set; }
-		public bool HidesWhenStopped { get; set; } = true;
 		public bool IsAnimating { get; private set; }
 		public void StartAnimating() => IsAnimating = true;
 		public void StopAnimating() => IsAnimating = false;
@@ -444,7 +402,6 @@ namespace UIKit
 		public UIView View { get; internal set; }
 		public UIGestureRecognizerState State { get; private set; }
 		public bool Enabled { get; set; } = true;
-		public bool CancelsTouchesInView { get; set; } = true;
 		CGPoint location;
 		public CGPoint LocationInView(UIView view) => View == null ? location : View.ConvertPointToView(location, view);
 		public void Recognize(UIGestureRecognizerState state, CGPoint pointInView)
@@ -460,7 +417,6 @@ namespace UIKit
 	{
 		public UITapGestureRecognizer(Action action) : base(_ => action()) { }
 		public UITapGestureRecognizer(Action<UITapGestureRecognizer> action) : base(g => action((UITapGestureRecognizer)g)) { }
-		public nuint NumberOfTapsRequired { get; set; } = 1;
 	}
 
 	public partial class UILongPressGestureRecognizer : UIGestureRecognizer
@@ -481,18 +437,6 @@ namespace UIKit
 		public CGPath CGPath { get; } = new CGPath();
 		public static UIBezierPath FromRoundedRect(CGRect rect, UIRectCorner corners, CGSize radii) => new UIBezierPath { Bounds = rect };
 		public static UIBezierPath FromRoundedRect(CGRect rect, nfloat cornerRadius) => new UIBezierPath { Bounds = rect };
-		public static UIBezierPath FromRect(CGRect rect) => new UIBezierPath { Bounds = rect };
 		public void AddClip() { }
-		public void Fill() { }
-		public void Stroke() { }
-	}
-}
-
-namespace Foundation
-{
-	public partial class NSLocale : NSObject
-	{
-		public NSLocale(string identifier) { Identifier = identifier; }
-		public string Identifier { get; }
 	}
 }

@@ -20,14 +20,10 @@ namespace UIKit
 	public partial class UIImagePickerController : UINavigationController
 	{
 		public static readonly NSString OriginalImage = new NSString("UIImagePickerControllerOriginalImage");
-		public static readonly NSString EditedImage = new NSString("UIImagePickerControllerEditedImage");
 		/// <summary>The device's cameras; a host may take them away.</summary>
 		public static bool HasCamera = true;
-		public static bool IsSourceTypeAvailable(UIImagePickerControllerSourceType sourceType) => sourceType != UIImagePickerControllerSourceType.Camera || HasCamera;
 		public static bool IsCameraDeviceAvailable(UIImagePickerControllerCameraDevice cameraDevice) => HasCamera;
 		public UIImagePickerControllerSourceType SourceType { get; set; }
-		public UIImagePickerControllerCameraDevice CameraDevice { get; set; }
-		public bool AllowsEditing { get; set; }
 		public UIImagePickerControllerDelegate Delegate { get; set; }
 		public event EventHandler<UIImagePickerMediaPickedEventArgs> FinishedPickingMedia;
 		public event EventHandler Canceled;
@@ -85,10 +81,8 @@ namespace UIKit
 		public string Title { get; set; }
 		public string Message { get; set; }
 		public nint CancelButtonIndex { get; set; } = -1;
-		public nint ButtonCount => buttons.Count;
 		public bool Visible { get; private set; }
 		public nint AddButton(string title) { buttons.Add(title); return buttons.Count - 1; }
-		public string ButtonTitle(nint index) => buttons[(int)index];
 		public event EventHandler<UIButtonEventArgs> Clicked;
 		public event EventHandler<UIButtonEventArgs> Dismissed;
 		/// <summary>The alert shows on the key window, above everything.</summary>

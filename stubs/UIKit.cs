@@ -80,13 +80,10 @@ namespace UIKit
 		public nfloat Alpha { get; set; } = 1;
 		public nint Tag { get; set; }
 		public virtual UIColor BackgroundColor { get; set; }
-		public UIColor TintColor { get; set; }
 		public bool UserInteractionEnabled { get; set; } = true;
-		public bool MultipleTouchEnabled { get; set; }
 		public bool ClipsToBounds { get => Layer.MasksToBounds; set => Layer.MasksToBounds = value; }
 		public CGAffineTransform Transform { get; set; } = CGAffineTransform.MakeIdentity();
 		public UIViewAutoresizing AutoresizingMask { get; set; }
-		public UIViewContentMode ContentMode { get; set; }
 		public UIGestureRecognizer[] GestureRecognizers => gestureRecognizers.ToArray();
 
 		public virtual void AddSubview(UIView view)
@@ -104,8 +101,6 @@ namespace UIKit
 			view.Superview = this;
 			view.MovedToSuperview();
 		}
-		public void InsertSubviewBelow(UIView view, UIView siblingSubview) => InsertSubview(view, Math.Max(0, subviews.IndexOf(siblingSubview)));
-		public void InsertSubviewAbove(UIView view, UIView siblingSubview) => InsertSubview(view, subviews.IndexOf(siblingSubview) + 1);
 		public void BringSubviewToFront(UIView view)
 		{
 			if (subviews.Remove(view)) subviews.Add(view);
@@ -125,29 +120,9 @@ namespace UIKit
 		public virtual void MovedToSuperview() { }
 		public virtual void LayoutSubviews() { }
 		public void SetNeedsLayout() { }
-		public void LayoutIfNeeded() => LayoutSubviews();
 		public virtual void Draw(CGRect rect) { }
 		public void SetNeedsDisplay() { }
-		public virtual void SizeToFit() { }
-		public bool EndEditing(bool force)
-		{
-			if (firstResponder is UIView v && (v == this || v.IsDescendantOfView(this))) return v.ResignFirstResponder();
-			return true;
-		}
-		public bool IsDescendantOfView(UIView view)
-		{
-			for (var v = this; v != null; v = v.Superview) if (v == view) return true;
-			return false;
-		}
-		public UIView ViewWithTag(nint tag)
-		{
-			if (Tag == tag) return this;
-			foreach (var s in subviews) { var found = s.ViewWithTag(tag); if (found != null) return found; }
-			return null;
-		}
-
 		public void AddGestureRecognizer(UIGestureRecognizer recognizer) { gestureRecognizers.Add(recognizer); recognizer.View = this; }
-		public void RemoveGestureRecognizer(UIGestureRecognizer recognizer) { gestureRecognizers.Remove(recognizer); recognizer.View = null; }
 
 		/// <summary>The point in the window's coordinates: frames and bounds origins (scroll offsets) summed up the chain.</summary>
 		CGPoint OriginInWindow()
@@ -173,7 +148,6 @@ namespace UIKit
 			? (new Func<CGPoint>(() => { var o = OriginInWindow(); return new CGPoint(point.X - o.X, point.Y - o.Y); }))()
 			: fromView.ConvertPointToView(point, this);
 		public CGRect ConvertRectToView(CGRect rect, UIView toView) => new CGRect(ConvertPointToView(rect.Location, toView), rect.Size);
-		public CGRect ConvertRectFromView(CGRect rect, UIView fromView) => new CGRect(ConvertPointFromView(rect.Location, fromView), rect.Size);
 
 		public virtual bool PointInside(CGPoint point, UIEvent uievent) => Bounds.Contains(point);
 		/// <summary>As iOS: hidden, transparent or non-interactive views are skipped; front subviews first.</summary>
@@ -213,7 +187,6 @@ namespace UIKit
 	}
 
 	public delegate void UICompletionHandler(bool finished);
-	public enum UIViewContentMode { ScaleToFill, ScaleAspectFit, ScaleAspectFill, Redraw, Center }
 
 	public partial class UITouch : NSObject
 	{
@@ -222,9 +195,7 @@ namespace UIKit
 		public UIWindow Window { get; }
 		public CGPoint WindowPoint { get; internal set; }
 		public UITouchPhase Phase { get; internal set; }
-		public nint TapCount { get; } = 1;
 		public CGPoint LocationInView(UIView view) => view == null ? WindowPoint : view.ConvertPointFromView(WindowPoint, null);
-		public CGPoint PreviousLocationInView(UIView view) => LocationInView(view);
 	}
 	public enum UITouchPhase { Began, Moved, Stationary, Ended, Cancelled }
 	public partial class UIEvent : NSObject { }
@@ -324,7 +295,6 @@ namespace UIKit
 		public UIWindow KeyWindow { get; set; }
 		public UIStatusBarStyle StatusBarStyle { get; set; }
 		public UIApplicationState ApplicationState { get; set; } = UIApplicationState.Active;
-		public bool IdleTimerDisabled { get; set; }
 		public UIUserNotificationSettings CurrentUserNotificationSettings { get; private set; }
 		public UIRemoteNotificationType EnabledRemoteNotificationTypes { get; private set; }
 		public bool IsRegisteredForRemoteNotifications { get; private set; }
@@ -380,11 +350,8 @@ namespace UIKit
 			}
 			set => view = value;
 		}
-		public bool IsViewLoaded => view != null;
 		public virtual void LoadView() { view = new UIView(UIScreen.MainScreen.Bounds); }
 		public virtual void ViewDidLoad() { }
-		public virtual void ViewWillAppear(bool animated) { }
-		public virtual void ViewDidAppear(bool animated) { }
 		public string Title { get; set; }
 		public UIModalTransitionStyle ModalTransitionStyle { get; set; }
 		public UIViewController PresentedViewController { get; private set; }
@@ -417,14 +384,6 @@ namespace UIKit
 		public UIViewController TopViewController => stack.LastOrDefault();
 		public UIViewController VisibleViewController => PresentedViewController ?? TopViewController;
 		public virtual void PushViewController(UIViewController controller, bool animated) { stack.Add(controller); controller.NavigationController = this; }
-		public virtual UIViewController PopViewController(bool animated)
-		{
-			if (stack.Count < 2) return null;
-			var top = stack[stack.Count - 1];
-			stack.RemoveAt(stack.Count - 1);
-			top.NavigationController = null;
-			return top;
-		}
 	}
 
 	public partial class UITabBarController : UIViewController

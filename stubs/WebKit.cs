@@ -35,7 +35,6 @@ namespace WebKit
 	{
 		internal readonly Dictionary<string, IWKScriptMessageHandler> Handlers = new Dictionary<string, IWKScriptMessageHandler>();
 		public void AddScriptMessageHandler(IWKScriptMessageHandler scriptMessageHandler, string name) => Handlers[name] = scriptMessageHandler;
-		public void RemoveScriptMessageHandler(string name) => Handlers.Remove(name);
 	}
 
 	public partial class WKWebViewConfiguration : NSObject
