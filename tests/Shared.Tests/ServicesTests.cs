@@ -197,6 +197,20 @@ namespace Shared.Tests
 		}
 
 		[Fact]
+		public void SmartLinkWithNoModuleAnsweringTimesOutAfter30Seconds()
+		{
+			var got = new List<string>();
+			CaptiveNetwork.JoinedSsid = "Home";
+			WiimuUPnP.Start("pw", s => { lock (got) got.Add(s); });
+			CaptiveNetwork.JoinedSsid = null;
+			Thread.Sleep(28000);
+			lock (got) Assert.Empty(got);
+			for (int i = 0; i < 50 && got.Count == 0; i++) Thread.Sleep(100);
+			lock (got) Assert.Equal(new[] { "TimeOut" }, got);
+			Assert.False(WiimuSmartlink.SharedInstance.Provisioning);
+		}
+
+		[Fact]
 		public void SmartLinkWithoutAJoinedNetworkDoesNotStart()
 		{
 			CaptiveNetwork.JoinedSsid = null;
