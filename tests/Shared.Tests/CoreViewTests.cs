@@ -121,7 +121,7 @@ namespace Shared.Tests
 		{
 			TestApp.Start();
 			var file = System.IO.Path.GetTempFileName();
-			using (var bitmap = new System.Drawing.Bitmap(4, 2)) bitmap.Save(file, System.Drawing.Imaging.ImageFormat.Png);
+			System.IO.File.WriteAllBytes(file, TestApp.Png(4, 2, (g, b) => { }));
 			var view = Add(0, 0, 10, 10);
 			view.BackgroundImagePath = file;
 			var background = (UIImageView)view.RealView.Subviews[0];

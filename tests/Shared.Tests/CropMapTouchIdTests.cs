@@ -16,19 +16,12 @@ namespace Shared.Tests
 		static UIImagePickerController Picker() => (UIImagePickerController)TestApp.Window.RootViewController.PresentedViewController;
 
 		/// <summary>A 200x200 photo: red, with a blue band over rows 0-39 and a green one over rows 160-199.</summary>
-		static UIImage Photo()
+		static UIImage Photo() => UIImage.LoadFromData(NSData.FromArray(TestApp.Png(200, 200, (g, b) =>
 		{
-			using (var bitmap = new Bitmap(200, 200))
-			using (var g = Graphics.FromImage(bitmap))
-			using (var stream = new MemoryStream())
-			{
-				g.Clear(System.Drawing.Color.Red);
-				g.FillRectangle(Brushes.Blue, 0, 0, 200, 40);
-				g.FillRectangle(Brushes.Lime, 0, 160, 200, 40);
-				bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
-				return UIImage.LoadFromData(new NSData(stream.ToArray()));
-			}
-		}
+			g.Clear(System.Drawing.Color.Red);
+			g.FillRectangle(Brushes.Blue, 0, 0, 200, 40);
+			g.FillRectangle(Brushes.Lime, 0, 160, 200, 40);
+		})));
 
 		[Fact]
 		public void SelectPictureSavesTheCentredCropAtOutputHeight()

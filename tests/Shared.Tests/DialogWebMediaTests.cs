@@ -183,19 +183,12 @@ namespace Shared.Tests
 		}
 
 		/// <summary>A camera's 400x300 photo of a portrait scene, stored turned left: a green band over rows 0-99, blue left half and red right half below.</summary>
-		static UIImage CameraPhoto()
+		static UIImage CameraPhoto() => new UIImage(UIImage.LoadFromData(NSData.FromArray(TestApp.Png(400, 300, (g, b) =>
 		{
-			using (var bitmap = new Bitmap(400, 300))
-			using (var g = Graphics.FromImage(bitmap))
-			using (var stream = new MemoryStream())
-			{
-				g.Clear(System.Drawing.Color.Red);
-				g.FillRectangle(Brushes.Blue, 0, 0, 200, 300);
-				g.FillRectangle(Brushes.Lime, 0, 0, 400, 100);
-				bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
-				return new UIImage(UIImage.LoadFromData(new NSData(stream.ToArray())).CGImage, 1, UIImageOrientation.Right);
-			}
-		}
+			g.Clear(System.Drawing.Color.Red);
+			g.FillRectangle(Brushes.Blue, 0, 0, 200, 300);
+			g.FillRectangle(Brushes.Lime, 0, 0, 400, 100);
+		}))).CGImage, 1, UIImageOrientation.Right);
 
 		static char Hue(UIColor c)
 		{

@@ -22,13 +22,12 @@ namespace Shared.Tests
 		static string Png(int w, int h, Color left, Color right)
 		{
 			var path = Path.Combine(Path.GetTempPath(), $"input-{w}x{h}-{left.Name}-{right.Name}.png");
-			using (var bitmap = new Bitmap(w, h))
+			File.WriteAllBytes(path, TestApp.Png(w, h, (g, bitmap) =>
 			{
 				for (int x = 0; x < w; x++)
 					for (int y = 0; y < h; y++)
 						bitmap.SetPixel(x, y, x < w / 2 ? left : right);
-				bitmap.Save(path, ImageFormat.Png);
-			}
+			}));
 			return path;
 		}
 

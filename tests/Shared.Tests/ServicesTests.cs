@@ -284,19 +284,14 @@ namespace Shared.Tests
 		}
 
 		/// <summary>A 3x2 PNG, white but for corner at top left, green at top right and blue at bottom left.</summary>
-		static byte[] Png(System.Drawing.Color corner)
+		static byte[] Png(System.Drawing.Color corner) => TestApp.Png(3, 2, (g, bitmap) =>
 		{
-			using (var bitmap = new Bitmap(3, 2))
-			using (var stream = new MemoryStream())
-			{
-				using (var g = Graphics.FromImage(bitmap)) g.Clear(System.Drawing.Color.White);
-				bitmap.SetPixel(0, 0, corner);
-				bitmap.SetPixel(2, 0, System.Drawing.Color.Lime);
-				bitmap.SetPixel(0, 1, System.Drawing.Color.Blue);
-				bitmap.Save(stream, ImageFormat.Png);
-				return stream.ToArray();
-			}
-		}
+			g.Clear(System.Drawing.Color.White);
+			g.Flush();
+			bitmap.SetPixel(0, 0, corner);
+			bitmap.SetPixel(2, 0, System.Drawing.Color.Lime);
+			bitmap.SetPixel(0, 1, System.Drawing.Color.Blue);
+		});
 
 		static string Rgb(UIImage image, int x, int y)
 		{

@@ -1,3 +1,6 @@
+using System;
+using System.Drawing;
+using System.IO;
 using CoreGraphics;
 using UIKit;
 using Xunit;
@@ -20,6 +23,18 @@ namespace Shared.Tests
 			UIApplication.SharedApplication.Delegate = appDelegate;
 			appDelegate.setRENVETORootViewController();
 			return Window;
+		}
+
+		/// <summary>A w by h PNG, drawn by the test.</summary>
+		public static byte[] Png(int w, int h, Action<Graphics, Bitmap> draw)
+		{
+			using (var bitmap = new Bitmap(w, h))
+			using (var stream = new MemoryStream())
+			{
+				using (var g = Graphics.FromImage(bitmap)) draw(g, bitmap);
+				bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+				return stream.ToArray();
+			}
 		}
 
 		/// <summary>A finger's tap at a point of the screen.</summary>
