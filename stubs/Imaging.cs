@@ -88,10 +88,9 @@ namespace CoreGraphics
 			{
 				attributes.SetWrapMode(WrapMode.TileFlipXY);
 				// The CTM maps the corners here: libgdiplus misplaces an image drawn to points under a world transform.
-				var p = new PointF[] { destination[0], destination[1], destination[2] };
-				ctm.TransformPoints(p);
+				ctm.TransformPoints(destination);
 				g.ResetTransform();
-				g.DrawImage(image, p, new RectangleF(0, 0, image.Width, image.Height), GraphicsUnit.Pixel, attributes);
+				g.DrawImage(image, destination, new RectangleF(0, 0, image.Width, image.Height), GraphicsUnit.Pixel, attributes);
 			}
 			Flush();
 		}

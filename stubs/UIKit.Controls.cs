@@ -16,6 +16,7 @@ namespace UIKit
 		public UIColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { r = red; g = green; b = blue; a = alpha; }
 		public static UIColor FromRGBA(byte red, byte green, byte blue, byte alpha) => new UIColor(red / 255f, green / 255f, blue / 255f, alpha / 255f);
 		public static UIColor FromRGBA(nfloat red, nfloat green, nfloat blue, nfloat alpha) => new UIColor(red, green, blue, alpha);
+		public static UIColor FromRGBA(int red, int green, int blue, int alpha) => FromRGBA((byte)red, (byte)green, (byte)blue, (byte)alpha);
 		public static UIColor Clear => new UIColor(0, 0, 0, 0);
 		public static UIColor White => new UIColor(1, 1, 1, 1);
 		public static UIColor Black => new UIColor(0, 0, 0, 1);
@@ -64,7 +65,6 @@ namespace UIKit
 	[Flags] public enum UIControlState : ulong { Normal = 0, Highlighted = 1, Disabled = 2, Selected = 4 }
 	public enum UIKeyboardType { Default, AsciiCapable, NumbersAndPunctuation, Url, NumberPad, PhonePad, NamePhonePad, EmailAddress, DecimalPad }
 	public enum UITextContentType { Password, Username }
-	public enum UIButtonType { Custom, System }
 
 	public struct UIEdgeInsets
 	{
@@ -92,7 +92,6 @@ namespace UIKit
 		public UIControl(CGRect frame) : base(frame) { }
 		public virtual bool Enabled { get; set; } = true;
 		public virtual bool Selected { get; set; }
-		public bool Highlighted { get; set; }
 		public UIControlContentHorizontalAlignment HorizontalAlignment { get; set; }
 		public UIControlContentVerticalAlignment VerticalAlignment { get; set; }
 		public event EventHandler TouchUpInside;
@@ -129,7 +128,6 @@ namespace UIKit
 		readonly Dictionary<UIControlState, UIImage> backgroundImages = new Dictionary<UIControlState, UIImage>();
 		public UIButton() { TitleLabel = new UILabel(); }
 		public UIButton(CGRect frame) : base(frame) { TitleLabel = new UILabel(); }
-		public UIButton(UIButtonType type) : this() { }
 		public virtual UILabel TitleLabel { get; }
 		public virtual UILineBreakMode LineBreakMode { get => TitleLabel.LineBreakMode; set => TitleLabel.LineBreakMode = value; }
 		public UIImageView ImageView { get; } = new UIImageView();
@@ -137,27 +135,25 @@ namespace UIKit
 		UIControlState State => !Enabled ? UIControlState.Disabled : Selected ? UIControlState.Selected : UIControlState.Normal;
 		static T ForState<T>(Dictionary<UIControlState, T> map, UIControlState state) where T : class
 			=> map.TryGetValue(state, out var v) ? v : map.TryGetValue(UIControlState.Normal, out v) ? v : null;
-		public void SetTitle(string title, UIControlState forState) { titles[forState] = title; TitleLabel.Text = CurrentTitle; }
+		/// <summary>The label shows the title and colour of the button's current state.</summary>
+		void ShowState() { TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; }
+		public void SetTitle(string title, UIControlState forState) { titles[forState] = title; ShowState(); }
 		public string Title(UIControlState state) => ForState(titles, state);
 		public string CurrentTitle => ForState(titles, State);
-		public void SetTitleColor(UIColor color, UIControlState forState) { titleColors[forState] = color; TitleLabel.TextColor = CurrentTitleColor; }
+		public void SetTitleColor(UIColor color, UIControlState forState) { titleColors[forState] = color; ShowState(); }
 		public UIColor CurrentTitleColor => ForState(titleColors, State) ?? UIColor.White;
 		public void SetBackgroundImage(UIImage image, UIControlState forState) => backgroundImages[forState] = image;
 		public UIImage CurrentBackgroundImage => ForState(backgroundImages, State);
 		public UIFont Font { get => TitleLabel.Font; set => TitleLabel.Font = value; }
-		public override bool Enabled { get => base.Enabled; set { base.Enabled = value; if (TitleLabel != null) { TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; } } }
-		public override bool Selected { get => base.Selected; set { base.Selected = value; TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; } }
+		public override bool Enabled { get => base.Enabled; set { base.Enabled = value; if (TitleLabel != null) ShowState(); } }
+		public override bool Selected { get => base.Selected; set { base.Selected = value; ShowState(); } }
 	}
 
 	public partial class UIImageView : UIView
 	{
 		public UIImageView() { UserInteractionEnabled = false; }
 		public UIImageView(CGRect frame) : base(frame) { UserInteractionEnabled = false; }
-		public UIImageView(UIImage image) : this() { Image = image; if (image != null) Frame = new CGRect(0, 0, image.Size.Width, image.Size.Height); }
 		public virtual UIImage Image { get; set; }
-		public bool IsAnimating { get; private set; }
-		public void StartAnimating() => IsAnimating = true;
-		public void StopAnimating() => IsAnimating = false;
 	}
 
 	/// <summary>Finds and calls the method a delegate exports for an Objective-C selector, as the runtime does.</summary>
@@ -200,7 +196,6 @@ namespace UIKit
 		public void SetTextContentType(UITextContentType type) => TextContentType = type;
 		public UIImage Background { get; set; }
 		public IUITextFieldDelegate Delegate { get; set; }
-		public Func<UITextField, bool> ShouldReturn { get; set; }
 		public override bool BecomeFirstResponder()
 		{
 			if (IsFirstResponder || !Enabled) return IsFirstResponder;
@@ -225,11 +220,7 @@ namespace UIKit
 			SendActionForControlEvents(UIControlEvent.EditingChanged);
 		}
 		/// <summary>The keyboard's Return key: the delegate's textFieldShouldReturn: is asked.</summary>
-		public bool PressReturn()
-		{
-			if (ShouldReturn != null) return ShouldReturn(this);
-			return Selectors.TryInvoke(Delegate, "textFieldShouldReturn:", new object[] { this }, out var r) && (bool)r;
-		}
+		public bool PressReturn() => Selectors.TryInvoke(Delegate, "textFieldShouldReturn:", new object[] { this }, out var r) && (bool)r;
 	}
 
 	public partial class UITextView : UIView
@@ -269,7 +260,6 @@ namespace UIKit
 			Tell("textViewDidChange:");
 		}
 	}
-
 
 	/// <summary>A scroll view: the content offset is the bounds' origin, so subviews move under it.
 	/// The finger's part of a drag is Drag(offset), which moves the offset and raises UIKit's events.</summary>
@@ -397,7 +387,6 @@ namespace UIKit
 	public partial class UIGestureRecognizer : NSObject
 	{
 		readonly Action<UIGestureRecognizer> action;
-		protected UIGestureRecognizer() { }
 		protected UIGestureRecognizer(Action<UIGestureRecognizer> action) { this.action = action; }
 		public UIView View { get; internal set; }
 		public UIGestureRecognizerState State { get; private set; }
@@ -416,19 +405,12 @@ namespace UIKit
 	public partial class UITapGestureRecognizer : UIGestureRecognizer
 	{
 		public UITapGestureRecognizer(Action action) : base(_ => action()) { }
-		public UITapGestureRecognizer(Action<UITapGestureRecognizer> action) : base(g => action((UITapGestureRecognizer)g)) { }
 	}
 
 	public partial class UILongPressGestureRecognizer : UIGestureRecognizer
 	{
-		public UILongPressGestureRecognizer(Action action) : base(_ => action()) { }
 		public UILongPressGestureRecognizer(Action<UILongPressGestureRecognizer> action) : base(g => action((UILongPressGestureRecognizer)g)) { }
 		public double MinimumPressDuration { get; set; } = 0.5;
-	}
-
-	public partial class UIPanGestureRecognizer : UIGestureRecognizer
-	{
-		public UIPanGestureRecognizer(Action<UIPanGestureRecognizer> action) : base(g => action((UIPanGestureRecognizer)g)) { }
 	}
 
 	public partial class UIBezierPath : NSObject

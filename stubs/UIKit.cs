@@ -52,16 +52,7 @@ namespace UIKit
 		public UIView(CGRect frame) : this() { Frame = frame; }
 
 		public CALayer Layer { get; }
-		public virtual CGRect Frame
-		{
-			get => frame;
-			set
-			{
-				var oldSize = frame.Size;
-				frame = value;
-				if (oldSize != value.Size) SetNeedsLayout();
-			}
-		}
+		public virtual CGRect Frame { get => frame; set => frame = value; }
 		public virtual CGRect Bounds
 		{
 			get => new CGRect(boundsOrigin, frame.Size);
@@ -75,7 +66,6 @@ namespace UIKit
 		protected CGPoint BoundsOrigin { get => boundsOrigin; set => boundsOrigin = value; }
 		public UIView Superview { get; private set; }
 		public UIView[] Subviews => subviews.ToArray();
-		public virtual UIWindow Window => this as UIWindow ?? Superview?.Window;
 		public bool Hidden { get; set; }
 		public nfloat Alpha { get; set; } = 1;
 		public nint Tag { get; set; }
@@ -88,11 +78,7 @@ namespace UIKit
 
 		public virtual void AddSubview(UIView view)
 		{
-			if (view == null || view == this) return;
-			view.Superview?.subviews.Remove(view);
-			subviews.Add(view);
-			view.Superview = this;
-			view.MovedToSuperview();
+			if (view != null && view != this) InsertSubview(view, subviews.Count);
 		}
 		public void InsertSubview(UIView view, nint atIndex)
 		{
@@ -118,8 +104,6 @@ namespace UIKit
 			MovedToSuperview();
 		}
 		public virtual void MovedToSuperview() { }
-		public virtual void LayoutSubviews() { }
-		public void SetNeedsLayout() { }
 		public virtual void Draw(CGRect rect) { }
 		public void SetNeedsDisplay() { }
 		public void AddGestureRecognizer(UIGestureRecognizer recognizer) { gestureRecognizers.Add(recognizer); recognizer.View = this; }
@@ -140,13 +124,14 @@ namespace UIKit
 		{
 			var o = OriginInWindow();
 			var w = new CGPoint(point.X + o.X, point.Y + o.Y);
-			if (toView == null) return w;
-			var t = toView.OriginInWindow();
-			return new CGPoint(w.X - t.X, w.Y - t.Y);
+			return toView == null ? w : toView.ConvertPointFromView(w, null);
 		}
-		public CGPoint ConvertPointFromView(CGPoint point, UIView fromView) => fromView == null
-			? (new Func<CGPoint>(() => { var o = OriginInWindow(); return new CGPoint(point.X - o.X, point.Y - o.Y); }))()
-			: fromView.ConvertPointToView(point, this);
+		public CGPoint ConvertPointFromView(CGPoint point, UIView fromView)
+		{
+			if (fromView != null) return fromView.ConvertPointToView(point, this);
+			var o = OriginInWindow();
+			return new CGPoint(point.X - o.X, point.Y - o.Y);
+		}
 		public CGRect ConvertRectToView(CGRect rect, UIView toView) => new CGRect(ConvertPointToView(rect.Location, toView), rect.Size);
 
 		public virtual bool PointInside(CGPoint point, UIEvent uievent) => Bounds.Contains(point);
@@ -190,11 +175,7 @@ namespace UIKit
 
 	public partial class UITouch : NSObject
 	{
-		public UITouch(UIView view, CGPoint windowPoint, UITouchPhase phase) { View = view; WindowPoint = windowPoint; Phase = phase; Window = view?.Window; }
-		public UIView View { get; }
-		public UIWindow Window { get; }
 		public CGPoint WindowPoint { get; internal set; }
-		public UITouchPhase Phase { get; internal set; }
 		public CGPoint LocationInView(UIView view) => view == null ? WindowPoint : view.ConvertPointFromView(WindowPoint, null);
 	}
 	public enum UITouchPhase { Began, Moved, Stationary, Ended, Cancelled }
@@ -228,12 +209,11 @@ namespace UIKit
 			if (phase == UITouchPhase.Began || touchedView == null)
 			{
 				touchedView = HitTest(point, new UIEvent());
-				touch = new UITouch(touchedView, point, phase);
+				touch = new UITouch();
 			}
 			var view = touchedView;
 			if (view == null) return null;
 			touch.WindowPoint = point;
-			touch.Phase = phase;
 			var touches = new NSSet(touch);
 			var evt = new UIEvent();
 			switch (phase)
@@ -287,7 +267,7 @@ namespace UIKit
 		public static UIUserNotificationSettings GetSettingsForTypes(UIUserNotificationType types, NSSet categories) => new UIUserNotificationSettings { Types = types };
 	}
 
-	/// <summary>The running app, as iOS holds it. Which URLs can be opened is the host's part (CanOpenUrlScheme).</summary>
+	/// <summary>The running app, as iOS holds it. Which URLs can be opened is the host's part (OpenableSchemes).</summary>
 	public partial class UIApplication : UIResponder
 	{
 		public static UIApplication SharedApplication { get; set; } = new UIApplication();
@@ -296,7 +276,6 @@ namespace UIKit
 		public UIStatusBarStyle StatusBarStyle { get; set; }
 		public UIApplicationState ApplicationState { get; set; } = UIApplicationState.Active;
 		public UIUserNotificationSettings CurrentUserNotificationSettings { get; private set; }
-		public UIRemoteNotificationType EnabledRemoteNotificationTypes { get; private set; }
 		public bool IsRegisteredForRemoteNotifications { get; private set; }
 		public readonly List<string> OpenedUrls = new List<string>();
 		public readonly HashSet<string> OpenableSchemes = new HashSet<string> { "http", "https" };
@@ -314,7 +293,7 @@ namespace UIKit
 		}
 		public void RegisterUserNotificationSettings(UIUserNotificationSettings settings) => CurrentUserNotificationSettings = settings;
 		public void RegisterForRemoteNotifications() => IsRegisteredForRemoteNotifications = true;
-		public void RegisterForRemoteNotificationTypes(UIRemoteNotificationType types) { EnabledRemoteNotificationTypes = types; IsRegisteredForRemoteNotifications = true; }
+		public void RegisterForRemoteNotificationTypes(UIRemoteNotificationType types) => IsRegisteredForRemoteNotifications = true;
 		/// <summary>The push service hands the registered app its device token, as iOS does.</summary>
 		public void DeliverDeviceToken(byte[] token)
 		{

@@ -36,6 +36,7 @@ namespace Shared.IOS.TBL
 		bool offline;
 		string unit;
 		bool tracking;
+		UIColor progressStartColor, progressEndColor;
 
 		public int MProgress { get; private set; }
 
@@ -60,6 +61,12 @@ namespace Shared.IOS.TBL
 
 		public void SetProgressBarUnitSring(string unit) => this.unit = unit;
 		public void SetOffline(bool offline) => this.offline = offline;
+
+		public void SetProgressBarColors(UIColor start, UIColor end)
+		{
+			progressStartColor = start;
+			progressEndColor = end;
+		}
 
 		/// <summary>The share of the range (0 at min, 1 at max) that a finger at this point means.</summary>
 		protected abstract double FractionAt(CGPoint point);
@@ -133,17 +140,13 @@ namespace Shared.IOS.TBL
 	public abstract class RENVETOBaseArcSeekBar : RENVETOBaseSeekBar
 	{
 		int openAngle = 90;
-		UIColor progressStartColor, progressEndColor;
 
 		public nfloat MProgressCurrentValue => MProgress;
+		public int MArcWidth { get; set; }
+		public UIColor MArcBackBarColor { get; set; }
+		public void SetProgressBarColor(UIColor color) => SetProgressBarColors(color, color);
 
 		public void SetOpenAngle(int angle) => openAngle = angle;
-
-		public void SetProgressBarColors(UIColor start, UIColor end)
-		{
-			progressStartColor = start;
-			progressEndColor = end;
-		}
 
 		protected override double FractionAt(CGPoint point)
 		{
@@ -156,26 +159,20 @@ namespace Shared.IOS.TBL
 
 	public class RENVETOArcSeekbar : RENVETOBaseArcSeekBar
 	{
-		public int MArcWidth { get; set; }
-		public UIColor MArcBackBarColor { get; set; }
 		public UIColor MThumbColor { get; set; }
 		public RENVETOThumbMode MThumbMode { get; set; }
 		public int MThumbWidth { get; set; }
 		public void InitWithFrameArc(CGRect rect) => InitWithFrameSeekBar(rect);
-		public void SetProgressBarColor(UIColor color) => SetProgressBarColors(color, color);
 	}
 
 	public class RENVETOArcScaleSeekBar : RENVETOBaseArcSeekBar { }
 
 	public class RENVETODiyArcSeekbar : RENVETOBaseArcSeekBar
 	{
-		public int MArcWidth { get; set; }
-		public UIColor MArcBackBarColor { get; set; }
 		int seekBarPadding, thumbWidth;
 		bool thumbShow = true;
 		UIImage thumbImage;
 		UIColor offlineColor;
-		public void SetProgressBarColor(UIColor color) => SetProgressBarColors(color, color);
 		public void SetArcWidth(int width) => MArcWidth = width;
 		public void SetSeekBarPadding(int padding) => seekBarPadding = padding;
 		public void SetThumbImgBtnWidth(int width) => thumbWidth = width;
@@ -210,12 +207,10 @@ namespace Shared.IOS.TBL
 		public UIColor MWaveBorderColor { get; set; }
 		public int MCornerRadius { get; set; }
 		int borderWidth, wavePadding;
-		UIColor startColor, endColor;
 		public RENVETOWaveSeekbar() : base(true) { }
 		public void InitWithFrameWaveSeekBar(CGRect rect) => InitWithFrameSeekBar(rect);
 		public void SetBorderWidth(int width) => borderWidth = width;
 		public void SetWavePadding(int padding) => wavePadding = padding;
-		public void SetProgressBarColors(UIColor start, UIColor end) { startColor = start; endColor = end; }
 	}
 
 	public class RENVETOOnWaveSeekbar : RENVETOLinearSeekBar
@@ -225,10 +220,9 @@ namespace Shared.IOS.TBL
 		public UIColor ThumbBtnColor { get; set; }
 		public UIColor MWaveBackgroundColor { get; set; }
 		bool thumbShow;
-		UIColor startColor, endColor, offlineColor;
+		UIColor offlineColor;
 		public RENVETOOnWaveSeekbar() : base(true) { }
 		public void InitWithFrameWaveSeekBar(CGRect rect) => InitWithFrameSeekBar(rect);
-		public void SetProgressBarColors(UIColor start, UIColor end) { startColor = start; endColor = end; }
 		public void SetOfflineProgressBarColor(UIColor color) => offlineColor = color;
 		public void SetThumbBtnShow(bool show) => thumbShow = show;
 	}
