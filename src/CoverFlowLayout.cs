@@ -206,7 +206,6 @@ namespace Shared
                         this.CoverFlowLayout.PageIndex = pageIndex1;
                         RENVETOUtils.WriteLine($"pageIndex-------{pageIndex1}");
                         this.CoverFlowLayout.iosUIPageControl.CurrentPage = pageIndex1;
-                        // PageChange is not raised here again: the PageIndex setter above already raised it.
                     }
                     
                 };

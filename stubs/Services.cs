@@ -1,7 +1,8 @@
 // Stand-in for iOS's UserNotifications, NetworkExtension (hotspot configuration), SystemConfiguration
 // (reachability and the joined Wi-Fi network), MediaPlayer (the system volume view)
 // and Xamarin.Essentials' DeviceInfo. The device's state is set by the host (the
-// network joined, what the Wi-Fi join answers, the device model); the rest keeps its state.
+// network joined, the device model) and its answer to a Wi-Fi join is played by a call
+// (Answers); the rest keeps its state.
 using System;
 using System.Collections.Generic;
 using CoreGraphics;
@@ -28,13 +29,18 @@ namespace NetworkExtension
 	public partial class NEHotspotConfigurationManager : NSObject
 	{
 		public static NEHotspotConfigurationManager SharedManager { get; } = new NEHotspotConfigurationManager();
-		/// <summary>The device's answer to the next join: null for success, else the error.</summary>
-		public Func<NEHotspotConfiguration, NSError> Answer = c => null;
+		Action<NSError> pending;
 		public NEHotspotConfiguration LastConfiguration { get; private set; }
 		public void ApplyConfiguration(NEHotspotConfiguration configuration, Action<NSError> completionHandler)
 		{
 			LastConfiguration = configuration;
-			var error = Answer(configuration);
+			pending = completionHandler;
+		}
+		/// <summary>The device answers the join asked last, on another thread: null for success, else the error.</summary>
+		public void Answers(NSError error)
+		{
+			var completionHandler = pending;
+			pending = null;
 			System.Threading.Tasks.Task.Run(() => completionHandler?.Invoke(error));
 		}
 	}

@@ -2,7 +2,6 @@ using System;
 using System.Collections.Generic;
 using System.Net;
 using System.Net.Sockets;
-using System.Threading;
 using CoreLocation;
 using Foundation;
 using Shared.Net;
@@ -55,15 +54,7 @@ namespace Shared.Tests
 			CLLocationManager.SimulateLocation(22.6, 114.2);
 			Assert.Equal(new[] { "launched", "location 114.1" }, events);
 			Assert.Same(BaseViewController.Instance.View, Application.RootFrameLayout);
-			using (var client = new TcpClient())
-			{
-				for (int i = 0; i < 50 && !client.Connected; i++)
-				{
-					try { client.Connect(new NetWiFi().IpAddress, com.renveto.on.Server.Port); }
-					catch (SocketException) { Thread.Sleep(100); }
-				}
-				Assert.True(client.Connected);
-			}
+			Assert.True(TestApp.WaitForServer(new NetWiFi().IpAddress.ToString(), com.renveto.on.Server.Port));
 			com.renveto.on.Server.Stop();
 		}
 

@@ -101,12 +101,10 @@ namespace Shared.Tests
 		public void WifiJoinBuildsOpenOrProtectedConfigurationAndTakesAlreadyAssociatedAsJoined()
 		{
 			var manager = NEHotspotConfigurationManager.SharedManager;
-			Assert.True(Join("Home", "password1"));
+			Assert.True(Join("Home", "password1", null));
 			Assert.Equal(("Home", "password1", false), (manager.LastConfiguration.Ssid, manager.LastConfiguration.Passphrase, manager.LastConfiguration.IsWep));
-			manager.Answer = c => new NSError("already associated.");
-			Assert.True(Join("Cafe", ""));
+			Assert.True(Join("Cafe", "", new NSError("already associated.")));
 			Assert.Null(manager.LastConfiguration.Passphrase);
-			manager.Answer = c => null;
 		}
 
 		[Fact]
@@ -191,9 +189,7 @@ namespace Shared.Tests
 		[Fact]
 		public void RefusedWifiJoinReportsFalse()
 		{
-			NEHotspotConfigurationManager.SharedManager.Answer = c => new NSError("invalid passphrase");
-			Assert.False(Join("Home", "bad"));
-			NEHotspotConfigurationManager.SharedManager.Answer = c => null;
+			Assert.False(Join("Home", "bad", new NSError("invalid passphrase")));
 		}
 
 		[Fact]
@@ -235,18 +231,21 @@ namespace Shared.Tests
 			return done();
 		}
 
-		/// <summary>Gets a url, retrying while the server is still starting.</summary>
+		/// <summary>Gets a url once its server, which starts on a pool thread, accepts connections.</summary>
 		static byte[] Get(string url)
 		{
-			for (int i = 0; ; i++)
-				try { return new WebClient().DownloadData(url); }
-				catch (WebException e) when (e.Status == WebExceptionStatus.ConnectFailure && i < 100) { Thread.Sleep(50); }
+			var uri = new Uri(url);
+			Assert.True(TestApp.WaitForServer(uri.Host, uri.Port));
+			return new WebClient().DownloadData(url);
 		}
 
-		static bool Join(string ssid, string password)
+		/// <summary>Asks to join a network; the device answers with error (null for success).</summary>
+		static bool Join(string ssid, string password, NSError error)
 		{
 			var joined = new TaskCompletionSource<bool>();
 			WifiUtil.Instance.ConnectToWifi(ok => joined.SetResult(ok), ssid, password);
+			Assert.False(joined.Task.IsCompleted);
+			NEHotspotConfigurationManager.SharedManager.Answers(error);
 			Assert.True(joined.Task.Wait(5000));
 			return joined.Task.Result;
 		}

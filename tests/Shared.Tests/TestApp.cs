@@ -1,6 +1,8 @@
 using System;
 using System.Drawing;
 using System.IO;
+using System.Net.Sockets;
+using System.Threading;
 using CoreGraphics;
 using UIKit;
 using Xunit;
@@ -34,6 +36,20 @@ namespace Shared.Tests
 				using (var g = Graphics.FromImage(bitmap)) draw(g, bitmap);
 				bitmap.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
 				return stream.ToArray();
+			}
+		}
+
+		/// <summary>Waits up to 5 s for a server, started on a pool thread, to accept connections at host:port.</summary>
+		public static bool WaitForServer(string host, int port)
+		{
+			using (var client = new TcpClient())
+			{
+				for (int i = 0; i < 50 && !client.Connected; i++)
+				{
+					try { client.Connect(host, port); }
+					catch (SocketException) { Thread.Sleep(100); }
+				}
+				return client.Connected;
 			}
 		}
 
