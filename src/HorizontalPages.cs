@@ -515,6 +515,8 @@ namespace Shared
 				if (!IsCanRefresh) {
 					return;
 				}
+				RefreshScrollWidth ();
+				ReLocation ();
 			} 
 		}
 		public override int Height { 

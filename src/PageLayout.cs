@@ -104,10 +104,10 @@ namespace Shared
             {
                 return;
             }
-            for (int i = 1; i < iosUIScrolView.Subviews.Length; i++)
+            for (int i = 0; i < iosUIScrolView.Subviews.Length; i++)
             {
                 CGRect rect = iosUIScrolView.Subviews[i].Frame;
-                rect.X = iosUIScrolView.Subviews[i - 1].Frame.Right;
+                rect.X = i == 0 ? 0 : iosUIScrolView.Subviews[i - 1].Frame.Right;
                 iosUIScrolView.Subviews[i].Frame = rect;
             }
             iosUIScrolView.ContentSize = new CGSize(iosUIScrolView.Subviews[iosUIScrolView.Subviews.Length - 1].Frame.Right, iosUIScrolView.Frame.Height);

@@ -171,7 +171,13 @@ namespace Shared
 
             public override void OnSelectItem(nint mSelectIndex)
             {
+                _UICoverFlowView.pageIndex = (int)mSelectIndex;
                 _UICoverFlowView.OnSelectChangeEvent?.Invoke((int)mSelectIndex);
+            }
+
+            public override void OnClickItem(nint mClickIndex)
+            {
+                _UICoverFlowView.OnCoverFlowViewClickEvent?.Invoke((int)mClickIndex);
             }
         }
 

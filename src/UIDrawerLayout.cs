@@ -109,6 +109,16 @@ namespace Shared
             }
             LeftViewRemoveAllViews();
             view.Parent = this;
+            view.Refresh();
+            addParentToAllSubViews(view);
+            if (view is ViewGroup)
+            {
+                var group = view as ViewGroup;
+                for (int i = 0; i < group.ChildrenCount; i++)
+                {
+                    group.GetChildren(i).Refresh();
+                }
+            }
             leftChildView = view;
             CoreGraphics.CGRect leftChildViewframe = leftView.Frame;
             leftChildViewframe.X = 0;
@@ -314,6 +324,7 @@ namespace Shared
                 case EventActions.Down:
                     mLastX = point.X;
                     mLastY = point.Y;
+                    deltaX = 0;
                     break;
                 case EventActions.Move:
                     moveWithPoint(point);

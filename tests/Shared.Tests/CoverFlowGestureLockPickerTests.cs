@@ -24,6 +24,8 @@ namespace Shared.Tests
 			var (flow, items) = CoverFlow();
 			var selected = new List<int>();
 			flow.OnSelectChangeEvent = selected.Add;
+			var clicked = new List<int>();
+			flow.OnCoverFlowViewClickEvent = clicked.Add;
 			Assert.Equal(items.Select(v => v.RealView), flow.RealView.Subviews);
 			flow.PageIndex = 1;
 			Assert.Equal(75, (int)items[1].RealView.Frame.X);
@@ -31,6 +33,11 @@ namespace Shared.Tests
 			TestApp.Drag((250, 200), (200, 200), (150, 200));
 			Assert.Equal(new[] { 2 }, selected);
 			Assert.Equal(75, (int)items[2].RealView.Frame.X);
+			Assert.Equal(2, flow.PageIndex);
+			TestApp.Tap(150, 200);
+			TestApp.Tap(50, 200);
+			Assert.Equal(new[] { 2, 1 }, clicked);
+			Assert.Equal(new[] { 2 }, selected);
 		}
 
 		[Fact]

@@ -8,7 +8,9 @@ namespace Shared.Tests
 {
 	public class LayoutTests
 	{
-		static T Add<T>(T layout) where T : View { TestApp.Start(); Application.MainPage.AddChidren(layout); return layout; }
+		/// <summary>Launches before each test, so that layouts are built, as in an app, after launch.</summary>
+		public LayoutTests() { TestApp.Start(); }
+		static T Add<T>(T layout) where T : View { Application.MainPage.AddChidren(layout); return layout; }
 		static FrameLayout Box(int w, int h, int x = 0, int y = 0) => new FrameLayout { Width = w, Height = h, X = x, Y = y };
 		static UIScrollView Scroller(View v) => (UIScrollView)v.RealView;
 		/// <summary>A finger moving the content by (dx, dy), released with or without a fling.</summary>
@@ -131,7 +133,6 @@ namespace Shared.Tests
 		[Fact]
 		public void RowSwipesOpenMenusAndHides()
 		{
-			TestApp.Start();
 			var row = Row(Application.MainPage);
 			int opened = 0;
 			row.OpenMenuAction = () => opened++;
@@ -172,16 +173,20 @@ namespace Shared.Tests
 			Assert.Equal(375, (int)scroller.ContentOffset.X);
 			Assert.Equal("21", changes);
 			Assert.Equal(1, (int)dots.CurrentPage);
+			layout.RemoveAt(0);
+			Assert.Equal(new[] { 0, 375 }, new[] { (int)pages[1].RealView.Frame.X, (int)pages[2].RealView.Frame.X });
+			Assert.Equal(750, (int)scroller.ContentSize.Width);
 		}
 
 		[Fact]
 		public void HorizontalPagesScrollToPageAndSwipe()
 		{
 			var pages = Add(new HorizontalPages { Width = 375, Height = 200 });
-			pages.TCBJ = 20;
-			pages.JMBJ = 30;
 			var boxes = new[] { Box(10, 10), Box(10, 10), Box(10, 10) };
 			foreach (var b in boxes) pages.AddChidren(b);
+			Assert.Equal(375 - 2 * Application.GetRealWidth(100), (int)boxes[0].RealView.Frame.Width);
+			pages.TCBJ = 20;
+			pages.JMBJ = 30;
 			Assert.Equal(new[] { 50, 355, 660 }, Array.ConvertAll(boxes, b => (int)b.RealView.Frame.X));
 			Assert.Equal(275, (int)boxes[1].RealView.Frame.Width);
 			var log = "";
@@ -221,7 +226,12 @@ namespace Shared.Tests
 		{
 			var drawer = Add(new UIDrawerLayout());
 			var menu = Box(100, 100);
+			var button = Box(200, 44);
+			menu.AddChidren(button);
+			menu.BackgroundColor = 0xFF336699;
 			drawer.AddLeftView(menu);
+			Assert.Equal(UIColor.FromRGBA(0x33, 0x66, 0x99, 0xFF), menu.RealView.BackgroundColor);
+			Assert.Equal(375, (int)menu.RealView.Frame.Width);
 			Func<int> menuX = () => (int)menu.RealView.Superview.Frame.X;
 			Assert.Equal(-375, menuX());
 			drawer.OpenLeftMenu();
@@ -234,6 +244,11 @@ namespace Shared.Tests
 			Assert.Equal(-375, menuX());
 			TestApp.Drag((5, 300), (100, 300), (250, 300));
 			Assert.Equal(0, menuX());
+			Assert.Same(button.RealView, TestApp.Tap(150, 22));
+			drawer.CloseLeftMenu();
+			TestApp.Tap(5, 300);
+			Assert.Equal(-375, menuX());
+			drawer.OpenLeftMenu();
 			TestApp.Drag((370, 300), (100, 300));
 			Assert.Equal(-375, menuX());
 			drawer.IsDrawerLockMode = true;
@@ -319,7 +334,6 @@ namespace Shared.Tests
 		[Fact]
 		public void OpeningOneRowClosesTheOthers()
 		{
-			TestApp.Start();
 			var first = Row(Application.MainPage);
 			var second = Row(Application.MainPage);
 			first.OpenRightMenu();

@@ -5,16 +5,20 @@ using UIKit;
 
 namespace Shared.IOS.TBL
 {
-	/// <summary>Told the new index when the user swipes the cover flow to another item.</summary>
+	/// <summary>Told the new index when the user swipes the cover flow to another item, and the index of an item the user taps.</summary>
 	public class SelectItemDelegate : NSObject
 	{
 		public virtual void OnSelectItem(nint mSelectIndex) { }
+		public virtual void OnClickItem(nint mClickIndex)
+		{
+		}
 	}
 
 	/// <summary>
 	/// The given views side by side in order, each half the width and the full height, the selected one
 	/// centred with its neighbours half shown. A finger's horizontal drag past Threshold moves one item
 	/// (left to the next, right to the previous) and tells the delegate; selecting from code tells nobody.
+	/// A touch that moves no further than Threshold is a tap, told to the delegate with the item it lands on.
 	/// </summary>
 	public class RENVETOCoverFlow : UIView
 	{
@@ -63,7 +67,15 @@ namespace Shared.IOS.TBL
 
 		public override void TouchesEnded(NSSet touches, UIEvent evt)
 		{
-			double dx = ((UITouch)touches.AnyObject).LocationInView(this).X - startX;
+			CGPoint point = ((UITouch)touches.AnyObject).LocationInView(this);
+			double dx = point.X - startX;
+			for (int i = 0; i < items.Length; i++)
+			{
+				if (Math.Abs(dx) <= Threshold && items[i].Frame.Contains(point))
+				{
+					Delegate?.OnClickItem(i);
+				}
+			}
 			int next = selectIndex + (dx < -Threshold ? 1 : dx > Threshold ? -1 : 0);
 			if (next == selectIndex || next < 0 || next >= items.Length) return;
 			selectIndex = next;
