@@ -139,6 +139,10 @@ namespace Shared
             {
                 EditText.Instance.Foucs = false;
             }
+            if (EditTextView.Instance != null)
+            {
+                EditTextView.Instance.Foucs = false;
+            }
         }
         #endregion
 

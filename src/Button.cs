@@ -279,6 +279,7 @@ namespace Shared
                             byte a = (byte)((SelectedBackgroundColor / (256 * 256 * 256)) % 256);
 
                             uiView.BackgroundColor = UIColor.FromRGBA(b, g, r, a);
+                            iosButton.SetBackgroundImage(null, UIControlState.Normal);
                         }
                         else
                         {
@@ -290,15 +291,12 @@ namespace Shared
                     }
                     else
                     {
-                        // ImageBytes wins over UnSelectedImagePath and BackgroundColor, and the
-                        // early return also skips reapplying TextColor.
+                        // ImageBytes wins over UnSelectedImagePath and BackgroundColor.
                         if (imageBytes != null)
                         {
                             iosButton.SetBackgroundImage(UIImage.LoadFromData(NSData.FromArray(imageBytes)), UIControlState.Normal);
-                            return;
                         }
-
-                        if (UnSelectedImagePath == null)
+                        else if (UnSelectedImagePath == null)
                         {
                             byte b = (byte)((BackgroundColor / (256 * 256)) % 256);
                             byte g = (byte)((BackgroundColor / (256)) % 256);
@@ -306,6 +304,7 @@ namespace Shared
                             byte a = (byte)((BackgroundColor / (256 * 256 * 256)) % 256);
 
                             uiView.BackgroundColor = UIColor.FromRGBA(b, g, r, a);
+                            iosButton.SetBackgroundImage(null, UIControlState.Normal);
                         }
                         else
                         {

@@ -128,6 +128,7 @@ namespace Shared
             set
             {
                 iosUITextView.Text = value;
+                iosUITextView.placeholderUILabel.Hidden = !string.IsNullOrEmpty(value);
                 // Raised on every programmatic set, even when the value is unchanged.
                 TextChangeEventHandler?.Invoke(this,value);
             }
@@ -291,8 +292,8 @@ namespace Shared
             public void Changed(UITextView textView)
             {
                 EditTextView?.TextChangeEventHandler?.Invoke(EditTextView, Text);
-                // The placeholder is shown only when the text is empty, and only after user edits.
-                // Setting Text in code does not update it.
+                // The placeholder is shown only when the text is empty; the Text setter does the
+                // same for text set in code.
                 if (textView.Text.Length == 0)
                 {
                     placeholderUILabel.Hidden = false;
@@ -301,6 +302,17 @@ namespace Shared
                 {
                     placeholderUILabel.Hidden = true;
                 }
+            }
+
+            [Export("textView:shouldChangeTextInRange:replacementText:")]
+            public bool ShouldChangeText(UITextView textView, NSRange range, string text)
+            {
+                // Return arrives as "\n"; it is still inserted.
+                if (text == "\n")
+                {
+                    EditorEnterAction?.Invoke();
+                }
+                return true;
             }
 
             [Export("textViewDidBeginEditing:")]

@@ -32,13 +32,11 @@ namespace Shared
             iosLoading.Start();
             CurStatus = true;
         }
-        /// <summary>
-        /// Unlike Start(), this does not set CurStatus.
-        /// </summary>
         public void Start(string s)
         {
             Text = s;
             iosLoading.Start();
+            CurStatus = true;
         }
         public void Hide()
         {

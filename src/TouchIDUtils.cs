@@ -64,8 +64,7 @@ namespace Shared
             {
                 mLocalizedReason = "通过Home键验证已有指纹";
             }
-            // Only the four native states below raise the event, and any other state raises
-            // nothing. mError is never forwarded.
+            // Each native state raises its own state. mError is never forwarded.
             RENVETOTouchID.SharedInstance.RENVETO_showTouchIDWithDescribe(descTitle, mLocalizedReason, (mState, mError) =>
             {
                 if (mState == RENVETOTouchIDState.RENVETOTouchIDStateNoNotSupport)
@@ -75,6 +74,10 @@ namespace Shared
                 else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateSuccess)
                 {
                     OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.Success);
+                }
+                else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateFail)
+                {
+                    OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.Fail);
                 }
                 else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateInputPassword)
                 {

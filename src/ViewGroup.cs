@@ -225,9 +225,7 @@ namespace Shared
 		{
 			for (int i = 0; i < viewList.Count; i++)
 			{
-				// Tags are compared by reference, so a boxed value equal to but distinct from the
-				// stored tag does not match.
-				if (viewList[i].Tag == tag)
+				if (Equals(viewList[i].Tag, tag))
 				{
 					viewList[i].RemoveFromParent();
 					i--;

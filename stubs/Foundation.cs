@@ -270,6 +270,12 @@ namespace Foundation
 		}
 	}
 
+	public struct NSRange
+	{
+		public nint Location, Length;
+		public NSRange(nint start, nint len) { Location = start; Length = len; }
+	}
+
 	public enum NSLigatureType { None, Default, All }
 	public enum NSUnderlineStyle { None = 0, Single = 1 }
 	public partial class NSParagraphStyle : NSObject { }

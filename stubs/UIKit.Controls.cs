@@ -251,8 +251,14 @@ namespace UIKit
 			Tell("textViewDidEndEditing:");
 			return true;
 		}
-		/// <summary>The keyboard types text at the end; the delegate hears textViewDidChange:.</summary>
-		public void InsertText(string text) { Text = (Text ?? "") + text; Tell("textViewDidChange:"); }
+		/// <summary>The keyboard types text at the end (Return is "\n"): the delegate is asked textView:shouldChangeTextInRange:replacementText:
+		/// first, and if it allows, the text goes in and it hears textViewDidChange:.</summary>
+		public void InsertText(string text)
+		{
+			if (Selectors.TryInvoke(Delegate, "textView:shouldChangeTextInRange:replacementText:", new object[] { this, new NSRange((Text ?? "").Length, 0), text }, out var allowed) && !(bool)allowed) return;
+			Text = (Text ?? "") + text;
+			Tell("textViewDidChange:");
+		}
 		public virtual void DeleteBackward()
 		{
 			if (string.IsNullOrEmpty(Text)) return;

@@ -92,8 +92,7 @@ namespace Shared.Tests
 			var page = Application.MainPage;
 			var a = Add(0, 0, 10, 10);
 			var b = Add(0, 0, 10, 10);
-			var tag = new object();
-			var tagged = new Button { Tag = tag };
+			var tagged = new Button { Tag = 5 };
 			page.AddChidren(tagged);
 			page.AddChidren(new Button());
 			a.BringToFront();
@@ -103,7 +102,7 @@ namespace Shared.Tests
 			a.AddTag("k", 1);
 			a.AddTag("k", 2);
 			Assert.Equal(2, a.GetTagByKey("k"));
-			page.RemoveViewByTag(tag);
+			page.RemoveViewByTag(5);
 			Assert.Null(tagged.Parent);
 			page.RemoveViewByType(typeof(Button));
 			Assert.Equal(2, page.ChildrenCount);

@@ -118,7 +118,7 @@ namespace Shared.Tests
 		[InlineData(LABiometryType.TouchId, LAStatus.UserFallback, State.InputPassword)]
 		[InlineData(LABiometryType.FaceId, LAStatus.BiometryLockout, State.TouchIDLockout)]
 		[InlineData(LABiometryType.None, null, State.NotSupport)]
-		[InlineData(LABiometryType.TouchId, LAStatus.AuthenticationFailed, null)]
+		[InlineData(LABiometryType.TouchId, LAStatus.AuthenticationFailed, State.Fail)]
 		public void ShowTouchIDErrors(LABiometryType device, LAStatus? answer, State? expected) => Assert.Equal(expected, ShowTouchID(device, answer));
 	}
 }

@@ -92,12 +92,12 @@ namespace Shared.Tests
 			Assert.Equal("Loading......", label.Text);
 			Assert.Equal(UIColor.Red, label.TextColor);
 			Assert.Equal(UIColor.Green, box.BackgroundColor);
-			loading.Start("Saving");
-			Assert.Equal("Saving", loading.Text);
 			loading.Hide();
 			Assert.True(overlay.Hidden);
 			Assert.False(loading.CurStatus);
 			Assert.Same(overlay, Root.Subviews.First());
+			loading.Start("Saving");
+			Assert.Equal(("Saving", true), (loading.Text, loading.CurStatus));
 		}
 
 		[Fact]

@@ -50,15 +50,19 @@ namespace Shared.Tests
 			TestApp.Tap(60, 40);
 			Assert.Equal(1, ups);
 			Assert.Equal(("Hello", UIColor.Red, UIColor.Blue), (native.CurrentTitle, native.CurrentTitleColor, native.BackgroundColor));
-			b.IsSelected = true;
-			Assert.Equal((UIColor.Green, new UIColor(1, 1, 0, 1)), (native.CurrentTitleColor, native.BackgroundColor));
-			b.SelectedImagePath = Png(1, 1, Color.Red, Color.Red);
 			b.UnSelectedImagePath = Png(2, 2, Color.Red, Color.Red);
+			Assert.Equal(2, Width(native.CurrentBackgroundImage));
+			b.IsSelected = true;
+			Assert.Equal((UIColor.Green, new UIColor(1, 1, 0, 1), null), (native.CurrentTitleColor, native.BackgroundColor, native.CurrentBackgroundImage));
+			b.SelectedImagePath = Png(1, 1, Color.Red, Color.Red);
+			b.UnSelectedImagePath = null;
 			Assert.Equal(1, Width(native.CurrentBackgroundImage));
 			b.IsSelected = false;
-			Assert.Equal((2, UIColor.Red), (Width(native.CurrentBackgroundImage), native.CurrentTitleColor));
+			Assert.Equal((null, UIColor.Blue, UIColor.Red), (native.CurrentBackgroundImage, native.BackgroundColor, native.CurrentTitleColor));
 			b.ImageBytes = File.ReadAllBytes(Png(3, 3, Color.Red, Color.Red));
-			Assert.Equal(3, Width(native.CurrentBackgroundImage));
+			b.IsSelected = true;
+			b.IsSelected = false;
+			Assert.Equal((3, UIColor.Red), (Width(native.CurrentBackgroundImage), native.CurrentTitleColor));
 			b.TextSize = 20;
 			b.IsBold = true;
 			Assert.Equal((b.FontNameBold, 20.0), (native.Font.Name, (double)native.Font.PointSize));
@@ -124,14 +128,20 @@ namespace Shared.Tests
 			e.TextChangeEventHandler += (v, text) => log.Add("text " + text);
 			e.FoucsChanged += (v, f) => log.Add("focus " + f.Focus);
 			e.KeyEventAction += (v, key) => log.Add("key " + key);
+			e.EditorEnterAction += v => log.Add("enter");
 			view.BecomeFirstResponder();
 			Assert.Same(e, EditTextView.Instance);
 			view.InsertText("x");
 			Assert.True(placeholder.Hidden);
 			view.DeleteBackward();
 			Assert.False(placeholder.Hidden);
-			e.HideSoftInput();
-			Assert.Equal(new[] { "focus True", "text x", "text ", "key Del", "focus False" }, log);
+			view.InsertText("\n");
+			e.Text = "";
+			Assert.False(placeholder.Hidden);
+			e.Text = "y";
+			Assert.True(placeholder.Hidden);
+			Application.HideSoftInput();
+			Assert.Equal(new[] { "focus True", "text x", "text ", "key Del", "enter", "text \n", "text ", "text y", "focus False" }, log);
 			Assert.Equal("Note", placeholder.Text);
 		}
 
