@@ -49,10 +49,10 @@ namespace Shared.IOS.TBL
 		{
 			var size = new CGSize(Math.Round((double)outputYSize * ratioX / ratioY), outputYSize);
 			var scale = Math.Max((double)(size.Width / image.Size.Width), (double)(size.Height / image.Size.Height));
-			var w = image.Size.Width * scale;
-			var h = image.Size.Height * scale;
+			var width = image.Size.Width * scale;
+			var height = image.Size.Height * scale;
 			UIGraphics.BeginImageContext(size);
-			image.Draw(new CGRect((size.Width - w) / 2, (size.Height - h) / 2, w, h));
+			image.Draw(new CGRect((size.Width - width) / 2, (size.Height - height) / 2, width, height));
 			var output = UIGraphics.GetImageFromCurrentImageContext();
 			UIGraphics.EndImageContext();
 			var path = Application.RootPath + fileName;

@@ -25,14 +25,53 @@ namespace Shared.IOS.TBL
 		bool showError, solid;
 
 		public SSGestureLockViewDelegate Delegate { get; set; }
-		public UIColor NormalColor { get => normalColor; set { normalColor = value; Paint(); } }
-		public UIColor SelectedLineColor { get => selectedColor; set { selectedColor = value; Paint(); } }
-		public UIColor ErrorLineColor { get => errorColor; set { errorColor = value; Paint(); } }
-		public bool ShowErrorStatus { get => showError; set { showError = value; Paint(); } }
+		public UIColor NormalColor
+		{
+			get => normalColor;
+			set
+			{
+				normalColor = value;
+				Paint();
+			}
+		}
+
+		public UIColor SelectedLineColor
+		{
+			get => selectedColor;
+			set
+			{
+				selectedColor = value;
+				Paint();
+			}
+		}
+
+		public UIColor ErrorLineColor
+		{
+			get => errorColor;
+			set
+			{
+				errorColor = value;
+				Paint();
+			}
+		}
+
+		public bool ShowErrorStatus
+		{
+			get => showError;
+			set
+			{
+				showError = value;
+				Paint();
+			}
+		}
 
 		public RENVETOGestureLockView()
 		{
-			for (int i = 0; i < 9; i++) AddSubview(dots[i] = new UIView { Tag = i + 1, UserInteractionEnabled = false });
+			for (int i = 0; i < 9; i++)
+			{
+				dots[i] = new UIView { Tag = i + 1, UserInteractionEnabled = false };
+				AddSubview(dots[i]);
+			}
 			Paint();
 		}
 
@@ -45,11 +84,16 @@ namespace Shared.IOS.TBL
 		public void InitWithFrameLockView(CGRect frame)
 		{
 			Frame = frame;
-			double w = frame.Width, h = frame.Height, cell = Math.Min(w, h) / 3, d = cell * 0.6;
+			double width = frame.Width;
+			double height = frame.Height;
+			double cell = Math.Min(width, height) / 3;
+			double dotSize = cell * 0.6;
 			for (int i = 0; i < 9; i++)
 			{
-				dots[i].Frame = new CGRect((w - cell) / 2 + (i % 3 - 1) * cell + (cell - d) / 2, (h - cell) / 2 + (i / 3 - 1) * cell + (cell - d) / 2, d, d);
-				dots[i].Layer.CornerRadius = d / 2;
+				double left = (width - cell) / 2 + (i % 3 - 1) * cell + (cell - dotSize) / 2;
+				double top = (height - cell) / 2 + (i / 3 - 1) * cell + (cell - dotSize) / 2;
+				dots[i].Frame = new CGRect(left, top, dotSize, dotSize);
+				dots[i].Layer.CornerRadius = dotSize / 2;
 			}
 		}
 
@@ -67,9 +111,15 @@ namespace Shared.IOS.TBL
 
 		void Track(NSSet touches)
 		{
-			var p = ((UITouch)touches.AnyObject).LocationInView(this);
+			var point = ((UITouch)touches.AnyObject).LocationInView(this);
 			for (int i = 0; i < 9; i++)
-				if (dots[i].Frame.Contains(p) && !selected.Contains(i + 1)) { selected.Add(i + 1); Paint(); }
+			{
+				if (dots[i].Frame.Contains(point) && !selected.Contains(i + 1))
+				{
+					selected.Add(i + 1);
+					Paint();
+				}
+			}
 		}
 
 		public override void TouchesBegan(NSSet touches, UIEvent evt)
@@ -79,12 +129,18 @@ namespace Shared.IOS.TBL
 			Track(touches);
 		}
 
-		public override void TouchesMoved(NSSet touches, UIEvent evt) => Track(touches);
+		public override void TouchesMoved(NSSet touches, UIEvent evt)
+		{
+			Track(touches);
+		}
 
 		public override void TouchesEnded(NSSet touches, UIEvent evt)
 		{
 			Track(touches);
-			if (selected.Count > 0) Delegate?.onDidSelectedGestureLockView(string.Concat(selected), selected.Count);
+			if (selected.Count > 0)
+			{
+				Delegate?.onDidSelectedGestureLockView(string.Concat(selected), selected.Count);
+			}
 		}
 	}
 }

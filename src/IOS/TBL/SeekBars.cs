@@ -44,7 +44,10 @@ namespace Shared.IOS.TBL
 		/// Called again on every X/Y/Width/Height set and on attach, so it only sets the frame and
 		/// keeps every setting; a size not yet known (MatchParent, int.MinValue) is replaced on attach.
 		/// </summary>
-		public void InitWithFrameSeekBar(CGRect rect) => Frame = rect;
+		public void InitWithFrameSeekBar(CGRect rect)
+		{
+			Frame = rect;
+		}
 
 		public void SetMinAndMaxValue(nfloat min, nfloat max)
 		{
@@ -59,8 +62,15 @@ namespace Shared.IOS.TBL
 			SetNeedsDisplay();
 		}
 
-		public void SetProgressBarUnitSring(string unit) => this.unit = unit;
-		public void SetOffline(bool offline) => this.offline = offline;
+		public void SetProgressBarUnitSring(string unit)
+		{
+			this.unit = unit;
+		}
+
+		public void SetOffline(bool offline)
+		{
+			this.offline = offline;
+		}
 
 		public void SetProgressBarColors(UIColor start, UIColor end)
 		{
@@ -77,30 +87,45 @@ namespace Shared.IOS.TBL
 		public override void TouchesBegan(NSSet touches, UIEvent evt)
 		{
 			tracking = IsClickable;
-			if (!tracking) return;
+			if (!tracking)
+			{
+				return;
+			}
 			MProgressChangedDelegate?.OnStartTrackingTouch();
 			Track(touches);
 		}
 
 		public override void TouchesMoved(NSSet touches, UIEvent evt)
 		{
-			if (tracking) Track(touches);
+			if (tracking)
+			{
+				Track(touches);
+			}
 		}
 
 		public override void TouchesEnded(NSSet touches, UIEvent evt)
 		{
-			if (!tracking) return;
+			if (!tracking)
+			{
+				return;
+			}
 			Track(touches);
 			MProgressChangedDelegate?.OnStopTrackingTouch(MProgress);
 		}
 
-		public override void TouchesCancelled(NSSet touches, UIEvent evt) => TouchesEnded(touches, evt);
+		public override void TouchesCancelled(NSSet touches, UIEvent evt)
+		{
+			TouchesEnded(touches, evt);
+		}
 
 		void Track(NSSet touches)
 		{
 			int old = MProgress;
 			SetProgress(Math.Round(min + FractionAt(((UITouch)touches.AnyObject).LocationInView(this)) * (max - min)));
-			if (MProgress != old) MProgressChangedDelegate?.OnProgressChanged(MProgress);
+			if (MProgress != old)
+			{
+				MProgressChangedDelegate?.OnProgressChanged(MProgress);
+			}
 		}
 	}
 
@@ -114,14 +139,23 @@ namespace Shared.IOS.TBL
 		protected nfloat padding;
 		bool inverted;
 
-		protected RENVETOLinearSeekBar(bool vertical) { this.vertical = vertical; }
+		protected RENVETOLinearSeekBar(bool vertical)
+		{
+			this.vertical = vertical;
+		}
 
 		nfloat Length => vertical ? Bounds.Height : Bounds.Width;
 
 		/// <summary>Turns a coordinate along the bar into the distance from the min end, and back.</summary>
-		nfloat FromMinEnd(nfloat c) => vertical != inverted ? Length - c : c;
+		nfloat FromMinEnd(nfloat coordinate)
+		{
+			return vertical != inverted ? Length - coordinate : coordinate;
+		}
 
-		protected override double FractionAt(CGPoint point) => (FromMinEnd(vertical ? point.Y : point.X) - padding) / (Length - 2 * padding);
+		protected override double FractionAt(CGPoint point)
+		{
+			return (FromMinEnd(vertical ? point.Y : point.X) - padding) / (Length - 2 * padding);
+		}
 
 		/// <summary>Where the progress edge (the thumb) is along the bar.</summary>
 		nfloat Edge => FromMinEnd(padding + (nfloat)Fraction * (Length - 2 * padding));
@@ -129,7 +163,10 @@ namespace Shared.IOS.TBL
 		public nfloat ProgressX => vertical ? Bounds.Width / 2 : Edge;
 		public nfloat ProgressY => vertical ? Edge : Bounds.Height / 2;
 
-		public void SetInvertedProgress(bool inverted) => this.inverted = inverted;
+		public void SetInvertedProgress(bool inverted)
+		{
+			this.inverted = inverted;
+		}
 	}
 
 	/// <summary>
@@ -144,41 +181,82 @@ namespace Shared.IOS.TBL
 		public nfloat MProgressCurrentValue => MProgress;
 		public int MArcWidth { get; set; }
 		public UIColor MArcBackBarColor { get; set; }
-		public void SetProgressBarColor(UIColor color) => SetProgressBarColors(color, color);
 
-		public void SetOpenAngle(int angle) => openAngle = angle;
+		public void SetProgressBarColor(UIColor color)
+		{
+			SetProgressBarColors(color, color);
+		}
+
+		public void SetOpenAngle(int angle)
+		{
+			openAngle = angle;
+		}
 
 		protected override double FractionAt(CGPoint point)
 		{
 			// 0 straight down, growing clockwise on screen: 90 left, 180 up, 270 right.
 			double angle = Math.Atan2(Bounds.GetMidX() - point.X, point.Y - Bounds.GetMidY()) * 180 / Math.PI;
-			if (angle < 0) angle += 360;
+			if (angle < 0)
+			{
+				angle += 360;
+			}
 			return (angle - openAngle / 2.0) / (360 - openAngle);
 		}
 	}
 
+	/// <summary>The dial of ArcSeekBar, with a thumb on the arc.</summary>
 	public class RENVETOArcSeekbar : RENVETOBaseArcSeekBar
 	{
 		public UIColor MThumbColor { get; set; }
 		public RENVETOThumbMode MThumbMode { get; set; }
 		public int MThumbWidth { get; set; }
-		public void InitWithFrameArc(CGRect rect) => InitWithFrameSeekBar(rect);
+
+		public void InitWithFrameArc(CGRect rect)
+		{
+			InitWithFrameSeekBar(rect);
+		}
 	}
 
+	/// <summary>The dial of ArcScaleSeekBar, marked with a scale.</summary>
 	public class RENVETOArcScaleSeekBar : RENVETOBaseArcSeekBar { }
 
+	/// <summary>The dial of DiyArcSeekBar, with an image thumb.</summary>
 	public class RENVETODiyArcSeekbar : RENVETOBaseArcSeekBar
 	{
 		int seekBarPadding, thumbWidth;
 		bool thumbShow = true;
 		UIImage thumbImage;
 		UIColor offlineColor;
-		public void SetArcWidth(int width) => MArcWidth = width;
-		public void SetSeekBarPadding(int padding) => seekBarPadding = padding;
-		public void SetThumbImgBtnWidth(int width) => thumbWidth = width;
-		public void SetThumbImgBtnImg(UIImage image) => thumbImage = image;
-		public void SetThumbImgBtnShow(bool show) => thumbShow = show;
-		public void SetOfflineProgressBarColor(UIColor color) => offlineColor = color;
+
+		public void SetArcWidth(int width)
+		{
+			MArcWidth = width;
+		}
+
+		public void SetSeekBarPadding(int padding)
+		{
+			seekBarPadding = padding;
+		}
+
+		public void SetThumbImgBtnWidth(int width)
+		{
+			thumbWidth = width;
+		}
+
+		public void SetThumbImgBtnImg(UIImage image)
+		{
+			thumbImage = image;
+		}
+
+		public void SetThumbImgBtnShow(bool show)
+		{
+			thumbShow = show;
+		}
+
+		public void SetOfflineProgressBarColor(UIColor color)
+		{
+			offlineColor = color;
+		}
 	}
 
 	/// <summary>A bar with an image thumb; horizontal, or vertical for the subclass.</summary>
@@ -190,12 +268,29 @@ namespace Shared.IOS.TBL
 		UIImage thumbImage;
 		public RENVETODiyImageSeekBar() : this(false) { }
 		protected RENVETODiyImageSeekBar(bool vertical) : base(vertical) { }
-		public void SetSeekBarPadding(int padding) => this.padding = padding;
-		public void SetProgressBarHeight(int height) => barHeight = height;
-		public void SetBitmapButtonHeight(int height) => thumbHeight = height;
-		public void SetBgBitmapButton(UIImage image) => thumbImage = image;
+
+		public void SetSeekBarPadding(int padding)
+		{
+			this.padding = padding;
+		}
+
+		public void SetProgressBarHeight(int height)
+		{
+			barHeight = height;
+		}
+
+		public void SetBitmapButtonHeight(int height)
+		{
+			thumbHeight = height;
+		}
+
+		public void SetBgBitmapButton(UIImage image)
+		{
+			thumbImage = image;
+		}
 	}
 
+	/// <summary>The vertical image-thumb bar of DiyImageVerticalSeekBar: min at the bottom.</summary>
 	public class RENVETODiyImageVerticalSeekBar : RENVETODiyImageSeekBar
 	{
 		public RENVETODiyImageVerticalSeekBar() : base(true) { }
@@ -208,11 +303,24 @@ namespace Shared.IOS.TBL
 		public int MCornerRadius { get; set; }
 		int borderWidth, wavePadding;
 		public RENVETOWaveSeekbar() : base(true) { }
-		public void InitWithFrameWaveSeekBar(CGRect rect) => InitWithFrameSeekBar(rect);
-		public void SetBorderWidth(int width) => borderWidth = width;
-		public void SetWavePadding(int padding) => wavePadding = padding;
+
+		public void InitWithFrameWaveSeekBar(CGRect rect)
+		{
+			InitWithFrameSeekBar(rect);
+		}
+
+		public void SetBorderWidth(int width)
+		{
+			borderWidth = width;
+		}
+
+		public void SetWavePadding(int padding)
+		{
+			wavePadding = padding;
+		}
 	}
 
+	/// <summary>The vertical bar of WaveSeekBarOn, filled up to the progress, with a thumb that may be shown.</summary>
 	public class RENVETOOnWaveSeekbar : RENVETOLinearSeekBar
 	{
 		public int MCornerRadius { get; set; }
@@ -222,38 +330,62 @@ namespace Shared.IOS.TBL
 		bool thumbShow;
 		UIColor offlineColor;
 		public RENVETOOnWaveSeekbar() : base(true) { }
-		public void InitWithFrameWaveSeekBar(CGRect rect) => InitWithFrameSeekBar(rect);
-		public void SetOfflineProgressBarColor(UIColor color) => offlineColor = color;
-		public void SetThumbBtnShow(bool show) => thumbShow = show;
+
+		public void InitWithFrameWaveSeekBar(CGRect rect)
+		{
+			InitWithFrameSeekBar(rect);
+		}
+
+		public void SetOfflineProgressBarColor(UIColor color)
+		{
+			offlineColor = color;
+		}
+
+		public void SetThumbBtnShow(bool show)
+		{
+			thumbShow = show;
+		}
 	}
 
-	/// <summary>Curtains: the open share follows the finger along x, rolling ones along y.</summary>
+	/// <summary>The curtain of CurtainSeekBar: the open share follows the finger along x.</summary>
 	public class HDLOACCurtainSeekBar : RENVETOLinearSeekBar
 	{
 		public HDLOACCurtainSeekBar() : base(false) { }
 	}
 
+	/// <summary>The curtain of CurtainSeekBarOn: the open share follows the finger along x.</summary>
 	public class RENVETOOnOACCurtainSeekBar : RENVETOLinearSeekBar
 	{
 		public RENVETOOnOACCurtainSeekBar() : base(false) { }
 	}
 
+	/// <summary>The single curtain of CurtainSingleSeekBar: the open share follows the finger along x.</summary>
 	public class HDLOACSingleCurtainSeekBar : RENVETOLinearSeekBar
 	{
 		bool fromLeftToRight;
 		public HDLOACSingleCurtainSeekBar() : base(false) { }
-		public void SetFromLeftToRightOpen(bool fromLeftToRight) => this.fromLeftToRight = fromLeftToRight;
+
+		public void SetFromLeftToRightOpen(bool fromLeftToRight)
+		{
+			this.fromLeftToRight = fromLeftToRight;
+		}
 	}
 
+	/// <summary>The rolling curtain of CurtainRollSeekBar: the open share follows the finger along y.</summary>
 	public class RENVETORollCurtainSeekBar : RENVETOLinearSeekBar
 	{
 		public RENVETORollCurtainSeekBar() : base(true) { }
 	}
 
+	/// <summary>The rolling curtain (or blinds) of CurtainRollSeekBarOn: the open share follows the finger along y.</summary>
 	public class RENVETOOnRollCurtainSeekBar : RENVETOLinearSeekBar
 	{
 		bool blinds;
 		public RENVETOOnRollCurtainSeekBar() : base(true) { }
-		public void SetBlindsType(bool blinds) => this.blinds = blinds;
+
+		public void SetBlindsType(bool blinds)
+		{
+			this.blinds = blinds;
+		}
 	}
 }
