@@ -1,6 +1,7 @@
 // Stand-in for UIKit's colours, fonts, images and controls (buttons, labels, text input, scroll views,
 // sliders, pickers, gesture recognizers). Each keeps its state; the keyboard's and finger's parts are
-// calls a host makes (typing, Return, a gesture reaching a state), and the control then does what iOS does.
+// calls a host makes (typing, Return, a picker's wheels turned by Choose, a gesture reaching a state), and
+// the control then does what iOS does.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -365,6 +366,28 @@ namespace UIKit
 		public NSDate Date { get; set; } = NSDate.Now;
 		/// <summary>The finger turns the wheels to a date: the date changes and ValueChanged fires.</summary>
 		public void Choose(NSDate date) { Date = date; SendActionForControlEvents(UIControlEvent.ValueChanged); }
+	}
+
+	/// <summary>A picker's data source and delegate in one, as Xamarin.iOS has it.</summary>
+	public abstract partial class UIPickerViewModel : NSObject
+	{
+		public abstract nint GetComponentCount(UIPickerView pickerView);
+		public abstract nint GetRowsInComponent(UIPickerView pickerView, nint component);
+		public virtual void Selected(UIPickerView pickerView, nint row, nint component) { }
+	}
+	public partial class UIPickerView : UIView
+	{
+		readonly Dictionary<nint, nint> selectedRows = new Dictionary<nint, nint>();
+		public UIPickerViewModel Model { get; set; }
+		public void Select(nint row, nint component, bool animated) => selectedRows[component] = row;
+		public nint SelectedRowInComponent(nint component) => selectedRows.TryGetValue(component, out var row) ? row : 0;
+		/// <summary>The finger turns a wheel to one of its rows: the row is selected and the model's Selected is told.</summary>
+		public void Choose(nint row, nint component)
+		{
+			if (component < 0 || component >= Model.GetComponentCount(this) || row < 0 || row >= Model.GetRowsInComponent(this, component)) return;
+			Select(row, component, true);
+			Model.Selected(this, row, component);
+		}
 	}
 
 	public enum UIActivityIndicatorViewStyle { WhiteLarge, White, Gray }

@@ -75,7 +75,7 @@ namespace Shared.Tests
 			int[] got = null;
 			picker.OnSelectChangeEvent = (a, b, c) => got = new[] { a, b, c };
 			picker.setNPicker(new List<string> { "a", "b" }, new List<string> { "x", "y", "z" }, null);
-			((RENVETOPickerView)picker.RealView).Select(1, 2);
+			((RENVETOPickerView)picker.RealView).Choose(2, 1);
 			Assert.Equal(new[] { 0, 2, 0 }, got);
 			Assert.Equal(new[] { "a", "z" }, Shown(picker));
 		}
@@ -90,7 +90,7 @@ namespace Shared.Tests
 			picker.setCurrentItems(0, 1, 0);
 			Assert.Equal(new[] { "A", "a2" }, Shown(picker));
 			Assert.Null(got);
-			((RENVETOPickerView)picker.RealView).Select(0, 1);
+			((RENVETOPickerView)picker.RealView).Choose(1, 0);
 			Assert.Equal(new[] { 1, 0, 0 }, got);
 			Assert.Equal(new[] { "B", "b1" }, Shown(picker));
 			picker.setPicker(new List<string> { "C" }, null);

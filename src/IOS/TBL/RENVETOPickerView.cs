@@ -1,5 +1,5 @@
 using System;
-using System.Linq;
+using System.Collections.Generic;
 using CoreGraphics;
 using Foundation;
 using UIKit;
@@ -13,23 +13,27 @@ namespace Shared.IOS.TBL
 	}
 
 	/// <summary>
-	/// Up to three wheels side by side, each showing its selected row in a centre label. SetNPicker gives
-	/// independent wheels; SetPicker two linked ones, the second listing what the first's selection keys
-	/// (an NSArray of one-key NSDictionary). Select plays the user's turn of a wheel and reports; selecting
-	/// from code does not.
+	/// Up to three wheels side by side on UIKit's picker, each showing its selected row in a centre label.
+	/// SetNPicker gives independent wheels; SetPicker two linked ones, the second listing what the first's
+	/// selection keys (an NSArray of one-key NSDictionary). The user's turn of a wheel reaches the model's
+	/// Selected, which reports it; selecting from code does not.
 	/// </summary>
-	public class RENVETOPickerView : UIView
+	public class RENVETOPickerView : UIKit.UIPickerView
 	{
 		string[][] columns = new string[0][];
 		NSDictionary[] linked;
-		readonly int[] rows = new int[3];
 		readonly UILabel[] labels = new UILabel[3];
 
 		public RENVETOPickerviewChangedDelegate MChangedDelegate { get; set; }
 
 		public RENVETOPickerView()
 		{
-			for (int i = 0; i < 3; i++) AddSubview(labels[i] = new UILabel { TextAlignment = UITextAlignment.Center, Hidden = true });
+			Model = new PickerModel(this);
+			for (int i = 0; i < 3; i++)
+			{
+				labels[i] = new UILabel { TextAlignment = UITextAlignment.Center, Hidden = true };
+				AddSubview(labels[i]);
+			}
 		}
 
 		public void InitWithFrameArc(CGRect frame)
@@ -38,59 +42,132 @@ namespace Shared.IOS.TBL
 			Reload();
 		}
 
-		static string[] Strings(NSArray array) => Enumerable.Range(0, (int)array.Count).Select(i => array[i].ToString()).ToArray();
+		static string[] Strings(NSArray array)
+		{
+			var strings = new string[array.Count];
+			for (int i = 0; i < strings.Length; i++)
+			{
+				strings[i] = array[i].ToString();
+			}
+			return strings;
+		}
 
 		public void SetNPicker(NSArray first, NSArray second, NSArray third)
 		{
 			linked = null;
-			columns = new[] { first, second, third }.Where(a => a != null).Select(Strings).ToArray();
+			var lists = new List<string[]>();
+			foreach (var array in new[] { first, second, third })
+			{
+				if (array != null)
+				{
+					lists.Add(Strings(array));
+				}
+			}
+			columns = lists.ToArray();
 			SetCurrentItems(0, 0, 0);
 		}
 
 		public void SetPicker(NSMutableArray array)
 		{
-			linked = Enumerable.Range(0, (int)array.Count).Select(i => (NSDictionary)array[i]).ToArray();
-			columns = new[] { linked.Select(d => d.Keys[0].ToString()).ToArray(), new string[0] };
+			linked = new NSDictionary[array.Count];
+			var keys = new string[linked.Length];
+			for (int i = 0; i < linked.Length; i++)
+			{
+				linked[i] = (NSDictionary)array[i];
+				keys[i] = linked[i].Keys[0].ToString();
+			}
+			columns = new[] { keys, new string[0] };
 			SetCurrentItems(0, 0, 0);
 		}
 
+		/// <summary>Selects the rows of the wheels shown; the rest stay at 0.</summary>
 		public void SetCurrentItems(int option1, int option2, int option3)
 		{
-			rows[0] = option1; rows[1] = option2; rows[2] = option3;
+			int[] options = { option1, option2, option3 };
+			for (int i = 0; i < columns.Length; i++)
+			{
+				Select(options[i], i, false);
+			}
 			Reload();
-		}
-
-		/// <summary>The user turns wheel column to row: a turned first linked wheel brings the second back to its top.</summary>
-		public void Select(int column, int row)
-		{
-			if (column < 0 || column >= columns.Length || row < 0 || row >= columns[column].Length) return;
-			rows[column] = row;
-			if (linked != null && column == 0) rows[1] = 0;
-			Reload();
-			MChangedDelegate?.SelectIndex2(rows[0], rows[1], rows[2]);
 		}
 
 		public void SetTextColorCenter(UIColor color, int indexID)
 		{
-			if (indexID >= 0 && indexID < 3) labels[indexID].TextColor = color;
+			if (indexID >= 0 && indexID < 3)
+			{
+				labels[indexID].TextColor = color;
+			}
 		}
 
 		public void SetPickerTextSize(float size)
 		{
-			foreach (var label in labels) label.Font = label.Font.WithSize(size);
+			foreach (var label in labels)
+			{
+				label.Font = label.Font.WithSize(size);
+			}
 		}
 
+		/// <summary>The wheel's selected row, 0 for a wheel not shown.</summary>
+		nint Row(int column)
+		{
+			return column < columns.Length ? SelectedRowInComponent(column) : 0;
+		}
+
+		/// <summary>Keeps each wheel's selection within its rows and shows it in the wheel's centre label.</summary>
 		void Reload()
 		{
-			double w = Bounds.Width / Math.Max(1, columns.Length);
+			double width = Bounds.Width / Math.Max(1, columns.Length);
 			for (int i = 0; i < 3; i++)
 			{
-				if (i == 1 && linked?.Length > 0) columns[1] = Strings((NSArray)linked[rows[0]].Values[0]);
-				var column = i < columns.Length ? columns[i] : new string[0];
-				rows[i] = Math.Max(0, Math.Min(rows[i], column.Length - 1));
 				labels[i].Hidden = i >= columns.Length;
-				labels[i].Text = column.Length > 0 ? column[rows[i]] : null;
-				labels[i].Frame = new CGRect(w * i, 0, w, Bounds.Height);
+				labels[i].Text = null;
+				labels[i].Frame = new CGRect(width * i, 0, width, Bounds.Height);
+				if (i >= columns.Length)
+				{
+					continue;
+				}
+				if (i == 1 && linked?.Length > 0)
+				{
+					columns[1] = Strings((NSArray)linked[SelectedRowInComponent(0)].Values[0]);
+				}
+				int row = Math.Max(0, Math.Min((int)SelectedRowInComponent(i), columns[i].Length - 1));
+				Select(row, i, false);
+				if (columns[i].Length > 0)
+				{
+					labels[i].Text = columns[i][row];
+				}
+			}
+		}
+
+		/// <summary>The wheels' data source (the columns) and delegate (the user's turn).</summary>
+		class PickerModel : UIPickerViewModel
+		{
+			readonly RENVETOPickerView picker;
+
+			public PickerModel(RENVETOPickerView picker)
+			{
+				this.picker = picker;
+			}
+
+			public override nint GetComponentCount(UIKit.UIPickerView pickerView)
+			{
+				return picker.columns.Length;
+			}
+
+			public override nint GetRowsInComponent(UIKit.UIPickerView pickerView, nint component)
+			{
+				return picker.columns[component].Length;
+			}
+
+			/// <summary>The user turned a wheel to row: a turned first linked wheel brings the second back to its top.</summary>
+			public override void Selected(UIKit.UIPickerView pickerView, nint row, nint component)
+			{
+				if (picker.linked != null && component == 0)
+				{
+					picker.Select(0, 1, false);
+				}
+				picker.Reload();
+				picker.MChangedDelegate?.SelectIndex2(picker.Row(0), picker.Row(1), picker.Row(2));
 			}
 		}
 	}
