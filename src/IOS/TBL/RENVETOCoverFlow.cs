@@ -8,7 +8,10 @@ namespace Shared.IOS.TBL
 	/// <summary>Told the new index when the user swipes the cover flow to another item, and the index of an item the user taps.</summary>
 	public class SelectItemDelegate : NSObject
 	{
-		public virtual void OnSelectItem(nint mSelectIndex) { }
+		public virtual void OnSelectItem(nint mSelectIndex)
+		{
+		}
+
 		public virtual void OnClickItem(nint mClickIndex)
 		{
 		}
@@ -29,7 +32,10 @@ namespace Shared.IOS.TBL
 
 		public SelectItemDelegate Delegate { get; set; }
 
-		public RENVETOCoverFlow() { ClipsToBounds = true; }
+		public RENVETOCoverFlow()
+		{
+			ClipsToBounds = true;
+		}
 
 		public void InitWithFrameArc(CGRect frame)
 		{
@@ -39,45 +45,68 @@ namespace Shared.IOS.TBL
 
 		public void AddCoverFlowViewDatas(UIView[] views)
 		{
-			foreach (var v in items) if (v.Superview == this) v.RemoveFromSuperview();
+			foreach (var item in items)
+			{
+				if (item.Superview == this)
+				{
+					item.RemoveFromSuperview();
+				}
+			}
 			items = views ?? new UIView[0];
-			foreach (var v in items) AddSubview(v);
+			foreach (var item in items)
+			{
+				AddSubview(item);
+			}
 			selectIndex = Math.Max(0, Math.Min(selectIndex, items.Length - 1));
 			Relayout();
 		}
 
 		public void SetCoverFlowSelectIndex(nint index)
 		{
-			if (index < 0 || index >= items.Length) return;
+			if (index < 0 || index >= items.Length)
+			{
+				return;
+			}
 			selectIndex = (int)index;
 			Relayout();
 		}
 
 		void Relayout()
 		{
-			double w = Bounds.Width / 2;
+			double itemWidth = Bounds.Width / 2;
 			for (int i = 0; i < items.Length; i++)
-				items[i].Frame = new CGRect(w / 2 + (i - selectIndex) * w, 0, w, Bounds.Height);
+			{
+				items[i].Frame = new CGRect(itemWidth / 2 + (i - selectIndex) * itemWidth, 0, itemWidth, Bounds.Height);
+			}
 		}
 
 		/// <summary>The cover flow takes every touch inside it, as its pan gesture does on iOS.</summary>
-		public override UIView HitTest(CGPoint point, UIEvent uievent) => base.HitTest(point, uievent) == null ? null : this;
+		public override UIView HitTest(CGPoint point, UIEvent uievent)
+		{
+			return base.HitTest(point, uievent) == null ? null : this;
+		}
 
-		public override void TouchesBegan(NSSet touches, UIEvent evt) => startX = ((UITouch)touches.AnyObject).LocationInView(this).X;
+		public override void TouchesBegan(NSSet touches, UIEvent evt)
+		{
+			startX = ((UITouch)touches.AnyObject).LocationInView(this).X;
+		}
 
 		public override void TouchesEnded(NSSet touches, UIEvent evt)
 		{
 			CGPoint point = ((UITouch)touches.AnyObject).LocationInView(this);
-			double dx = point.X - startX;
+			double distanceX = point.X - startX;
 			for (int i = 0; i < items.Length; i++)
 			{
-				if (Math.Abs(dx) <= Threshold && items[i].Frame.Contains(point))
+				if (Math.Abs(distanceX) <= Threshold && items[i].Frame.Contains(point))
 				{
 					Delegate?.OnClickItem(i);
 				}
 			}
-			int next = selectIndex + (dx < -Threshold ? 1 : dx > Threshold ? -1 : 0);
-			if (next == selectIndex || next < 0 || next >= items.Length) return;
+			int next = selectIndex + (distanceX < -Threshold ? 1 : distanceX > Threshold ? -1 : 0);
+			if (next == selectIndex || next < 0 || next >= items.Length)
+			{
+				return;
+			}
 			selectIndex = next;
 			Animate(0.25, Relayout);
 			Delegate?.OnSelectItem(next);

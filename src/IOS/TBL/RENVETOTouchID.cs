@@ -33,10 +33,18 @@ namespace Shared.IOS.TBL
 			{
 				var context = new LAContext();
 				if (!context.CanEvaluatePolicy(LAPolicy.DeviceOwnerAuthenticationWithBiometrics, out NSError error))
+				{
 					return RENVETOTouchIDSupperType.RENVETOTouchIDSupperTypeNone;
-				return context.BiometryType == LABiometryType.FaceId ? RENVETOTouchIDSupperType.RENVETOTouchIDSupperTypeFaceID
-					: context.BiometryType == LABiometryType.TouchId ? RENVETOTouchIDSupperType.RENVETOTouchIDSupperTypeTouchID
-					: RENVETOTouchIDSupperType.RENVETOTouchIDSupperTypeNone;
+				}
+				if (context.BiometryType == LABiometryType.FaceId)
+				{
+					return RENVETOTouchIDSupperType.RENVETOTouchIDSupperTypeFaceID;
+				}
+				if (context.BiometryType == LABiometryType.TouchId)
+				{
+					return RENVETOTouchIDSupperType.RENVETOTouchIDSupperTypeTouchID;
+				}
+				return RENVETOTouchIDSupperType.RENVETOTouchIDSupperTypeNone;
 			}
 		}
 
@@ -51,7 +59,12 @@ namespace Shared.IOS.TBL
 			}
 			// LocalAuthentication replies on a private queue.
 			context.EvaluatePolicy(LAPolicy.DeviceOwnerAuthenticationWithBiometrics, reason, (success, replyError) =>
-				InvokeOnMainThread(() => callback?.Invoke(success ? RENVETOTouchIDState.RENVETOTouchIDStateSuccess : State(replyError), replyError)));
+			{
+				InvokeOnMainThread(() =>
+				{
+					callback?.Invoke(success ? RENVETOTouchIDState.RENVETOTouchIDStateSuccess : State(replyError), replyError);
+				});
+			});
 		}
 
 		static RENVETOTouchIDState State(NSError error)
