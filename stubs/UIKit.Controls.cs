@@ -2,7 +2,6 @@
 // sliders, pickers, gesture recognizers). Each keeps its state; the keyboard's and finger's parts are
 // calls a host makes (typing, Return, a gesture reaching a state), and the control then does what iOS does.
 using System;
-using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using CoreGraphics;
@@ -42,7 +41,6 @@ namespace UIKit
 		public static UIFont SystemFontOfSize(nfloat size) => new UIFont(".SFUI-Regular", size);
 		public static UIFont FromName(string name, nfloat size) => name == null ? null : new UIFont(name, size);
 		public UIFont WithSize(nfloat size) => new UIFont(Name, size);
-		public override string ToString() => $"{Name} {PointSize}";
 	}
 
 	public static class UIStringDrawing
@@ -55,16 +53,15 @@ namespace UIKit
 			foreach (var c in text ?? "") w += c > 0x2E80 ? size : size * 0.6;
 			return new CGSize(Math.Ceiling(w), Math.Ceiling((double)(size * 1.2f)));
 		}
-		public static CGSize StringSize(this NSString text, UIFont font) => StringSize(text?.ToString(), font);
 	}
 
-	public enum UITextAlignment { Left, Center, Right, Justified, Natural }
-	public enum UILineBreakMode { WordWrap, CharacterWrap, Clip, HeadTruncation, TailTruncation, MiddleTruncation }
-	public enum UIControlContentHorizontalAlignment { Center, Left, Right, Fill }
-	public enum UIControlContentVerticalAlignment { Center, Top, Bottom, Fill }
-	[Flags] public enum UIControlState : ulong { Normal = 0, Highlighted = 1, Disabled = 2, Selected = 4 }
-	public enum UIKeyboardType { Default, AsciiCapable, NumbersAndPunctuation, Url, NumberPad, PhonePad, NamePhonePad, EmailAddress, DecimalPad }
-	public enum UITextContentType { Password, Username }
+	public enum UITextAlignment { Left, Center, Right }
+	public enum UILineBreakMode { TailTruncation, MiddleTruncation }
+	public enum UIControlContentHorizontalAlignment { Center, Left, Right }
+	public enum UIControlContentVerticalAlignment { Center, Top, Bottom }
+	[Flags] public enum UIControlState : ulong { Normal = 0, Disabled = 2 }
+	public enum UIKeyboardType { Default, NumberPad }
+	public enum UITextContentType { Password }
 
 	public struct UIEdgeInsets
 	{
@@ -91,27 +88,21 @@ namespace UIKit
 		public UIControl() { }
 		public UIControl(CGRect frame) : base(frame) { }
 		public virtual bool Enabled { get; set; } = true;
-		public virtual bool Selected { get; set; }
 		public UIControlContentHorizontalAlignment HorizontalAlignment { get; set; }
 		public UIControlContentVerticalAlignment VerticalAlignment { get; set; }
 		public event EventHandler TouchUpInside;
-		public event EventHandler TouchDown;
-		public event EventHandler ValueChanged;
 		public event EventHandler EditingChanged;
 		public event EventHandler EditingDidBegin;
 		public event EventHandler EditingDidEnd;
 		/// <summary>Raises the control's event as UIKit does when the user acts on it.</summary>
 		public void SendActionForControlEvents(UIControlEvent events)
 		{
-			if (events.HasFlag(UIControlEvent.TouchDown)) TouchDown?.Invoke(this, EventArgs.Empty);
 			if (events.HasFlag(UIControlEvent.TouchUpInside)) TouchUpInside?.Invoke(this, EventArgs.Empty);
-			if (events.HasFlag(UIControlEvent.ValueChanged)) ValueChanged?.Invoke(this, EventArgs.Empty);
 			if (events.HasFlag(UIControlEvent.EditingChanged)) EditingChanged?.Invoke(this, EventArgs.Empty);
 			if (events.HasFlag(UIControlEvent.EditingDidBegin)) EditingDidBegin?.Invoke(this, EventArgs.Empty);
 			if (events.HasFlag(UIControlEvent.EditingDidEnd)) EditingDidEnd?.Invoke(this, EventArgs.Empty);
 		}
 		/// <summary>A control tracks a touch itself: down inside, up inside raises TouchUpInside.</summary>
-		public override void TouchesBegan(NSSet touches, UIEvent evt) { if (Enabled) TouchDown?.Invoke(this, EventArgs.Empty); }
 		public override void TouchesEnded(NSSet touches, UIEvent evt)
 		{
 			if (Enabled && touches.AnyObject is UITouch t && PointInside(t.LocationInView(this), evt)) TouchUpInside?.Invoke(this, EventArgs.Empty);
@@ -119,40 +110,29 @@ namespace UIKit
 	}
 
 	[Flags]
-	public enum UIControlEvent : ulong { TouchDown = 1, TouchUpInside = 1 << 6, ValueChanged = 1 << 12, EditingDidBegin = 1 << 16, EditingChanged = 1 << 17, EditingDidEnd = 1 << 18 }
+	public enum UIControlEvent : ulong { TouchUpInside = 1 << 6, ValueChanged = 1 << 12, EditingDidBegin = 1 << 16, EditingChanged = 1 << 17, EditingDidEnd = 1 << 18 }
 
 	public partial class UIButton : UIControl
 	{
-		readonly Dictionary<UIControlState, string> titles = new Dictionary<UIControlState, string>();
-		readonly Dictionary<UIControlState, UIColor> titleColors = new Dictionary<UIControlState, UIColor>();
-		readonly Dictionary<UIControlState, UIImage> backgroundImages = new Dictionary<UIControlState, UIImage>();
 		public UIButton() { TitleLabel = new UILabel(); }
 		public UIButton(CGRect frame) : base(frame) { TitleLabel = new UILabel(); }
 		public virtual UILabel TitleLabel { get; }
 		public virtual UILineBreakMode LineBreakMode { get => TitleLabel.LineBreakMode; set => TitleLabel.LineBreakMode = value; }
-		public UIImageView ImageView { get; } = new UIImageView();
 		public UIEdgeInsets ContentEdgeInsets { get; set; }
-		UIControlState State => !Enabled ? UIControlState.Disabled : Selected ? UIControlState.Selected : UIControlState.Normal;
-		static T ForState<T>(Dictionary<UIControlState, T> map, UIControlState state) where T : class
-			=> map.TryGetValue(state, out var v) ? v : map.TryGetValue(UIControlState.Normal, out v) ? v : null;
-		/// <summary>The label shows the title and colour of the button's current state.</summary>
-		void ShowState() { TitleLabel.Text = CurrentTitle; TitleLabel.TextColor = CurrentTitleColor; }
-		public void SetTitle(string title, UIControlState forState) { titles[forState] = title; ShowState(); }
-		public string Title(UIControlState state) => ForState(titles, state);
-		public string CurrentTitle => ForState(titles, State);
-		public void SetTitleColor(UIColor color, UIControlState forState) { titleColors[forState] = color; ShowState(); }
-		public UIColor CurrentTitleColor => ForState(titleColors, State) ?? UIColor.White;
-		public void SetBackgroundImage(UIImage image, UIControlState forState) => backgroundImages[forState] = image;
-		public UIImage CurrentBackgroundImage => ForState(backgroundImages, State);
+		/// <summary>The library gives each title, colour and background image for one state only, so the button keeps one of each.</summary>
+		public void SetTitle(string title, UIControlState forState) => CurrentTitle = title;
+		public string Title(UIControlState state) => CurrentTitle;
+		public string CurrentTitle { get; private set; }
+		public void SetTitleColor(UIColor color, UIControlState forState) => CurrentTitleColor = color;
+		public UIColor CurrentTitleColor { get; private set; } = UIColor.White;
+		public void SetBackgroundImage(UIImage image, UIControlState forState) => CurrentBackgroundImage = image;
+		public UIImage CurrentBackgroundImage { get; private set; }
 		public UIFont Font { get => TitleLabel.Font; set => TitleLabel.Font = value; }
-		public override bool Enabled { get => base.Enabled; set { base.Enabled = value; if (TitleLabel != null) ShowState(); } }
-		public override bool Selected { get => base.Selected; set { base.Selected = value; ShowState(); } }
 	}
 
 	public partial class UIImageView : UIView
 	{
 		public UIImageView() { UserInteractionEnabled = false; }
-		public UIImageView(CGRect frame) : base(frame) { UserInteractionEnabled = false; }
 		public virtual UIImage Image { get; set; }
 	}
 
@@ -182,18 +162,16 @@ namespace UIKit
 	public partial class UITextField : UIControl
 	{
 		public UITextField() { }
-		public UITextField(CGRect frame) : base(frame) { }
 		public virtual string Text { get; set; } = "";
-		/// <summary>As in UIKit, the placeholder and the attributed placeholder are one: each reads the other's text.</summary>
-		public string Placeholder { get => AttributedPlaceholder?.Value; set => AttributedPlaceholder = value == null ? null : new NSAttributedString(value); }
+		/// <summary>As in UIKit, the placeholder is the attributed placeholder's text.</summary>
+		public string Placeholder => AttributedPlaceholder?.Value;
 		public NSAttributedString AttributedPlaceholder { get; set; }
 		public UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
 		public UIColor TextColor { get; set; } = UIColor.Black;
 		public UITextAlignment TextAlignment { get; set; }
 		public bool SecureTextEntry { get; set; }
 		public UIKeyboardType KeyboardType { get; set; }
-		public UITextContentType TextContentType { get; private set; }
-		public void SetTextContentType(UITextContentType type) => TextContentType = type;
+		public void SetTextContentType(UITextContentType type) { }
 		public UIImage Background { get; set; }
 		public IUITextFieldDelegate Delegate { get; set; }
 		public override bool BecomeFirstResponder()
@@ -226,15 +204,12 @@ namespace UIKit
 	public partial class UITextView : UIView
 	{
 		public UITextView() { }
-		public UITextView(CGRect frame) : base(frame) { }
 		public virtual string Text { get; set; } = "";
 		public UIFont Font { get; set; } = UIFont.SystemFontOfSize(17);
 		public UIColor TextColor { get; set; } = UIColor.Black;
 		public UITextAlignment TextAlignment { get; set; }
 		public bool SecureTextEntry { get; set; }
-		public UIKeyboardType KeyboardType { get; set; }
-		public UITextContentType TextContentType { get; private set; }
-		public void SetTextContentType(UITextContentType type) => TextContentType = type;
+		public void SetTextContentType(UITextContentType type) { }
 		public IUITextViewDelegate Delegate { get; set; }
 		void Tell(string selector) => Selectors.TryInvoke(Delegate, selector, new object[] { this }, out _);
 		public override bool BecomeFirstResponder()
@@ -342,7 +317,6 @@ namespace UIKit
 	public partial class UIPageControl : UIControl
 	{
 		public UIPageControl() { }
-		public UIPageControl(CGRect frame) : base(frame) { }
 		public nint Pages { get; set; }
 		public nint CurrentPage { get; set; }
 	}
@@ -352,14 +326,12 @@ namespace UIKit
 		float value;
 		public UISlider() { }
 		public UISlider(CGRect frame) : base(frame) { }
-		public float MinValue { get; set; }
 		public float MaxValue { get; set; } = 1;
-		public float Value { get => value; set => this.value = Math.Max(MinValue, Math.Min(MaxValue, value)); }
+		public float Value { get => value; set => this.value = Math.Max(0, Math.Min(MaxValue, value)); }
 		public void SetValue(float value, bool animated) => Value = value;
 		public UIColor MinimumTrackTintColor { get; set; }
 		public UIColor MaximumTrackTintColor { get; set; }
-		readonly Dictionary<UIControlState, UIImage> thumbImages = new Dictionary<UIControlState, UIImage>();
-		public void SetThumbImage(UIImage image, UIControlState forState) => thumbImages[forState] = image;
+		public void SetThumbImage(UIImage image, UIControlState forState) { }
 	}
 
 	public enum UIDatePickerMode { Time, Date, DateAndTime, CountDownTimer }
@@ -373,20 +345,17 @@ namespace UIKit
 		public void Choose(NSDate date) { Date = date; SendActionForControlEvents(UIControlEvent.ValueChanged); }
 	}
 
-	public enum UIActivityIndicatorViewStyle { WhiteLarge, White, Gray }
+	public enum UIActivityIndicatorViewStyle { WhiteLarge, Gray }
 	public partial class UIActivityIndicatorView : UIView
 	{
-		public UIActivityIndicatorView() { }
-		public UIActivityIndicatorView(CGRect frame) : base(frame) { }
 		public UIActivityIndicatorView(UIActivityIndicatorViewStyle style) { ActivityIndicatorViewStyle = style; }
 		public UIActivityIndicatorViewStyle ActivityIndicatorViewStyle { get; set; }
 		public UIColor Color { get; set; }
-		public bool IsAnimating { get; private set; }
-		public void StartAnimating() => IsAnimating = true;
-		public void StopAnimating() => IsAnimating = false;
+		public void StartAnimating() { }
+		public void StopAnimating() { }
 	}
 
-	public enum UIGestureRecognizerState { Possible, Began, Changed, Ended, Cancelled, Failed, Recognized = Ended }
+	public enum UIGestureRecognizerState { Possible, Began, Changed, Ended }
 
 	/// <summary>A gesture recognizer. The finger's part is Recognize(state, point): the recognizer reaches
 	/// that state at a point of its view and fires its action, as UIKit does.</summary>
@@ -396,12 +365,10 @@ namespace UIKit
 		protected UIGestureRecognizer(Action<UIGestureRecognizer> action) { this.action = action; }
 		public UIView View { get; internal set; }
 		public UIGestureRecognizerState State { get; private set; }
-		public bool Enabled { get; set; } = true;
 		CGPoint location;
 		public CGPoint LocationInView(UIView view) => View == null ? location : View.ConvertPointToView(location, view);
 		public void Recognize(UIGestureRecognizerState state, CGPoint pointInView)
 		{
-			if (!Enabled) return;
 			State = state;
 			location = pointInView;
 			action?.Invoke(this);
@@ -421,10 +388,9 @@ namespace UIKit
 
 	public partial class UIBezierPath : NSObject
 	{
-		public CGRect Bounds { get; private set; }
 		public CGPath CGPath { get; } = new CGPath();
-		public static UIBezierPath FromRoundedRect(CGRect rect, UIRectCorner corners, CGSize radii) => new UIBezierPath { Bounds = rect };
-		public static UIBezierPath FromRoundedRect(CGRect rect, nfloat cornerRadius) => new UIBezierPath { Bounds = rect };
+		public static UIBezierPath FromRoundedRect(CGRect rect, UIRectCorner corners, CGSize radii) => new UIBezierPath();
+		public static UIBezierPath FromRoundedRect(CGRect rect, nfloat cornerRadius) => new UIBezierPath();
 		public void AddClip() { }
 	}
 }

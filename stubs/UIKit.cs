@@ -33,11 +33,11 @@ namespace UIKit
 	}
 
 	[Flags]
-	public enum UIViewAutoresizing : ulong { None = 0, FlexibleLeftMargin = 1, FlexibleWidth = 2, FlexibleRightMargin = 4, FlexibleTopMargin = 8, FlexibleHeight = 16, FlexibleBottomMargin = 32 }
+	public enum UIViewAutoresizing : ulong { FlexibleLeftMargin = 1, FlexibleWidth = 2, FlexibleRightMargin = 4, FlexibleTopMargin = 8, FlexibleHeight = 16, FlexibleBottomMargin = 32 }
 	[Flags]
-	public enum UIViewAnimationOptions : ulong { CurveEaseInOut = 0, CurveEaseIn = 1 << 16, CurveEaseOut = 2 << 16, CurveLinear = 3 << 16 }
-	public enum UIViewAnimationCurve { EaseInOut, EaseIn, EaseOut, Linear }
-	public enum UIViewAnimationTransition { None, FlipFromLeft, FlipFromRight, CurlUp, CurlDown }
+	public enum UIViewAnimationOptions : ulong { CurveEaseInOut = 0, CurveLinear = 3 << 16 }
+	public enum UIViewAnimationCurve { EaseInOut }
+	public enum UIViewAnimationTransition { FlipFromLeft, FlipFromRight }
 	[Flags]
 	public enum UIRectCorner : ulong { TopLeft = 1, TopRight = 2, BottomLeft = 4, BottomRight = 8, AllCorners = 15 }
 
@@ -56,7 +56,6 @@ namespace UIKit
 		public virtual CGRect Bounds
 		{
 			get => new CGRect(boundsOrigin, frame.Size);
-			set { boundsOrigin = value.Location; frame = new CGRect(frame.X + (frame.Width - value.Width) / 2, frame.Y + (frame.Height - value.Height) / 2, value.Width, value.Height); }
 		}
 		public CGPoint Center
 		{
@@ -166,9 +165,6 @@ namespace UIKit
 		public static void SetAnimationDuration(double duration) { }
 		public static void SetAnimationTransition(UIViewAnimationTransition transition, UIView forView, bool cache) { }
 		public static void CommitAnimations() { }
-
-		protected override void Dispose(bool disposing) { }
-		public override string ToString() => $"{GetType().Name} {Frame}";
 	}
 
 	public delegate void UICompletionHandler(bool finished);
@@ -178,12 +174,11 @@ namespace UIKit
 		public CGPoint WindowPoint { get; internal set; }
 		public CGPoint LocationInView(UIView view) => view == null ? WindowPoint : view.ConvertPointFromView(WindowPoint, null);
 	}
-	public enum UITouchPhase { Began, Moved, Stationary, Ended, Cancelled }
+	public enum UITouchPhase { Began, Moved, Ended, Cancelled }
 	public partial class UIEvent : NSObject { }
 
 	public partial class UIWindow : UIView
 	{
-		public UIWindow() { }
 		public UIWindow(CGRect frame) : base(frame) { }
 		UIViewController rootViewController;
 		public UIViewController RootViewController
@@ -239,16 +234,14 @@ namespace UIKit
 		public static UIScreen MainScreen { get; } = new UIScreen();
 		/// <summary>A phone's screen, 375x667 points, unless the host sets another.</summary>
 		public CGRect Bounds { get; set; } = new CGRect(0, 0, 375, 667);
-		public nfloat Scale { get; set; } = 2;
 	}
 
-	public enum UIUserInterfaceIdiom { Unspecified = -1, Phone, Pad }
+	public enum UIUserInterfaceIdiom { Phone, Pad }
 	public partial class UIDevice : NSObject
 	{
 		public static UIDevice CurrentDevice { get; } = new UIDevice();
-		public string SystemVersion { get; set; } = "13.0";
-		public string Model { get; set; } = "iPhone";
-		public UIUserInterfaceIdiom UserInterfaceIdiom { get; set; } = UIUserInterfaceIdiom.Phone;
+		public string SystemVersion { get; } = "13.0";
+		public UIUserInterfaceIdiom UserInterfaceIdiom { get; } = UIUserInterfaceIdiom.Phone;
 		public bool CheckSystemVersion(int major, int minor)
 		{
 			var parts = SystemVersion.Split('.').Select(int.Parse).ToArray();
@@ -256,10 +249,10 @@ namespace UIKit
 		}
 	}
 
-	public enum UIStatusBarStyle { Default, LightContent, DarkContent = 3 }
-	public enum UIApplicationState { Active, Inactive, Background }
-	[Flags] public enum UIRemoteNotificationType : ulong { None = 0, Badge = 1, Sound = 2, Alert = 4, NewsstandContentAvailability = 8 }
-	[Flags] public enum UIUserNotificationType : ulong { None = 0, Badge = 1, Sound = 2, Alert = 4 }
+	public enum UIStatusBarStyle { Default, LightContent }
+	public enum UIApplicationState { Active, Background }
+	[Flags] public enum UIRemoteNotificationType : ulong { Badge = 1, Sound = 2, Alert = 4, NewsstandContentAvailability = 8 }
+	[Flags] public enum UIUserNotificationType : ulong { Badge = 1, Sound = 2, Alert = 4 }
 
 	public partial class UIUserNotificationSettings : NSObject
 	{
@@ -270,7 +263,7 @@ namespace UIKit
 	/// <summary>The running app, as iOS holds it. Which URLs can be opened is the host's part (OpenableSchemes).</summary>
 	public partial class UIApplication : UIResponder
 	{
-		public static UIApplication SharedApplication { get; set; } = new UIApplication();
+		public static UIApplication SharedApplication { get; } = new UIApplication();
 		public IUIApplicationDelegate Delegate { get; set; }
 		public UIWindow KeyWindow { get; set; }
 		public UIStatusBarStyle StatusBarStyle { get; set; }
@@ -315,7 +308,7 @@ namespace UIKit
 		public virtual void RegisteredForRemoteNotifications(UIApplication application, NSData deviceToken) { }
 	}
 
-	public enum UIModalTransitionStyle { CoverVertical, FlipHorizontal, CrossDissolve, PartialCurl }
+	public enum UIModalTransitionStyle { CoverVertical, CrossDissolve }
 
 	public partial class UIViewController : UIResponder
 	{
@@ -324,12 +317,10 @@ namespace UIKit
 		{
 			get
 			{
-				if (view == null) { LoadView(); if (view == null) view = new UIView(UIScreen.MainScreen.Bounds); ViewDidLoad(); }
+				if (view == null) { view = new UIView(UIScreen.MainScreen.Bounds); ViewDidLoad(); }
 				return view;
 			}
-			set => view = value;
 		}
-		public virtual void LoadView() { view = new UIView(UIScreen.MainScreen.Bounds); }
 		public virtual void ViewDidLoad() { }
 		public string Title { get; set; }
 		public UIModalTransitionStyle ModalTransitionStyle { get; set; }
@@ -359,7 +350,6 @@ namespace UIKit
 		readonly List<UIViewController> stack = new List<UIViewController>();
 		public UINavigationController() { }
 		public UINavigationController(UIViewController root) { PushViewController(root, false); }
-		public UIViewController[] ViewControllers => stack.ToArray();
 		public UIViewController TopViewController => stack.LastOrDefault();
 		public UIViewController VisibleViewController => PresentedViewController ?? TopViewController;
 		public virtual void PushViewController(UIViewController controller, bool animated) { stack.Add(controller); controller.NavigationController = this; }
@@ -367,7 +357,6 @@ namespace UIKit
 
 	public partial class UITabBarController : UIViewController
 	{
-		public UIViewController[] ViewControllers { get; set; } = new UIViewController[0];
-		public UIViewController SelectedViewController { get; set; }
+		public UIViewController SelectedViewController { get; }
 	}
 }
