@@ -154,15 +154,19 @@ namespace Shared.Tests
 			var chart = Add(new MyEchartsViewOn { Width = 300, Height = 200 });
 			var native = (WKWebView)chart.RealView;
 			Assert.EndsWith("/echartsNew.html", native.Url.AbsoluteString);
-			Assert.Contains("function loadEchartsNew(option)", native.PageSource);
-			Assert.True(File.Exists(Path.Combine(NSBundle.MainBundle.BundlePath, "echarts.min.js")));
+			var page = native.PageSource;
+			Assert.Contains(".echarts={}", page);
+			Assert.DoesNotContain("<script src=", page);
+			Assert.Contains("function loadEchartsNew(option)", page);
+			Assert.Contains("var loadEcharts = loadEchartsNew;", page);
+			Assert.Equal(new[] { "loadEcharts()" }, native.EvaluatedScripts);
 			chart.ShowWithOption("{series:[]}");
 			Assert.Equal("loadEchartsNew({series:[]})", native.EvaluatedScripts.Last());
 			chart.ShowWithOptionJsonString("{\"series\":[]}");
 			Assert.Equal("loadEcharts({\"series\":[]})", native.EvaluatedScripts.Last());
 			chart.HtmlPathName = "echarts";
 			Assert.EndsWith("/echarts.html", native.Url.AbsoluteString);
-			Assert.Contains("loadEcharts", native.PageSource);
+			Assert.Equal(page, native.PageSource);
 			Assert.Equal(new[] { "loadEcharts({\"series\":[]})" }, native.EvaluatedScripts);
 		}
 
