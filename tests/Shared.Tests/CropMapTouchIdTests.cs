@@ -2,6 +2,7 @@ using System;
 using System.Drawing;
 using System.IO;
 using System.Linq;
+using CoreLocation;
 using Foundation;
 using LocalAuthentication;
 using Shared.IOS.TBL;
@@ -65,7 +66,7 @@ namespace Shared.Tests
 		}
 
 		[Fact]
-		public void MapShowPushesTheMapWhoseSaveReportsThePoint()
+		public void MapShowPushesTheMapWhoseSaveReportsTheTappedPointAndItsAddress()
 		{
 			TestApp.Start();
 			var nav = new UINavigationController(new UIViewController());
@@ -77,9 +78,15 @@ namespace Shared.Tests
 			var save = map.View.Subviews.OfType<UIButton>().Single(b => b.CurrentTitle == "Save");
 			save.SendActionForControlEvents(UIControlEvent.TouchUpInside);
 			Assert.Equal((22.5, 113.9, 300, ""), saved);
-			map.TapMap(30.25, 120.5);
+			var mapView = map.View.Subviews.OfType<MAMapView>().Single();
+			mapView.SingleTap(new CLLocationCoordinate2D(30.25, 120.5));
+			mapView.SingleTap(new CLLocationCoordinate2D(31.5, 121.25));
+			AMapSearchAPI.ServerAnswers("West Lake, Hangzhou");
 			save.SendActionForControlEvents(UIControlEvent.TouchUpInside);
-			Assert.Equal((30.25, 120.5, 300, ""), saved);
+			Assert.Equal((31.5, 121.25, 300, ""), saved);
+			AMapSearchAPI.ServerAnswers("The Bund, Shanghai");
+			save.SendActionForControlEvents(UIControlEvent.TouchUpInside);
+			Assert.Equal((31.5, 121.25, 300, "The Bund, Shanghai"), saved);
 		}
 
 		[Fact]
