@@ -8,19 +8,18 @@ using UIKit;
 
 namespace AddressBook
 {
-	public enum ABAuthorizationStatus { NotDetermined, Restricted, Denied, Authorized }
+	public enum ABAuthorizationStatus { NotDetermined, Denied, Authorized }
 
 	public partial class ABMultiValueEntry<T>
 	{
-		public ABMultiValueEntry(string label, T value) { Label = label; Value = value; }
-		public string Label { get; }
+		public ABMultiValueEntry(T value) { Value = value; }
 		public T Value { get; }
 	}
 
 	public partial class ABMultiValue<T> : IEnumerable<ABMultiValueEntry<T>>
 	{
 		readonly List<ABMultiValueEntry<T>> entries = new List<ABMultiValueEntry<T>>();
-		public void Add(T value, string label) => entries.Add(new ABMultiValueEntry<T>(label, value));
+		public void Add(T value, string label) => entries.Add(new ABMultiValueEntry<T>(value));
 		public IEnumerator<ABMultiValueEntry<T>> GetEnumerator() => entries.GetEnumerator();
 		System.Collections.IEnumerator System.Collections.IEnumerable.GetEnumerator() => entries.GetEnumerator();
 	}

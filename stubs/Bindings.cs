@@ -51,11 +51,7 @@ namespace Shared
 			Password = passwdStr;
 			pending = block;
 		}
-		public void StopProvision(CommunSmartPlugBolck block)
-		{
-			pending = null;
-			block?.Invoke("stop");
-		}
+		public void StopProvision(CommunSmartPlugBolck block) => pending = null;
 		/// <summary>A module that heard the network answers: the running provisioning reports it.</summary>
 		public void ModuleAnswers(string answer) => pending?.Invoke(answer);
 	}

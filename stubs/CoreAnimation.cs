@@ -20,7 +20,6 @@ namespace CoreAnimation
 		public UIKit.UIRectCorner MaskedCorners { get; set; } = UIKit.UIRectCorner.AllCorners;
 		public nfloat BorderWidth { get; set; }
 		public CGColor BorderColor { get; set; }
-		public CGColor BackgroundColor { get; set; }
 		public CGSize ShadowOffset { get; set; }
 		public float ShadowOpacity { get; set; }
 		public CGColor ShadowColor { get; set; }

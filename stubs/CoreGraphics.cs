@@ -9,7 +9,6 @@ namespace CoreGraphics
 		public nfloat X { get; set; }
 		public nfloat Y { get; set; }
 		public CGPoint(nfloat x, nfloat y) { X = x; Y = y; }
-		public static readonly CGPoint Empty;
 		public static bool operator ==(CGPoint a, CGPoint b) => a.X == b.X && a.Y == b.Y;
 		public static bool operator !=(CGPoint a, CGPoint b) => !(a == b);
 		public override bool Equals(object obj) => obj is CGPoint p && p == this;
@@ -22,7 +21,6 @@ namespace CoreGraphics
 		public nfloat Width { get; set; }
 		public nfloat Height { get; set; }
 		public CGSize(nfloat width, nfloat height) { Width = width; Height = height; }
-		public static readonly CGSize Empty;
 		public static bool operator ==(CGSize a, CGSize b) => a.Width == b.Width && a.Height == b.Height;
 		public static bool operator !=(CGSize a, CGSize b) => !(a == b);
 		public override bool Equals(object obj) => obj is CGSize s && s == this;
@@ -38,10 +36,8 @@ namespace CoreGraphics
 		public nfloat Height { get; set; }
 		public CGRect(nfloat x, nfloat y, nfloat width, nfloat height) { X = x; Y = y; Width = width; Height = height; }
 		public CGRect(CGPoint location, CGSize size) : this(location.X, location.Y, size.Width, size.Height) { }
-		public static readonly CGRect Empty;
-		public CGPoint Location { get => new CGPoint(X, Y); set { X = value.X; Y = value.Y; } }
-		public CGSize Size { get => new CGSize(Width, Height); set { Width = value.Width; Height = value.Height; } }
-		public nfloat Left => X;
+		public CGPoint Location => new CGPoint(X, Y);
+		public CGSize Size => new CGSize(Width, Height);
 		public nfloat Top => Y;
 		public nfloat Right => X + Width;
 		public nfloat Bottom => Y + Height;
@@ -72,16 +68,12 @@ namespace CoreGraphics
 			a.x0 * b.xx + a.y0 * b.xy + b.x0, a.x0 * b.yx + a.y0 * b.yy + b.y0);
 		public static CGAffineTransform Rotate(CGAffineTransform t, nfloat angle) => Multiply(MakeRotation(angle), t);
 		public static CGAffineTransform Scale(CGAffineTransform t, nfloat sx, nfloat sy) => Multiply(MakeScale(sx, sy), t);
-		public override string ToString() => $"[{xx}, {yx}, {xy}, {yy}, {x0}, {y0}]";
 	}
 
-	public partial class CGColor : IDisposable
+	public partial class CGColor
 	{
 		public nfloat[] Components { get; }
 		public CGColor(nfloat red, nfloat green, nfloat blue, nfloat alpha) { Components = new[] { red, green, blue, alpha }; }
-		public CGColor(CGColorSpace space, nfloat[] components) { Components = (nfloat[])components.Clone(); }
-		public nfloat Alpha => Components[3];
-		public void Dispose() { }
 	}
 
 	public partial class CGColorSpace : IDisposable
@@ -90,23 +82,17 @@ namespace CoreGraphics
 		public void Dispose() { }
 	}
 
-	public enum CGLineCap { Butt, Round, Square }
-	public enum CGBlendMode { Normal = 0, Copy = 17 }
-	[Flags] public enum CGGradientDrawingOptions { None = 0, DrawsBeforeStartLocation = 1, DrawsAfterEndLocation = 2 }
-	[Flags] public enum CGBitmapFlags : uint { None = 0, PremultipliedLast = 1, PremultipliedFirst = 2, ByteOrder32Big = 4 << 12 }
-	public enum CGImageAlphaInfo : uint { None, PremultipliedLast, PremultipliedFirst, Last, First }
+	public enum CGLineCap { Round }
+	public enum CGBlendMode { Copy = 17 }
+	[Flags] public enum CGGradientDrawingOptions { None = 0 }
+	[Flags] public enum CGBitmapFlags : uint { PremultipliedLast = 1, ByteOrder32Big = 4 << 12 }
 
 	/// <summary>A path keeps nothing: drawing renders nothing here.</summary>
-	public partial class CGPath : IDisposable
-	{
-		public void AddArc(nfloat x, nfloat y, nfloat radius, nfloat startAngle, nfloat endAngle, bool clockwise) { }
-		public void Dispose() { }
-	}
+	public partial class CGPath { }
 
 	public partial class CGGradient : IDisposable
 	{
 		public CGGradient(CGColorSpace space, CGColor[] colors) { }
-		public CGGradient(CGColorSpace space, CGColor[] colors, nfloat[] locations) { }
 		public void Dispose() { }
 	}
 }

@@ -19,7 +19,7 @@ namespace CoreLocation
 		public CLLocationCoordinate2D Coordinate { get; }
 	}
 
-	public enum CLAuthorizationStatus { NotDetermined, Restricted, Denied, AuthorizedAlways, AuthorizedWhenInUse }
+	public enum CLAuthorizationStatus { NotDetermined, Denied, AuthorizedAlways, AuthorizedWhenInUse }
 
 	public class CLLocationsUpdatedEventArgs : EventArgs
 	{

@@ -9,16 +9,8 @@ namespace Foundation
 	[AttributeUsage(AttributeTargets.All)]
 	public class ExportAttribute : Attribute
 	{
-		public ExportAttribute() { }
 		public ExportAttribute(string selector) { Selector = selector; }
 		public string Selector { get; }
-	}
-
-	[AttributeUsage(AttributeTargets.Class)]
-	public class RegisterAttribute : Attribute
-	{
-		public RegisterAttribute() { }
-		public RegisterAttribute(string name) { }
 	}
 
 	public partial class NSObject : IDisposable
@@ -32,17 +24,14 @@ namespace Foundation
 		public static NSObject FromObject(object obj) => obj as NSObject ?? (obj == null ? null : new NSString(obj.ToString()));
 	}
 
-	public partial class NSString : NSObject, IComparable<NSString>
+	public partial class NSString : NSObject
 	{
 		readonly string value;
 		public NSString(string str) { value = str ?? ""; }
 		public override string ToString() => value;
 		public static implicit operator string(NSString str) => str?.value;
-		public static explicit operator NSString(string str) => new NSString(str);
 		public override bool Equals(object obj) => obj is NSString s && s.value == value;
 		public override int GetHashCode() => value.GetHashCode();
-		public int CompareTo(NSString other) => string.CompareOrdinal(value, other?.value);
-		public nint Length => value.Length;
 	}
 
 	public partial class NSNumber : NSObject
@@ -83,10 +72,8 @@ namespace Foundation
 
 	public partial class NSError : NSObject
 	{
-		public NSError() { }
 		public NSError(string description) { LocalizedDescription = description; }
-		public NSError(NSString domain, nint code) { Domain = domain; Code = code; LocalizedDescription = domain + " " + code; }
-		public string Domain { get; }
+		public NSError(NSString domain, nint code) { Code = code; LocalizedDescription = domain + " " + code; }
 		public nint Code { get; }
 		public string LocalizedDescription { get; }
 		public override string ToString() => LocalizedDescription;
@@ -95,10 +82,9 @@ namespace Foundation
 	public partial class NSUrl : NSObject
 	{
 		public NSUrl(string url) { AbsoluteString = url; }
-		public NSUrl(string path, bool isDir) { AbsoluteString = "file://" + path; Path = path; }
+		public NSUrl(string path, bool isDir) { AbsoluteString = "file://" + path; }
 		public static NSUrl FromString(string url) => url == null ? null : new NSUrl(url);
 		public string AbsoluteString { get; }
-		public string Path { get; }
 		public override string ToString() => AbsoluteString;
 	}
 
@@ -146,17 +132,8 @@ namespace Foundation
 		}
 		public NSObject[] Keys => items.Keys.ToArray();
 		public NSObject[] Values => items.Values.ToArray();
-		public nuint Count => (nuint)items.Count;
 		public NSObject ObjectForKey(NSObject key) => key != null && items.TryGetValue(key, out var v) ? v : null;
 		public override NSObject ValueForKey(NSString key) => ObjectForKey(key);
-		public NSObject this[NSObject key] { get => ObjectForKey(key); set => items[key] = value; }
-		public NSObject this[string key] { get => ObjectForKey(new NSString(key)); set => items[new NSString(key)] = value; }
-	}
-
-	public partial class NSMutableDictionary : NSDictionary
-	{
-		public void Add(NSObject key, NSObject value) => items[key] = value;
-		public void SetValueForKey(NSObject value, NSString key) => items[key] = value;
 	}
 
 	/// <summary>Keeps values in memory for the life of the process.</summary>
@@ -171,9 +148,7 @@ namespace Foundation
 
 	public partial class NSNotification : NSObject
 	{
-		public NSNotification(string name, NSObject obj, NSDictionary userInfo) { Name = name; Object = obj; UserInfo = userInfo; }
-		public string Name { get; }
-		public NSObject Object { get; }
+		public NSNotification(NSDictionary userInfo) { UserInfo = userInfo; }
 		public NSDictionary UserInfo { get; }
 	}
 
@@ -190,7 +165,7 @@ namespace Foundation
 		{
 			Action<NSNotification>[] handlers;
 			lock (observers) handlers = observers.Where(o => o.name == name).Select(o => o.handler).ToArray();
-			var notification = new NSNotification(name, obj, userInfo);
+			var notification = new NSNotification(userInfo);
 			foreach (var handler in handlers) handler(notification);
 		}
 	}
@@ -214,7 +189,7 @@ namespace Foundation
 		}
 	}
 
-	public enum NSSearchPathDirectory { DocumentDirectory = 9, CachesDirectory = 13 }
+	public enum NSSearchPathDirectory { CachesDirectory = 13 }
 	public enum NSSearchPathDomain { User = 1 }
 
 	public static class NSSearchPath
@@ -223,7 +198,7 @@ namespace Foundation
 		public static string[] GetDirectories(NSSearchPathDirectory kind, NSSearchPathDomain domain, bool expandTilde = true)
 		{
 			var home = Environment.GetFolderPath(Environment.SpecialFolder.Personal);
-			var path = kind == NSSearchPathDirectory.CachesDirectory ? System.IO.Path.Combine(home, "Library", "Caches") : home;
+			var path = System.IO.Path.Combine(home, "Library", "Caches");
 			System.IO.Directory.CreateDirectory(path);
 			return new[] { path };
 		}
@@ -235,8 +210,6 @@ namespace Foundation
 		public NSDate() : this(DateTime.UtcNow) { }
 		public static NSDate Now => new NSDate();
 		public DateTime Time { get; }
-		public static implicit operator DateTime(NSDate date) => date.Time;
-		public static implicit operator NSDate(DateTime time) => new NSDate(time);
 	}
 
 	[Flags]
@@ -249,7 +222,6 @@ namespace Foundation
 		public nint Day { get; set; }
 		public nint Hour { get; set; }
 		public nint Minute { get; set; }
-		public nint Second { get; set; }
 	}
 
 	/// <summary>The device's calendar, in the local time zone.</summary>
@@ -265,23 +237,20 @@ namespace Foundation
 			if (units.HasFlag(NSCalendarUnit.Day)) c.Day = t.Day;
 			if (units.HasFlag(NSCalendarUnit.Hour)) c.Hour = t.Hour;
 			if (units.HasFlag(NSCalendarUnit.Minute)) c.Minute = t.Minute;
-			if (units.HasFlag(NSCalendarUnit.Second)) c.Second = t.Second;
 			return c;
 		}
 	}
 
-	public enum NSLigatureType { None, Default, All }
-	public enum NSUnderlineStyle { None = 0, Single = 1 }
+	public enum NSLigatureType { Default }
+	public enum NSUnderlineStyle { None }
 	public partial class NSParagraphStyle : NSObject { }
 	public partial class NSShadow : NSObject { }
 
 	public partial class NSAttributedString : NSObject
 	{
 		public NSAttributedString(string str, UIKit.UIFont font = null, UIKit.UIColor foregroundColor = null, UIKit.UIColor backgroundColor = null, UIKit.UIColor strokeColor = null, NSParagraphStyle paragraphStyle = null, NSLigatureType ligatures = NSLigatureType.Default, float kerning = 0, NSUnderlineStyle underlineStyle = NSUnderlineStyle.None, NSShadow shadow = null, float strokeWidth = 0, NSUnderlineStyle strikethroughStyle = NSUnderlineStyle.None)
-		{ Value = str; Font = font; ForegroundColor = foregroundColor; }
+		{ Value = str; }
 		public string Value { get; }
-		public UIKit.UIFont Font { get; }
-		public UIKit.UIColor ForegroundColor { get; }
 		public override string ToString() => Value;
 	}
 }
@@ -293,7 +262,5 @@ namespace Foundation
 		readonly NSObject[] objects;
 		public NSSet(params NSObject[] objs) { objects = objs ?? new NSObject[0]; }
 		public NSObject AnyObject => objects.Length > 0 ? objects[0] : null;
-		public nuint Count => (nuint)objects.Length;
-		public T[] ToArray<T>() where T : NSObject => System.Linq.Enumerable.ToArray(System.Linq.Enumerable.OfType<T>(objects));
 	}
 }

@@ -29,7 +29,7 @@ namespace CoreGraphics
 		public void Dispose() { }
 	}
 
-	public partial class CGContext : IDisposable
+	public partial class CGContext
 	{
 		internal readonly Bitmap Bitmap;
 		readonly byte[] target;
@@ -105,7 +105,6 @@ namespace CoreGraphics
 					target[i] = (byte)(c.R * c.A / 255); target[i + 1] = (byte)(c.G * c.A / 255); target[i + 2] = (byte)(c.B * c.A / 255); target[i + 3] = c.A;
 				}
 		}
-		public void Dispose() { }
 	}
 
 	public partial class CGBitmapContext : CGContext
@@ -167,7 +166,6 @@ namespace UIKit
 			parameters.Param[0] = new EncoderParameter(System.Drawing.Imaging.Encoder.Quality, (long)Math.Round(Math.Max(0, Math.Min(1, (double)compressionQuality)) * 100));
 			return Encode(ImageFormat.Jpeg, parameters);
 		}
-		public NSData AsJPEG() => AsJPEG(1);
 
 		/// <summary>UIKit draws an image upright in the current image context.</summary>
 		public void Draw(CGRect rect) => UIGraphics.GetCurrentContext()?.DrawUpright(new[] {

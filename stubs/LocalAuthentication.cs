@@ -6,11 +6,11 @@ using Foundation;
 
 namespace LocalAuthentication
 {
-	public enum LAPolicy : long { DeviceOwnerAuthenticationWithBiometrics = 1, DeviceOwnerAuthentication = 2 }
+	public enum LAPolicy : long { DeviceOwnerAuthenticationWithBiometrics = 1 }
 	public enum LABiometryType : long { None, TouchId, FaceId }
 	public enum LAStatus : long
 	{
-		Success = 0, AuthenticationFailed = -1, UserCancel = -2, UserFallback = -3,
+		Success = 0, AuthenticationFailed = -1, UserFallback = -3,
 		BiometryNotAvailable = -6, BiometryNotEnrolled = -7, BiometryLockout = -8
 	}
 	public delegate void LAContextReplyHandler(bool success, NSError error);

@@ -7,7 +7,6 @@ namespace ObjCRuntime
 	{
 		public Class(Type type) { Type = type; }
 		public Type Type { get; }
-		public string Name => Type.Name;
 	}
 }
 

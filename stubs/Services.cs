@@ -48,7 +48,7 @@ namespace NetworkExtension
 
 namespace SystemConfiguration
 {
-	[Flags] public enum NetworkReachabilityFlags : uint { Reachable = 2, ConnectionRequired = 4, IsWWAN = 1 << 18 }
+	[Flags] public enum NetworkReachabilityFlags : uint { Reachable = 2, IsWWAN = 1 << 18 }
 
 	/// <summary>How the device reaches the network now; the host sets Current.</summary>
 	public partial class NetworkReachability : IDisposable

@@ -39,7 +39,7 @@ namespace WebKit
 
 	public partial class WKWebViewConfiguration : NSObject
 	{
-		public WKUserContentController UserContentController { get; set; } = new WKUserContentController();
+		public WKUserContentController UserContentController { get; } = new WKUserContentController();
 	}
 
 	public partial class WKWebView : UIView
