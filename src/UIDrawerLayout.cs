@@ -109,16 +109,7 @@ namespace Shared
             }
             LeftViewRemoveAllViews();
             view.Parent = this;
-            view.Refresh();
-            addParentToAllSubViews(view);
-            if (view is ViewGroup)
-            {
-                var group = view as ViewGroup;
-                for (int i = 0; i < group.ChildrenCount; i++)
-                {
-                    group.GetChildren(i).Refresh();
-                }
-            }
+            refreshAddedView(view);
             leftChildView = view;
             CoreGraphics.CGRect leftChildViewframe = leftView.Frame;
             leftChildViewframe.X = 0;

@@ -78,6 +78,14 @@ namespace Shared
 			// refresh and parent relinking are skipped then.
 			realViewGroup.AddSubview(view.RealView);
 			if (!IsCanRefresh) return;
+			refreshAddedView(view);
+		}
+
+		/// <summary>
+		/// Refreshes an added view, links its subviews to their parents and refreshes its children.
+		/// </summary>
+		internal void refreshAddedView(View view)
+		{
 			view.Refresh();
 			addParentToAllSubViews(view);
 			if (view is ViewGroup)
