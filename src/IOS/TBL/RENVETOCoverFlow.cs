@@ -95,11 +95,14 @@ namespace Shared.IOS.TBL
 		{
 			CGPoint point = ((UITouch)touches.AnyObject).LocationInView(this);
 			double distanceX = point.X - startX;
-			for (int i = 0; i < items.Length; i++)
+			if (Math.Abs(distanceX) <= Threshold)
 			{
-				if (Math.Abs(distanceX) <= Threshold && items[i].Frame.Contains(point))
+				for (int i = 0; i < items.Length; i++)
 				{
-					Delegate?.OnClickItem(i);
+					if (items[i].Frame.Contains(point))
+					{
+						Delegate?.OnClickItem(i);
+					}
 				}
 			}
 			int next = selectIndex + (distanceX < -Threshold ? 1 : distanceX > Threshold ? -1 : 0);
