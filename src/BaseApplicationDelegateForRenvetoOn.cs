@@ -65,12 +65,12 @@ namespace Shared
 
         public override void RegisteredForRemoteNotifications(UIApplication application, NSData deviceToken)
         {
-            // Description has the form "<ab12 cd34 ...>". Removing the brackets and spaces gives
-            // "ab12cd34...".
+            // Description is only checked for blank: its form changed in iOS 13 and elides long
+            // data, so the token is the hex text of the raw bytes, e.g. "ab12cd34...".
             var newDeviceToken = deviceToken.Description;
             if (!string.IsNullOrWhiteSpace(newDeviceToken))
             {
-                newDeviceToken = newDeviceToken.Trim('<').Trim('>').Replace(" ", "");
+                newDeviceToken = BitConverter.ToString(deviceToken.ToArray()).Replace("-", "").ToLowerInvariant();
                 RENVETOUtils.WriteLine("DeviceToken:" + newDeviceToken);
             }
             // The token is saved under "PushDeviceToken" only when it differs from the stored one.

@@ -24,6 +24,12 @@ namespace Shared
 
         static string _fileName;  //相对应的文件名称
 
+        /// <summary>
+        /// The iPad library popover: iOS does not keep a shown popover's controller alive, so it is
+        /// held here until the picker closes it.
+        /// </summary>
+        static UIPopoverController _popover;
+
         static Camera()
         {
             _picker = new UIImagePickerController();
@@ -74,6 +80,7 @@ namespace Shared
                 {
                     _picker.ModalTransitionStyle = UIModalTransitionStyle.CoverVertical;
                     UIPopoverController popover = new UIPopoverController(_picker);
+                    _popover = popover;
                     popover.PopoverContentSize = Application.RootFrameLayout.Frame.Size;
                     popover.PresentFromRect(new CGRect(95, 235, 300, 300), Application.RootFrameLayout, UIPopoverArrowDirection.Down | UIPopoverArrowDirection.Left, true);
                 });
@@ -127,6 +134,7 @@ namespace Shared
             public override void FinishedPickingMedia(UIImagePickerController picker, NSDictionary info)
             {
                 picker.DismissModalViewController(true);
+                _popover?.Dismiss(true);
                 UIImage uIImage = info.ValueForKey(new NSString("UIImagePickerControllerOriginalImage")) as UIImage;
                 // Draws the pixels upright so the crop below works on what the user saw.
                 uIImage = rotateImage(uIImage);//转换旋转
@@ -159,8 +167,8 @@ namespace Shared
                 }
                 var startTag = uIImage.CGImage.WithImageInRect(new CGRect(x, y, w, h));
                 UIImage image = UIImage.FromImage(startTag);
-                // The file is saved under the app root path; the callback gets this full path even
-                // if saving failed.
+                // The file is saved under the app root path; the callback gets this full path, or
+                // null, as on a cancel, if saving failed.
                 string fileName = Path.Combine(Application.RootPath, _fileName);
                 NSError error = null;
                 // Quality starts at 0.1 and rises in 0.1 steps until the JPEG exceeds 204800 bytes
@@ -176,6 +184,7 @@ namespace Shared
                 if (!data.Save(fileName, false, out error))
                 {
                     Shared.RENVETOUtils.WriteLine("保存图片失");
+                    fileName = null;
                 }
                 image.Dispose();
                 _callback?.Invoke(fileName);
@@ -273,6 +282,7 @@ namespace Shared
             public override void Canceled(UIImagePickerController picker)
             {
                 picker.DismissModalViewController(true);
+                _popover?.Dismiss(true);
                 // Cancelling calls the callback with null instead of a path.
                 _callback?.Invoke(null);
                 _callback = null;

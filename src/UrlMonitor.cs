@@ -18,6 +18,9 @@ namespace Shared
         public string UserName = "";
         public string Password = "";
 
+        // Counts Starts, so a loop knows when a later Start has replaced it.
+        int startCount = 0;
+
         public UrlMonitor()
         {
             // int.MinValue is the tag the scroll layouts' AddSubview lets through.
@@ -33,10 +36,11 @@ namespace Shared
 
             isStarted = true;
             // One background loop per Start; isStarted is checked each pass, so Stop ends it after
-            // the current request.
+            // the current request, and a loop a later Start has replaced ends too.
+            int loopStart = ++startCount;
             Task.Run(() =>
             {
-                while (isStarted)
+                while (isStarted && loopStart == startCount)
                 {
                     // Requests run back to back with a 100 ms pause, so the frame rate is bounded
                     // by the download time.

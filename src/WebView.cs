@@ -26,7 +26,7 @@ namespace Shared
 
             // Pages post to window.webkit.messageHandlers.call; the name must match the check in
             // DidReceiveScriptMessage.
-            configuration.UserContentController.AddScriptMessageHandler(uiWebView, "call");
+            configuration.UserContentController.AddScriptMessageHandler(new ScriptMessageHandler(uiWebView), "call");
         }
 
         public void LoadRequest(string url)
@@ -48,7 +48,7 @@ namespace Shared
         {
             // Only the first '?' separates the query; it is re-appended to the bundle path as a
             // file URL.
-            string[] urlArr = url.Split('?');
+            string[] urlArr = url.Split(new[] { '?' }, 2);
             url = urlArr[0];
             string args = null;
             if(1 < urlArr.Length)
@@ -100,9 +100,9 @@ namespace Shared
                     {
                         return;
                     }
-                    // The body must be a JavaScript object; each value is converted to a string
-                    // and a null value stays null.
-                    NSDictionary nSDictionary = (NSDictionary)message.Body;
+                    // Only a JavaScript object is taken, any other body is ignored; each value is
+                    // converted to a string and a null value stays null.
+                    NSDictionary nSDictionary = message.Body as NSDictionary;
                     if(nSDictionary == null)
                     {
                         return;
@@ -115,6 +115,22 @@ namespace Shared
                     }
                     webView?.JSToNativeAction?.Invoke(dictionary);
                 }
+            }
+        }
+        /// <summary>
+        /// Hands the page's messages to the web view. The content controller keeps its handlers and
+        /// the web view keeps the content controller, so the web view is held weakly here.
+        /// </summary>
+        class ScriptMessageHandler : NSObject, IWKScriptMessageHandler
+        {
+            [Weak] InnerWKWebView webView;
+            public ScriptMessageHandler(InnerWKWebView webView)
+            {
+                this.webView = webView;
+            }
+            public void DidReceiveScriptMessage(WKUserContentController userContentController, WKScriptMessage message)
+            {
+                webView?.DidReceiveScriptMessage(userContentController, message);
             }
         }
         class OnWKNavigationDelegate : WKNavigationDelegate

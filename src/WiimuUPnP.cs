@@ -18,7 +18,7 @@ namespace Shared
                 // Returns the SSID of the first interface with network info, or null when none is
                 // joined.
                 SystemConfiguration.CaptiveNetwork.TryGetSupportedInterfaces(out string[] supportedInterfaces);
-                foreach (var interfaceo in supportedInterfaces)
+                foreach (var interfaceo in supportedInterfaces ?? new string[0])
                 {
                    tempInterface = interfaceo;
                     SystemConfiguration.CaptiveNetwork.TryCopyCurrentNetworkInfo(tempInterface, out ssidDictionary);

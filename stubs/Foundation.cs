@@ -52,14 +52,19 @@ namespace Foundation
 		public nuint Length => (nuint)bytes.Length;
 		public byte[] ToArray() => (byte[])bytes.Clone();
 		public System.IO.Stream AsStream() => new System.IO.MemoryStream(bytes, false);
-		/// <summary>As iOS prints data: hex in groups of four bytes, "&lt;0a1b2c3d 4e5f&gt;".</summary>
+		/// <summary>As iOS 13, the stand-in's system, prints data: "{length = 5, bytes = 0x0a1b2c3d4e}"; past 24 bytes
+		/// only the first 16 and the last 8, in groups of four: "{length = 32, bytes = 0x00010203 04050607 08090a0b 0c0d0e0f ... 18191a1b 1c1d1e1f }".</summary>
 		public override string Description
 		{
 			get
 			{
-				var hex = new System.Text.StringBuilder("<");
-				for (int i = 0; i < bytes.Length; i++) hex.Append(i > 0 && i % 4 == 0 ? " " : "").Append(bytes[i].ToString("x2"));
-				return hex.Append('>').ToString();
+				var hex = new System.Text.StringBuilder("{length = " + bytes.Length + ", bytes = 0x");
+				for (int i = 0; i < bytes.Length; i++)
+				{
+					if (bytes.Length <= 24) hex.Append(bytes[i].ToString("x2"));
+					else if (i < 16 || i >= bytes.Length - 8) hex.Append(bytes[i].ToString("x2")).Append(i % 4 == 3 ? " " : "").Append(i == 15 ? "... " : "");
+				}
+				return hex.Append('}').ToString();
 			}
 		}
 		public bool Save(string file, bool auxiliaryFile, out NSError error)

@@ -1,7 +1,7 @@
 // Stand-in for iOS's UserNotifications, NetworkExtension (hotspot configuration), SystemConfiguration
 // (reachability and the joined Wi-Fi network), MediaPlayer (the system volume view)
 // and Xamarin.Essentials' DeviceInfo. The device's state is set by the host (the
-// network joined, the device model) and its answer to a Wi-Fi join is played by a call
+// network joined, its Wi-Fi interfaces, the device model) and its answer to a Wi-Fi join is played by a call
 // (Answers); the rest keeps its state.
 using System;
 using System.Collections.Generic;
@@ -64,7 +64,9 @@ namespace SystemConfiguration
 		public static readonly NSString NetworkInfoKeySSID = new NSString("SSID");
 		/// <summary>The Wi-Fi network the device has joined, or null; the host sets it.</summary>
 		public static string JoinedSsid;
-		public static int TryGetSupportedInterfaces(out string[] supportedInterfaces) { supportedInterfaces = new[] { "en0" }; return 0; }
+		/// <summary>The device's supported Wi-Fi interfaces; null, as iOS gives, when it has none. The host may take them away.</summary>
+		public static string[] SupportedInterfaces = { "en0" };
+		public static int TryGetSupportedInterfaces(out string[] supportedInterfaces) { supportedInterfaces = SupportedInterfaces; return 0; }
 		public static int TryCopyCurrentNetworkInfo(string interfaceName, out NSDictionary currentNetworkInfo)
 		{
 			currentNetworkInfo = JoinedSsid == null ? null : NSDictionary.FromObjectAndKey(new NSString(JoinedSsid), NetworkInfoKeySSID);

@@ -39,11 +39,25 @@ namespace UIKit
 		}
 	}
 
+	/// <summary>A popover shows its content's view above everything until dismissed. As on iOS, nothing keeps a shown
+	/// popover's controller alive but its app: released while shown, it takes its popover with it (iOS raises an exception).</summary>
 	public partial class UIPopoverController : NSObject
 	{
-		public UIPopoverController(UIViewController content) { }
+		readonly UIViewController content;
+		bool shown;
+		public UIPopoverController(UIViewController content) { this.content = content; }
 		public CGSize PopoverContentSize { get; set; }
-		public void PresentFromRect(CGRect rect, UIView view, UIPopoverArrowDirection arrowDirections, bool animated) { }
+		public void PresentFromRect(CGRect rect, UIView view, UIPopoverArrowDirection arrowDirections, bool animated)
+		{
+			shown = true;
+			UIApplication.SharedApplication.KeyWindow?.AddSubview(content.View);
+		}
+		public void Dismiss(bool animated)
+		{
+			if (shown) content.View.RemoveFromSuperview();
+			shown = false;
+		}
+		~UIPopoverController() { Dismiss(false); }
 	}
 
 	public class UIButtonEventArgs : EventArgs

@@ -241,7 +241,8 @@ namespace UIKit
 	{
 		public static UIDevice CurrentDevice { get; } = new UIDevice();
 		public string SystemVersion { get; } = "13.0";
-		public UIUserInterfaceIdiom UserInterfaceIdiom { get; } = UIUserInterfaceIdiom.Phone;
+		/// <summary>A phone; the host may make the device an iPad.</summary>
+		public UIUserInterfaceIdiom UserInterfaceIdiom { get; set; } = UIUserInterfaceIdiom.Phone;
 		public bool CheckSystemVersion(int major, int minor)
 		{
 			var parts = SystemVersion.Split('.').Select(int.Parse).ToArray();

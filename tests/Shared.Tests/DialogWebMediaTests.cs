@@ -145,6 +145,9 @@ namespace Shared.Tests
 			Assert.Equal(new[] { "go(1)" }, native.EvaluatedScripts);
 			native.PostMessage("call", NSDictionary.FromObjectsAndKeys(new object[] { "on", NSNumber.FromInt32(1) }, new object[] { "cmd", "n" }));
 			Assert.Equal(new Dictionary<string, string> { ["cmd"] = "on", ["n"] = "1" }, message);
+			// A string posted instead of an object is not heard.
+			native.PostMessage("call", new NSString("on"));
+			Assert.Equal("on", message["cmd"]);
 		}
 
 		[Fact]
@@ -224,8 +227,21 @@ namespace Shared.Tests
 				Camera.SelectPicture(p => path = p, "photo.jpg");
 				picker.Cancel();
 				Assert.Null(path);
+
+				// On an iPad the library shows in a popover, which stays up until the pick closes it.
+				UIDevice.CurrentDevice.UserInterfaceIdiom = UIUserInterfaceIdiom.Pad;
+				// Asked on a thread that then ends, so no stale slot of its stack keeps the popover alive for the collection.
+				var asking = new Thread(() => Camera.SelectPicture(p => path = p, "photo.jpg"));
+				asking.Start();
+				asking.Join();
+				GC.Collect();
+				GC.WaitForPendingFinalizers();
+				Assert.Same(TestApp.Window, picker.View.Superview);
+				picker.Pick(CameraPhoto());
+				Assert.Null(picker.View.Superview);
+				Assert.Equal(Application.RootPath + "photo.jpg", path);
 			}
-			finally { Directory.Delete(Application.RootPath, true); Application.RootPath = rootPath; }
+			finally { Directory.Delete(Application.RootPath, true); Application.RootPath = rootPath; UIDevice.CurrentDevice.UserInterfaceIdiom = UIUserInterfaceIdiom.Phone; }
 		}
 
 		[Fact]

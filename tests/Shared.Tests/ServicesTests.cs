@@ -47,6 +47,12 @@ namespace Shared.Tests
 				int before = requests;
 				Thread.Sleep(1000);
 				Assert.InRange(requests - before, 4, 11);
+				// Stopped and started again while its loop sleeps, it still polls in one loop.
+				monitor.Stop();
+				monitor.Start();
+				before = requests;
+				Thread.Sleep(1000);
+				Assert.InRange(requests - before, 4, 11);
 				monitor.Stop();
 				Thread.Sleep(300);
 				before = requests;
@@ -91,6 +97,12 @@ namespace Shared.Tests
 			Assert.Empty(got);
 			SystemVolume(0.6875);
 			Assert.Equal(new[] { 68 }, got.Distinct());
+			// Where a comma separates decimals, the device's 0.5 is still half.
+			var culture = Thread.CurrentThread.CurrentCulture;
+			Thread.CurrentThread.CurrentCulture = new System.Globalization.CultureInfo("de-DE");
+			SystemVolume(0.5);
+			Thread.CurrentThread.CurrentCulture = culture;
+			Assert.Equal(new[] { 68, 50 }, got.Distinct());
 			// Within 2 s of the user's change the app's set is dropped.
 			Volume.MusicVolume = 20;
 			Assert.Equal(0.3f, slider.Value);
@@ -211,6 +223,14 @@ namespace Shared.Tests
 		{
 			CaptiveNetwork.JoinedSsid = null;
 			WiimuUPnP.Start("pw", s => throw new Exception(s));
+			Assert.False(WiimuSmartlink.SharedInstance.Provisioning);
+			// Nor on a device with no supported Wi-Fi interface.
+			CaptiveNetwork.JoinedSsid = "Home";
+			CaptiveNetwork.SupportedInterfaces = null;
+			Assert.Null(WiimuUPnP.SSID);
+			WiimuUPnP.Start("pw", s => throw new Exception(s));
+			CaptiveNetwork.SupportedInterfaces = new[] { "en0" };
+			CaptiveNetwork.JoinedSsid = null;
 			Assert.False(WiimuSmartlink.SharedInstance.Provisioning);
 		}
 

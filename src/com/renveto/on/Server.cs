@@ -18,7 +18,8 @@ namespace com.renveto.on
 
         internal static void Start(IPAddress ipAddress)
         {
-            // Started on a pool thread so Start returns at once; a failure is only logged.
+            // Started on a pool thread so Start returns at once; a failure is logged and leaves no
+            // listener, so a later Start tries again.
             System.Threading.Tasks.Task.Run(() =>
             {
                 try
@@ -38,6 +39,7 @@ namespace com.renveto.on
                 catch (Exception ex)
                 {
                     RENVETOUtils.WriteLine("音乐服务启动失败!" + ex.Message);
+                    listener = null;
                 }
                 finally
                 {

@@ -12,9 +12,9 @@ namespace com.renveto.on
     {
         /// <summary>
         /// Last volume set through MusicVolume, as the slider's 0..1 value; compared against
-        /// notifications to skip echoing our own change.
+        /// notifications to skip echoing our own change; -1 before any set and after the user's change.
         /// </summary>
-        private static float beforeVolume = 0f;
+        private static float beforeVolume = -1f;
         public static Action<int> VolumeChange;
 
         /// <summary>
@@ -46,12 +46,14 @@ namespace com.renveto.on
                 {
                     // Scales 0..1 to percent, e.g. 0.6875 gives 68.75; the cast below truncates it
                     // to 68.
-                    float value = float.Parse(obVolume.ToString()) * 100;
+                    float value = float.Parse(obVolume.ToString(), System.Globalization.CultureInfo.InvariantCulture) * 100;
                     value = (float)Math.Round(value, 2, MidpointRounding.AwayFromZero);
                     // A notification matching the value we set ourselves is not reported, which
                     // avoids a feedback loop.
                     if (VolumeChange != null && (Math.Round(beforeVolume * 100, 2, MidpointRounding.AwayFromZero) != value))
                     {
+                        // The user's change: the app's level, if they come back to it, is theirs.
+                        beforeVolume = -1f;
                         VolumeChange((int)value);
                     }
                 }
