@@ -309,7 +309,7 @@ namespace Shared
                         else
                         {
 
-                                iosButton.SetBackgroundImage(UIImage.LoadFromData(NSData.FromFile(Shared.IO.FileUtils.GetImageFilePath(UnSelectedImagePath))), UIControlState.Normal);                             
+                                iosButton.SetBackgroundImage(UIImage.FromFile(Shared.IO.FileUtils.GetImageFilePath(UnSelectedImagePath)), UIControlState.Normal);                             
 
                         }
 

@@ -104,6 +104,12 @@ namespace Shared
             /// </summary>
             UIColor colorAtPixel(CoreGraphics.CGPoint point)
             {
+                // With no image loaded there is no pixel; clear is dropped like a transparent one.
+                if (Image == null)
+                {
+                    return UIColor.Clear;
+                }
+
                 // Scales by image size over frame size, e.g. x 50 in a 100-wide frame on a
                 // 400-wide image gives pixel 200.
                 var ppint = checked((int)((point.X * Image.Size.Width) / Frame.Width));
@@ -144,6 +150,8 @@ namespace Shared
                 float green = (float)pixelData[1] / 255.0f;
                 float blue = (float)pixelData[2] / 255.0f;
                 float alpha = (float)pixelData[3] / 255.0f;
+                context.Dispose();
+                colorSpace.Dispose();
 
                 return UIColor.FromRGBA(red, green, blue, alpha);
             }

@@ -296,6 +296,7 @@ namespace Shared
                         byte a = (byte)((SelectedBackgroundColor / (256 * 256 * 256)) % 256);
 
                         uiView.BackgroundColor = UIColor.FromRGBA(b, g, r, a);
+                        iosUITextView.Background = null;
                     }
                     else
                     {
@@ -315,6 +316,7 @@ namespace Shared
                         byte a = (byte)((BackgroundColor / (256 * 256 * 256)) % 256);
 
                         uiView.BackgroundColor = UIColor.FromRGBA(b, g, r, a);
+                        iosUITextView.Background = null;
                     }
                     else
                     {

@@ -203,6 +203,8 @@ namespace Shared
                 x = Width - ThumbRadius;
 
             this.currentRealView.Value = (x / (Width - ThumbRadius) * max);
+            // The stored progress follows the finger, so Refresh keeps the user's value.
+            progress = (int)this.currentRealView.Value;
             if (beforeValue != this.currentRealView.Value)
             {
                 // Since dateTime is MinValue outside a move sequence, Down, Up and Cancel always

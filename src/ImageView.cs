@@ -38,10 +38,11 @@ namespace Shared
                 }
 
                 // Bytes take precedence and are reloaded every time, bypassing the same-path
-                // check.
+                // check; no file is shown then, so clearing the bytes loads the path again.
                 if (imageBytes != null)
                 {
                     myImageView.SetBackgroundImage(UIImage.LoadFromData(NSData.FromArray(imageBytes)), UIControlState.Normal);
+                    imagePath = null;
                     return;
                 }
 

@@ -70,13 +70,18 @@ namespace Shared
                     }
                     finally
                     {
-                        IsStartLoading = false;
-                        Application.RunOnMainThread(() =>
+                        // An aborted run was stopped by EndLoading, which has reset the view, so
+                        // it leaves the flag and the control to the caller and any newer run.
+                        if ((Thread.CurrentThread.ThreadState & ThreadState.AbortRequested) == 0)
                         {
-                            Progress = 0f;
-                            mProgressLoadingView.BackgroundColor = UIColor.Clear;
-                            SetIsNeedRemove();
-                        });
+                            IsStartLoading = false;
+                            Application.RunOnMainThread(() =>
+                            {
+                                Progress = 0f;
+                                mProgressLoadingView.BackgroundColor = UIColor.Clear;
+                                SetIsNeedRemove();
+                            });
+                        }
                     }
                 });
                 mLoadingThead.Start();

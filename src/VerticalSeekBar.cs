@@ -127,7 +127,8 @@ namespace Shared {
 			get {
 				// Progress is derived from the thumb position, not read from the stored field.
 				// With Max 100, a travel of 200 and the thumb at Y 50, it returns 75.
-				return (int)(Max * (validHeight - btnThum.Frame.Y) / validHeight);
+				// Rounded, so the float error of placing the thumb never drops a value set in code.
+				return (int)Math.Round(Max * (validHeight - btnThum.Frame.Y) / validHeight);
 			}
 			set {
 				progress = value;
@@ -235,6 +236,8 @@ namespace Shared {
 			btnProgressColorFrame.Y = btnThumFrame.Y + btnThumFrame.Height / 2;
 			btnProgressColorFrame.Height = uiView.Frame.Height - btnProgressColorFrame.Y;
 			btnProgressColor.Frame = btnProgressColorFrame;
+			// The stored progress follows the finger, so Refresh keeps the user's value.
+			progress = Progress;
 			if(dateTime == DateTime.MinValue) {
 				// ProgressChanged fires only when the value differs from the last one reported.
 				if(ProgressChanged != null && beforValue != Progress) {

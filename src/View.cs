@@ -513,7 +513,9 @@ namespace Shared
             if (UIKit.UIDevice.CurrentDevice.CheckSystemVersion(11, 0))
             {
                 uiView.Layer.CornerRadius = mAloneRadius;
-                uiView.Layer.MaskedCorners = corner;
+                // The layer takes a CACornerMask, whose bits match UIRectCorner's: MinXMinY is the
+                // top left and MaxXMaxY the bottom right.
+                uiView.Layer.MaskedCorners = (CoreAnimation.CACornerMask)(ulong)corner;
             }
             else
             {

@@ -192,11 +192,11 @@ namespace Shared
 		/// </summary>
 		public virtual void RemoveAll()
 		{
-			// RemoveFromParent is expected to take the child out of viewList; the loop ends only
-			// when the list empties.
+			// Remove takes the child out of viewList, even when this group's own removal has
+			// cleared the child's Parent; the loop ends only when the list empties.
 			while (0 < viewList.Count)
 			{
-				GetChildren(0)?.RemoveFromParent();
+				Remove(GetChildren(0));
 			}
 		}
 
@@ -221,7 +221,7 @@ namespace Shared
 			{
 				if (viewList[i].GetType() == type)
 				{
-					viewList[i].RemoveFromParent();
+					Remove(viewList[i]);
 					// Removal shifts later items down, so the index steps back to check the one
 					// that moved into this slot.
 					i--;
@@ -235,7 +235,7 @@ namespace Shared
 			{
 				if (Equals(viewList[i].Tag, tag))
 				{
-					viewList[i].RemoveFromParent();
+					Remove(viewList[i]);
 					i--;
 				}
 			}

@@ -6,6 +6,8 @@ using Foundation;
 
 namespace CoreAnimation
 {
+	[Flags] public enum CACornerMask : ulong { MinXMinYCorner = 1, MaxXMinYCorner = 2, MinXMaxYCorner = 4, MaxXMaxYCorner = 8 }
+
 	public partial class CALayer : NSObject
 	{
 		readonly UIKit.UIView owner;
@@ -17,7 +19,7 @@ namespace CoreAnimation
 		public CGRect Bounds => new CGRect(0, 0, Frame.Width, Frame.Height);
 		public bool MasksToBounds { get; set; }
 		public nfloat CornerRadius { get; set; }
-		public UIKit.UIRectCorner MaskedCorners { get; set; } = UIKit.UIRectCorner.AllCorners;
+		public CACornerMask MaskedCorners { get; set; } = CACornerMask.MinXMinYCorner | CACornerMask.MaxXMinYCorner | CACornerMask.MinXMaxYCorner | CACornerMask.MaxXMaxYCorner;
 		public nfloat BorderWidth { get; set; }
 		public CGColor BorderColor { get; set; }
 		public CGSize ShadowOffset { get; set; }

@@ -48,7 +48,6 @@ namespace Foundation
 		readonly byte[] bytes;
 		public NSData(byte[] bytes) { this.bytes = bytes ?? new byte[0]; }
 		public static NSData FromArray(byte[] buffer) => new NSData((byte[])buffer.Clone());
-		public static NSData FromFile(string path) => path != null && System.IO.File.Exists(path) ? new NSData(System.IO.File.ReadAllBytes(path)) : null;
 		public nuint Length => (nuint)bytes.Length;
 		public byte[] ToArray() => (byte[])bytes.Clone();
 		public System.IO.Stream AsStream() => new System.IO.MemoryStream(bytes, false);

@@ -29,7 +29,7 @@ namespace CoreGraphics
 		public void Dispose() { }
 	}
 
-	public partial class CGContext
+	public partial class CGContext : IDisposable
 	{
 		internal readonly Bitmap Bitmap;
 		readonly byte[] target;
@@ -58,6 +58,7 @@ namespace CoreGraphics
 		public void StrokePath() { }
 		public void Clip() { }
 		public void DrawLinearGradient(CGGradient gradient, CGPoint startPoint, CGPoint endPoint, CGGradientDrawingOptions options) { }
+		public void Dispose() { }
 
 		static Color ToColor(CGColor c) => Color.FromArgb(Byte(c.Components[3]), Byte(c.Components[0]), Byte(c.Components[1]), Byte(c.Components[2]));
 		static int Byte(nfloat v) => (int)Math.Round(Math.Max(0, Math.Min(1, (double)v)) * 255);

@@ -39,7 +39,7 @@ namespace UIKit
 	public enum UIViewAnimationCurve { EaseInOut }
 	public enum UIViewAnimationTransition { FlipFromLeft, FlipFromRight }
 	[Flags]
-	public enum UIRectCorner : ulong { TopLeft = 1, TopRight = 2, BottomLeft = 4, BottomRight = 8, AllCorners = 15 }
+	public enum UIRectCorner : ulong { TopLeft = 1, TopRight = 2, BottomLeft = 4, BottomRight = 8 }
 
 	public partial class UIView : UIResponder
 	{

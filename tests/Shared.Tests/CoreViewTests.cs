@@ -59,7 +59,7 @@ namespace Shared.Tests
 			Assert.Equal((nfloat)2, view.RealView.Layer.BorderWidth);
 			Assert.Equal(new nfloat[] { 0, 1, 0, 1 }, view.RealView.Layer.BorderColor.Components);
 			view.SetCornerWithSameRadius(10, RENVETOUtils.RectCornerTopLeft | RENVETOUtils.RectCornerBottomRight);
-			Assert.Equal(UIRectCorner.TopLeft | UIRectCorner.BottomRight, view.RealView.Layer.MaskedCorners);
+			Assert.Equal(CoreAnimation.CACornerMask.MinXMinYCorner | CoreAnimation.CACornerMask.MaxXMaxYCorner, view.RealView.Layer.MaskedCorners);
 			view.Visible = false;
 			view.Alpha = 0.5f;
 			Assert.True(view.RealView.Hidden);
@@ -113,6 +113,13 @@ namespace Shared.Tests
 			Add(0, 0, 1, 1);
 			page.RemoveAll();
 			Assert.Equal(0, page.ChildrenCount);
+			var detached = Add(0, 0, 10, 10);
+			detached.AddChidren(new Button());
+			detached.RemoveFromParent();
+			var clearing = new Thread(detached.RemoveAll) { IsBackground = true };
+			clearing.Start();
+			Assert.True(clearing.Join(2000));
+			Assert.Equal(0, detached.ChildrenCount);
 		}
 
 		[Fact]

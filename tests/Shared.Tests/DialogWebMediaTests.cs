@@ -112,6 +112,13 @@ namespace Shared.Tests
 			Assert.Null(loading.Parent);
 			Assert.InRange(clock.ElapsedMilliseconds, 450, 5000);
 			Assert.True(seen.Max() >= 0.99f);
+			Add(loading).StartLoading(3000);
+			Thread.Sleep(100);
+			loading.StartLoading(3000);
+			Thread.Sleep(300);
+			Assert.NotNull(loading.Parent);
+			Assert.InRange(loading.Progress, 0.01f, 0.5f);
+			loading.HideLoading();
 
 			var kept = Add(new ProgressLoading { Width = 40, Height = 40, IsNeedRemove = false });
 			kept.StartLoading(3000);

@@ -200,6 +200,10 @@ namespace Shared.Tests
 			TestApp.Drag((135, 120), (170, 170)); // ends past the bottom right corner
 			Assert.Equal(3, colours.Count);
 			Assert.All(colours, c => Assert.Equal(new byte[] { 0, 255, 0 }, c));
+			colours.Clear();
+			picker.ColorImagePath = null;
+			TestApp.Tap(105, 100);
+			Assert.Empty(colours);
 		}
 
 		[Fact]

@@ -67,11 +67,12 @@ namespace Shared.Tests
 		public void HorizontalSeekBarFollowsTheFingerUpToMax()
 		{
 			TestApp.Start();
-			var bar = Add(new HorizontalSeekBar { Max = 200 }, width: 209, height: 30);
+			var bar = Add(new HorizontalSeekBar { Max = 200, DelayTime = 0 }, width: 209, height: 30);
 			var changes = new List<int>();
 			bar.ProgressChanged = (v, p) => changes.Add(p);
 			TestApp.Drag((60, 115), (150, 115));
 			Assert.Equal(new[] { 10, 100 }, changes);
+			bar.Refresh();
 			Assert.Equal(100, bar.Progress);
 		}
 
@@ -79,12 +80,15 @@ namespace Shared.Tests
 		public void VerticalSeekBarPutsMaxAtTheTop()
 		{
 			TestApp.Start();
-			var bar = Add(new VerticalSeekBar { Max = 200 }, width: 40, height: 224);
+			var bar = Add(new VerticalSeekBar { Max = 200, DelayTime = 0 }, width: 40, height: 224);
 			var changes = new List<int>();
 			bar.ProgressChanged = (v, p) => changes.Add(p);
 			TestApp.Drag((70, 300), (70, 150));
 			Assert.Equal(new[] { 150 }, changes);
+			bar.Refresh();
 			Assert.Equal(150, bar.Progress);
+			bar.Progress = 30;
+			Assert.Equal(30, bar.Progress);
 		}
 
 		public static IEnumerable<object[]> Names => Bars.Select(row => new[] { row[0] });
