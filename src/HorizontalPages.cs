@@ -57,20 +57,20 @@ namespace Shared
 			if (mRightImageView == null) {
 				return;
 			}
-			// Every subview is removed first so that the side images become Subviews 0 and 1,
-			// which ReLocation reads by position; pages added before this call are detached too.
-			foreach (var v in iosUIScrolView.Subviews) {
-				v.RemoveFromSuperview ();
-			}
+			// Any earlier side images are taken out and the new ones inserted as Subviews 0 and 1,
+			// which ReLocation reads by position; pages added before this call stay in place.
+			LeftImageView?.RealView.RemoveFromSuperview ();
+			RightImageView?.RealView.RemoveFromSuperview ();
 			LeftImageView = mLeftImageView;
-			iosUIScrolView.AddSubview(LeftImageView.RealView);//添加在滚动界面
+			iosUIScrolView.InsertSubview(LeftImageView.RealView, 0);//添加在滚动界面
 			LeftImageView.Parent = this;
 			LeftImageView.Refresh();
 			RightImageView = mRightImageView;
-			iosUIScrolView.AddSubview(RightImageView.RealView);//添加在滚动界面
+			iosUIScrolView.InsertSubview(RightImageView.RealView, 1);//添加在滚动界面
 			RightImageView.Parent = this;
 			RightImageView.Refresh();
 			IsSetLeftAndRightImageView = true;
+			ReLocation ();
 		}
 
         class MyHorizontalPages : UIScrollView
@@ -481,9 +481,8 @@ namespace Shared
                 iosUIScrolView.ContentSize = new CGSize (GetChildren (ChildrenCount - 1).RealView.Frame.Right + rowPadding, iosUIScrolView.Frame.Height);
                 if (IsSetLeftAndRightImageView == true)
                 {
-                    // Assumes the two side images are Subviews 0 and 1, which holds only because
-                    // SetLeftAndRightImageView clears the scroll view before adding them and pages
-                    // are added after.
+                    // The two side images are Subviews 0 and 1, where SetLeftAndRightImageView
+                    // inserts them.
                     var LeftImageViewRect = iosUIScrolView.Subviews[0].Frame;
                     // The left image sits one page width before TCBJ, and the right one takes the
                     // slot a page at index ChildrenCount would have.
@@ -528,6 +527,7 @@ namespace Shared
 				if (!IsCanRefresh) {
 					return;
 				}
+				ReLocation ();
 			} 
 		}
 

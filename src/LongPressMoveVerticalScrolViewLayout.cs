@@ -162,7 +162,7 @@ namespace Shared
 
 
             }
-            else if (sender.State == UIKit.UIGestureRecognizerState.Ended)
+            else if (sender.State == UIKit.UIGestureRecognizerState.Ended || sender.State == UIKit.UIGestureRecognizerState.Cancelled)
             {
                 if (selectedUIView == null)
                 {

@@ -133,7 +133,7 @@ namespace Shared
                     });
                 }
             }
-            else if (sender.State == UIKit.UIGestureRecognizerState.Ended)
+            else if (sender.State == UIKit.UIGestureRecognizerState.Ended || sender.State == UIKit.UIGestureRecognizerState.Cancelled)
             {
                 if (selectedUIView == null)
                 {
@@ -151,9 +151,9 @@ namespace Shared
                 }
 
 
-                // Released near its start (the home point still inside its frame) counts as no
-                // drop, and nothing is reported.
-                if (selectedUIView != null && selectedUIView.Frame.Contains(originPoint))
+                // Released near its start (the home point still inside its frame), or cancelled,
+                // counts as no drop, and nothing is reported.
+                if (selectedUIView != null && (selectedUIView.Frame.Contains(originPoint) || sender.State == UIKit.UIGestureRecognizerState.Cancelled))
                 {
                     UIKit.UIView.Animate(1, () =>
                     {

@@ -46,7 +46,7 @@ namespace Shared
         {
             get
             {
-                return iosUIScrolView.ScrollEnabled; ;
+                return scrollEnabled;
             }
             set
             {
@@ -199,7 +199,7 @@ namespace Shared
             public override UIView HitTest(CoreGraphics.CGPoint point, UIKit.UIEvent uievent)
             {
                 UIView view = base.HitTest(point, uievent);
-                if (pageLayout.scrollEnabled)
+                if (view != null && pageLayout.scrollEnabled)
                 {
                     if (view.IsKindOfClass(new UIControl().Class))
                     {

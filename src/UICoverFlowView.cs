@@ -88,6 +88,8 @@ namespace Shared
 
             }
             mRENVETOCoverFlow.AddCoverFlowViewDatas(mAndroidViewsList);
+            // The native view keeps its selection inside the new list, and the index follows it.
+            pageIndex = Math.Max(0, Math.Min(pageIndex, viewList.Count - 1));
         }
 
         /// <summary>

@@ -322,9 +322,10 @@ namespace Shared
                     break;
                 case EventActions.Up:
                     // On release, the menu flips state only if the drag covered at least half the
-                    // width. For example, with a 375 width, 200 points right opens it, while 150
+                    // width, and a closed menu only for a drag from the left edge, the only one it
+                    // follows. For example, with a 375 width, 200 points right opens it, while 150
                     // points snaps it back.
-                    if ( Math.Abs(deltaX) >= mUIDrawerLayout.Frame.Size.Width / 2)
+                    if ( Math.Abs(deltaX) >= mUIDrawerLayout.Frame.Size.Width / 2 && (IsDrawerOpen || mLastX < 10))
                     {
                         if (deltaX > 0)
                         {
@@ -341,8 +342,10 @@ namespace Shared
                     {
                         ResetView();
                     }
-                    // Cancel is not handled here, so a cancelled drag leaves the menu wherever it
-                    // was dragged.
+                    break;
+                case EventActions.Cancel:
+                    // A cancelled drag snaps the menu back to where it was.
+                    ResetView();
                     break;
             }
         }

@@ -379,7 +379,7 @@ namespace UIKit
 		public void StopAnimating() { }
 	}
 
-	public enum UIGestureRecognizerState { Possible, Began, Changed, Ended }
+	public enum UIGestureRecognizerState { Possible, Began, Changed, Ended, Cancelled }
 
 	/// <summary>A gesture recognizer. The finger's part is Recognize(state, point): the recognizer reaches
 	/// that state at a point of its view and fires its action, as UIKit does.</summary>

@@ -49,6 +49,8 @@ namespace Shared.Tests
 			Assert.Equal(1, flow.PageIndex);
 			flow.Remove(items[0]);
 			Assert.Equal(new[] { items[1].RealView, items[2].RealView }, flow.RealView.Subviews);
+			flow.RemoveAt(1);
+			Assert.Equal(0, flow.PageIndex);
 		}
 
 		[Fact]

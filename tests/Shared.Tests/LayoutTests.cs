@@ -176,6 +176,11 @@ namespace Shared.Tests
 			layout.RemoveAt(0);
 			Assert.Equal(new[] { 0, 375 }, new[] { (int)pages[1].RealView.Frame.X, (int)pages[2].RealView.Frame.X });
 			Assert.Equal(750, (int)scroller.ContentSize.Width);
+			layout.RemoveAll();
+			Assert.Equal(0, layout.PageIndex);
+			var small = new PageLayout { Width = 10, Height = 10 };
+			Add(new HorizontalPages { Y = 300, Width = 375, Height = 200 }).AddChidren(small);
+			Assert.Same(small.RealView, TestApp.Tap(187, 400));
 		}
 
 		[Fact]
@@ -201,6 +206,11 @@ namespace Shared.Tests
 			Assert.Equal(610, (int)scroller.ContentOffset.X);
 			WaitFor(() => log.Split(' ').Length == 7);
 			Assert.Equal("start page1 end start page2 end ", log);
+			pages.SetLeftAndRightImageView(new ImageView(), new ImageView());
+			Assert.Equal(5, scroller.Subviews.Length);
+			Assert.Equal(20 - 275, (int)scroller.Subviews[0].Frame.X);
+			pages.Height = 100;
+			Assert.Equal(100, (int)boxes[2].RealView.Frame.Height);
 		}
 
 		[Fact]
