@@ -276,9 +276,7 @@ namespace Shared
         {
             get
             {
-                UIViewController rootVC = UIApplication.SharedApplication.KeyWindow.RootViewController;
-
-                return getCurrentVCFrom(rootVC);
+                return getCurrentVCFrom(UIApplication.SharedApplication.KeyWindow.RootViewController);
             }
         }
 

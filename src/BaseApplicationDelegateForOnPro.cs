@@ -137,10 +137,10 @@ namespace Shared
 				RENVETOUtils.WriteLine("DeviceToken:" + deviceTokenString);
 			}
 			//保存
-			var result = Foundation.NSUserDefaults.StandardUserDefaults.StringForKey("PushDeviceToken");
+			var savedDeviceToken = Foundation.NSUserDefaults.StandardUserDefaults.StringForKey("PushDeviceToken");
 			// Writes to the defaults only when the token has changed, but DeviceTokenAction is
 			// still called on every registration.
-			if (result != deviceTokenString)
+			if (savedDeviceToken != deviceTokenString)
 			{
 				Foundation.NSUserDefaults.StandardUserDefaults.SetString(deviceTokenString, "PushDeviceToken");
 			}

@@ -75,8 +75,8 @@ namespace Shared
             }
             // The token is saved under "PushDeviceToken" only when it differs from the stored one.
             // The callback is raised every time.
-            var nowDeviceToken = NSUserDefaults.StandardUserDefaults.StringForKey("PushDeviceToken");
-            if (nowDeviceToken != newDeviceToken)
+            var savedDeviceToken = NSUserDefaults.StandardUserDefaults.StringForKey("PushDeviceToken");
+            if (savedDeviceToken != newDeviceToken)
             {
                 NSUserDefaults.StandardUserDefaults.SetString(newDeviceToken, "PushDeviceToken");
             }

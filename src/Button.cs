@@ -140,10 +140,10 @@ namespace Shared
                 {
                     // Uses the fixed bold or normal names, so a custom FontName set earlier is
                     // replaced here.
-                    iosButton.TitleLabel.Font = UIFont.FromName(this.FontNameBold, (nfloat)this.mTextSize);
+                    iosButton.TitleLabel.Font = UIFont.FromName(this.FontNameBold, this.mTextSize);
                     
                 } else {
-                    iosButton.TitleLabel.Font = UIFont.FromName(this.FontNameNormal, (nfloat)this.mTextSize);
+                    iosButton.TitleLabel.Font = UIFont.FromName(this.FontNameNormal, this.mTextSize);
                 }
             }
         }
@@ -152,11 +152,9 @@ namespace Shared
         /// </summary>
         public Int32 GetTextWidth()
         {
-            Int32 text_width = 0;
             // Measures a single line with the current title font; the fractional width is
             // truncated, e.g. 57.8 becomes 57.
-            text_width = (Int32)UIStringDrawing.StringSize(this.Text, iosButton.TitleLabel.Font).Width;
-            return text_width;
+            return (Int32)UIStringDrawing.StringSize(this.Text, iosButton.TitleLabel.Font).Width;
         }
 
         /// <summary>
@@ -206,15 +204,14 @@ namespace Shared
                 }
                 else
                 {
-                    // The value is read as 0xAABBGGRR: the lowest byte goes to FromRGBA's blue
-                    // slot and the byte at 256*256 to its red slot. For example, 0xFF0000FF yields
+                    // The value is read as 0xAARRGGBB. For example, 0xFF0000FF yields
                     // FromRGBA(0x00, 0x00, 0xFF, 0xFF).
-                    byte b = (byte)((this.textColor / (256 * 256)) % 256);
-                    byte g = (byte)((this.textColor / (256)) % 256);
-                    byte r = (byte)((this.textColor / (1)) % 256);
-                    byte a = (byte)((this.textColor / (256 * 256 * 256)) % 256);
+                    byte red = (byte)((this.textColor / (256 * 256)) % 256);
+                    byte green = (byte)((this.textColor / (256)) % 256);
+                    byte blue = (byte)(this.textColor % 256);
+                    byte alpha = (byte)((this.textColor / (256 * 256 * 256)) % 256);
 
-                    iosButton.SetTitleColor(UIColor.FromRGBA(b, g, r, a), UIControlState.Normal);
+                    iosButton.SetTitleColor(UIColor.FromRGBA(red, green, blue, alpha), UIControlState.Normal);
                 }
             }
         }
@@ -238,13 +235,13 @@ namespace Shared
                 }
                 else
                 {
-                    byte b = (byte)((this.selecteTextColor / (256 * 256)) % 256);
-                    byte g = (byte)((this.selecteTextColor / (256)) % 256);
-                    byte r = (byte)((this.selecteTextColor / (1)) % 256);
-                    byte a = (byte)((this.selecteTextColor / (256 * 256 * 256)) % 256);
+                    byte red = (byte)((this.selecteTextColor / (256 * 256)) % 256);
+                    byte green = (byte)((this.selecteTextColor / (256)) % 256);
+                    byte blue = (byte)(this.selecteTextColor % 256);
+                    byte alpha = (byte)((this.selecteTextColor / (256 * 256 * 256)) % 256);
                     // Both colours target UIControlState.Normal; selection is tracked here, not
                     // through UIKit's Selected state.
-                    iosButton.SetTitleColor(UIColor.FromRGBA(b, g, r, a), UIControlState.Normal);
+                    iosButton.SetTitleColor(UIColor.FromRGBA(red, green, blue, alpha), UIControlState.Normal);
                 }
             }
         }
@@ -273,12 +270,12 @@ namespace Shared
                         // only used when no path is set.
                         if (SelectedImagePath == null)
                         {
-                            byte b = (byte)((SelectedBackgroundColor / (256 * 256)) % 256);
-                            byte g = (byte)((SelectedBackgroundColor / (256)) % 256);
-                            byte r = (byte)((SelectedBackgroundColor / (1)) % 256);
-                            byte a = (byte)((SelectedBackgroundColor / (256 * 256 * 256)) % 256);
+                            byte red = (byte)((SelectedBackgroundColor / (256 * 256)) % 256);
+                            byte green = (byte)((SelectedBackgroundColor / (256)) % 256);
+                            byte blue = (byte)(SelectedBackgroundColor % 256);
+                            byte alpha = (byte)((SelectedBackgroundColor / (256 * 256 * 256)) % 256);
 
-                            uiView.BackgroundColor = UIColor.FromRGBA(b, g, r, a);
+                            uiView.BackgroundColor = UIColor.FromRGBA(red, green, blue, alpha);
                             iosButton.SetBackgroundImage(null, UIControlState.Normal);
                         }
                         else
@@ -298,12 +295,12 @@ namespace Shared
                         }
                         else if (UnSelectedImagePath == null)
                         {
-                            byte b = (byte)((BackgroundColor / (256 * 256)) % 256);
-                            byte g = (byte)((BackgroundColor / (256)) % 256);
-                            byte r = (byte)((BackgroundColor / (1)) % 256);
-                            byte a = (byte)((BackgroundColor / (256 * 256 * 256)) % 256);
+                            byte red = (byte)((BackgroundColor / (256 * 256)) % 256);
+                            byte green = (byte)((BackgroundColor / (256)) % 256);
+                            byte blue = (byte)(BackgroundColor % 256);
+                            byte alpha = (byte)((BackgroundColor / (256 * 256 * 256)) % 256);
 
-                            uiView.BackgroundColor = UIColor.FromRGBA(b, g, r, a);
+                            uiView.BackgroundColor = UIColor.FromRGBA(red, green, blue, alpha);
                             iosButton.SetBackgroundImage(null, UIControlState.Normal);
                         }
                         else

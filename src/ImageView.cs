@@ -10,7 +10,7 @@ namespace Shared
     public class ImageView : View
     {
         internal string imagePath;
-        internal string tempImagePath;
+        internal string requestedImagePath;
         MyImageView myImageView
         {
             get { return uiView as MyImageView; }
@@ -31,7 +31,7 @@ namespace Shared
             {
                 // The requested path is kept even when refresh is blocked, so Refresh can apply it
                 // later.
-                tempImagePath = value;
+                requestedImagePath = value;
                 if(!IsCanRefresh)
                 {
                     return;
@@ -70,14 +70,14 @@ namespace Shared
             {
                 imageBytes = value;
                 // Reapplies the pending path so the new bytes are shown at once.
-                ImagePath = tempImagePath;
+                ImagePath = requestedImagePath;
             }
         }
 
         public override void Refresh()
         {
             base.Refresh();
-            ImagePath = tempImagePath;
+            ImagePath = requestedImagePath;
         }
     }
 

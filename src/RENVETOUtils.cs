@@ -18,8 +18,8 @@ namespace Shared
         {
             // The cast throws InvalidCastException if the app delegate is not a
             // BaseApplicationDelegate.
-            BaseApplicationDelegate mAppDelegate = (BaseApplicationDelegate)UIApplication.SharedApplication.Delegate;
-            mAppDelegate.setRENVETORootViewController();
+            BaseApplicationDelegate appDelegate = (BaseApplicationDelegate)UIApplication.SharedApplication.Delegate;
+            appDelegate.setRENVETORootViewController();
         }
 
         /// <summary>
@@ -27,12 +27,11 @@ namespace Shared
         /// </summary>
         public static UIColor GetUIColorWithUint(uint uintColor)
         {
-            var cb = (byte)((uintColor / 256 / 256) % 256);
-            var cg = (byte)((uintColor / 256) % 256);
-            var cr = (byte)((uintColor) % 256);
-            var ca = (byte)((uintColor / 256 / 256 / 256) % 256);
-            var color = UIColor.FromRGBA(cb, cg, cr, ca);
-            return color;
+            var red = (byte)((uintColor / 256 / 256) % 256);
+            var green = (byte)((uintColor / 256) % 256);
+            var blue = (byte)((uintColor) % 256);
+            var alpha = (byte)((uintColor / 256 / 256 / 256) % 256);
+            return UIColor.FromRGBA(red, green, blue, alpha);
         }
         /// <summary>
         /// Each corner is a distinct bit and can be OR-ed: TopLeft | BottomRight = 9.

@@ -75,7 +75,7 @@ namespace Shared
 			};
 			(viewGroup as UIScrollView).DecelerationStarted += (sender, e) =>
 			{
-				GetMovePageIndex();
+				OpenOrResetMenu();
 			};
 			(viewGroup as UIScrollView).DraggingEnded += (sender, e) =>
 			{
@@ -83,7 +83,7 @@ namespace Shared
 				// menu, so deciding here too would run it twice.
 				if (!e.Decelerate)
 				{
-					GetMovePageIndex();
+					OpenOrResetMenu();
 				}
 			};
 		}
@@ -129,10 +129,10 @@ namespace Shared
 			{
 				base.Height = value;
 				if (!IsCanRefresh) return;
-				CGRect bgFrame = lineUIView.Frame;
+				CGRect lineFrame = lineUIView.Frame;
 				realViewGroup.Frame = new CGRect(realViewGroup.Frame.X, realViewGroup.Frame.Y, realViewGroup.Frame.Width, Height);
-				bgFrame.Y = Height - bgFrame.Height;
-				lineUIView.Frame = bgFrame;
+				lineFrame.Y = Height - lineFrame.Height;
+				lineUIView.Frame = lineFrame;
 			}
 		}
 
@@ -167,13 +167,13 @@ namespace Shared
 				if (Parent == null) return;
 				// Opening one row's menu closes any open menu on sibling rows, so at most one row
 				// in a parent shows buttons.
-				foreach (View userAccount in Parent.viewList)
+				foreach (View sibling in Parent.viewList)
 				{
-					if (userAccount is RowLayout && userAccount != this)
+					if (sibling is RowLayout && sibling != this)
 					{
-						if ((userAccount as RowLayout).IsShowRight || (userAccount as RowLayout).IsShowLeft)
+						if ((sibling as RowLayout).IsShowRight || (sibling as RowLayout).IsShowLeft)
 						{
-							(userAccount as RowLayout).HideMenu();
+							(sibling as RowLayout).HideMenu();
 						}
 					}
 				}
@@ -248,8 +248,8 @@ namespace Shared
 				IsShowRight = true;
 				// Scrolling past the row content by the total right width reveals every right
 				// button.
-				var topX = realViewGroup.Frame.X + GetAllRightViewWidth();
-				(viewGroup as UIScrollView).SetContentOffset(new CGPoint(topX, 0), true);
+				var offsetX = realViewGroup.Frame.X + GetAllRightViewWidth();
+				(viewGroup as UIScrollView).SetContentOffset(new CGPoint(offsetX, 0), true);
 				OpenMenuAction?.Invoke();
 			}
 		}
@@ -263,7 +263,7 @@ namespace Shared
 		/// <summary>
 		/// 反弹回去
 		/// </summary>
-		void RestMenuView()
+		void ResetMenuView()
 		{
 			//反弹回去
 			if (IsShowRight)
@@ -291,7 +291,7 @@ namespace Shared
 		/// <summary>
 		/// 根据滑动的距离打开菜单或反弹回去
 		/// </summary>
-		void GetMovePageIndex()
+		void OpenOrResetMenu()
 		{
 			// Swipes of 20 points or less snap back to the current state instead of opening or
 			// closing a menu.
@@ -308,7 +308,7 @@ namespace Shared
 			}
 			else
 			{
-				RestMenuView();
+				ResetMenuView();
 			}
 		}
 
@@ -451,7 +451,7 @@ namespace Shared
 			public override void AddSubview(UIView view)
 			{
 				//只有默认显示的不可见的背景图片才可以添加
-				if (view.GetType() == typeof(UIImageView) && view.Tag != (nint)int.MinValue)
+				if (view.GetType() == typeof(UIImageView) && view.Tag != int.MinValue)
 				{
 					return;
 				}

@@ -14,18 +14,18 @@ namespace Shared
         {
             get
             {
-                return (float)uILable.TextSize.PointSize;
+                return (float)label.TextSize.PointSize;
             }
             set
             {
                 // Setting a size always switches to the system font at that size.
-                uILable.TextSize = UIFont.SystemFontOfSize(value);
+                label.TextSize = UIFont.SystemFontOfSize(value);
             }
         }
 
         public TextView()
         {
-            uiView = uILable = new MyUILable(this);
+            uiView = label = new MyUILable(this);
         }
 
         int textID;
@@ -47,7 +47,7 @@ namespace Shared
 
         string text = "";
 
-        MyUILable uILable;
+        MyUILable label;
 
         /// <summary>
         /// 文本
@@ -61,7 +61,7 @@ namespace Shared
                 // The text is stored even when refresh is off, and Refresh pushes it to the label
                 // later.
                 if (!IsCanRefresh) return;
-                uILable.Text = value;
+                label.Text = value;
             }
         }
 
@@ -78,7 +78,7 @@ namespace Shared
                 byte green = (byte)(value / 256 % 256);
                 byte blue = (byte)(value % 256);
                 byte alpha = (byte)(value / 256 / 256 / 256 % 256);
-                uILable.TextColor = UIColor.FromRGBA(red, green, blue, alpha);
+                label.TextColor = UIColor.FromRGBA(red, green, blue, alpha);
             }
             get
             {
@@ -86,7 +86,7 @@ namespace Shared
                 nfloat green;
                 nfloat blue;
                 nfloat alpha;
-                uILable.TextColor.GetRGBA(out red, out green, out blue, out alpha);
+                label.TextColor.GetRGBA(out red, out green, out blue, out alpha);
                 red = red * 255;
                 green = green * 255;
                 blue = blue * 255;
@@ -103,11 +103,11 @@ namespace Shared
         {
             set
             {
-                uILable.IsMoreLines = value;
+                label.IsMoreLines = value;
             }
             get
             {
-                return uILable.IsMoreLines;
+                return label.IsMoreLines;
             }
         }
 
@@ -179,7 +179,7 @@ namespace Shared
         public override void AddSubview(UIView view)
         {
             //只有默认显示的不可见的背景图片才可以添加
-            if (view.GetType() == typeof(UIImageView) && view.Tag != (nint)int.MinValue)
+            if (view.GetType() == typeof(UIImageView) && view.Tag != int.MinValue)
             {
                 return;
             }

@@ -250,11 +250,11 @@ namespace Shared
                         {
                             // A new Down aborts any pending long-press timer so only the latest
                             // press can fire.
-                            if (thread != null && thread.IsAlive)
+                            if (longPressThread != null && longPressThread.IsAlive)
                             {
-                                thread.Abort();
+                                longPressThread.Abort();
                             }
-                            thread = new System.Threading.Thread(() =>
+                            longPressThread = new System.Threading.Thread(() =>
                             { //如果想做长按效果，需要在按下的时候开启计时器，记录按下时间
                                 System.Threading.Thread.Sleep(800);//设定一个阀值
                                 if (!isUp)
@@ -267,7 +267,7 @@ namespace Shared
                                 }
                             })
                             { IsBackground = true };
-                            thread.Start();
+                            longPressThread.Start();
                         }
                         catch (Exception)
                         {
@@ -309,7 +309,7 @@ namespace Shared
         public ViewGroup Parent;
         bool isUp;
         bool longClicked;
-        System.Threading.Thread thread;
+        System.Threading.Thread longPressThread;
 
         public EventHandler<MouseEventArgs> MouseDownEventHandler;
         public EventHandler<MouseEventArgs> MouseMoveEventHandler;
@@ -324,14 +324,13 @@ namespace Shared
         public virtual uint BackgroundColor { get { return backgroundColor; } set {
                 backgroundColor = value;
                 if (!IsCanRefresh) return;
-                // Colors are packed as 0xAARRGGBB; the low byte is blue, yet it is stored in r and
-                // then passed first, so FromRGBA still receives red, green, blue, alpha. For
-                // 0xff323232 every channel is 0x32 and alpha is 255.
-                byte b = (byte)(backgroundColor / 256 / 256 % 256);
-                byte g = (byte)(backgroundColor / 256 % 256);
-                byte r = (byte)(backgroundColor % 256);
-                byte a = (byte)(backgroundColor / 256 / 256 / 256 % 256);
-                uiView.BackgroundColor = UIKit.UIColor.FromRGBA(b, g, r, a);
+                // Colors are packed as 0xAARRGGBB. For 0xff323232 every channel is 0x32 and alpha
+                // is 255.
+                byte red = (byte)(backgroundColor / 256 / 256 % 256);
+                byte green = (byte)(backgroundColor / 256 % 256);
+                byte blue = (byte)(backgroundColor % 256);
+                byte alpha = (byte)(backgroundColor / 256 / 256 / 256 % 256);
+                uiView.BackgroundColor = UIKit.UIColor.FromRGBA(red, green, blue, alpha);
             } }
         internal UIKit.UIView RealView
         {
@@ -350,38 +349,38 @@ namespace Shared
             if (!IsCanRefresh) return;
             uiView.Superview.SendSubviewToBack(uiView);
         }
-        Dictionary<string, object> tag;
+        Dictionary<string, object> tags;
         public object Tag;
         /// <summary>
         /// Replaces any existing value for the key instead of throwing on a duplicate.
         /// </summary>
         public void AddTag(string key, object value)
         {
-            if(tag == null)
+            if(tags == null)
             {
-                tag = new Dictionary<string, object>();
+                tags = new Dictionary<string, object>();
             }
-            tag.Remove(key);
-            tag.Add(key, value);
+            tags.Remove(key);
+            tags.Add(key, value);
         }
         public void RemoveTag(string key)
         {
-            if (tag == null) return;
-            tag.Remove(key);
+            if (tags == null) return;
+            tags.Remove(key);
         }
         /// <summary>
         /// Returns null for a missing key or when no tags were ever added.
         /// </summary>
         public object GetTagByKey(string key)
         {
-            if (tag == null) return null;
+            if (tags == null) return null;
             object value;
-            tag.TryGetValue(key, out value);
+            tags.TryGetValue(key, out value);
             return value;
         }
         public void ClearTag()
         {
-            tag?.Clear();
+            tags?.Clear();
         }
         public bool Visible { get { return !uiView.Hidden; } set { uiView.Hidden = !value; } }
         public virtual void RemoveFromParent()
@@ -515,7 +514,7 @@ namespace Shared
                 uiView.Layer.CornerRadius = mAloneRadius;
                 // The layer takes a CACornerMask, whose bits match UIRectCorner's: MinXMinY is the
                 // top left and MaxXMaxY the bottom right.
-                uiView.Layer.MaskedCorners = (CoreAnimation.CACornerMask)(ulong)corner;
+                uiView.Layer.MaskedCorners = (CoreAnimation.CACornerMask)corner;
             }
             else
             {
@@ -526,11 +525,11 @@ namespace Shared
                 uiView.Layer.Mask = layer;
             }
             uiView.Layer.BorderWidth = BorderWidth;
-            byte b = (byte)(borderColor / 256 / 256 % 256);
-            byte g = (byte)(borderColor / 256 % 256);
-            byte r = (byte)(borderColor % 256);
-            byte a = (byte)(borderColor / 256 / 256 / 256 % 256);
-            uiView.Layer.BorderColor = new CoreGraphics.CGColor(b / 255f, g / 255f, r / 255f, a / 255f);
+            byte red = (byte)(borderColor / 256 / 256 % 256);
+            byte green = (byte)(borderColor / 256 % 256);
+            byte blue = (byte)(borderColor % 256);
+            byte alpha = (byte)(borderColor / 256 / 256 / 256 % 256);
+            uiView.Layer.BorderColor = new CoreGraphics.CGColor(red / 255f, green / 255f, blue / 255f, alpha / 255f);
         }
 
         uint radius;
@@ -558,11 +557,11 @@ namespace Shared
             uiView.Layer.MasksToBounds = true;
             uiView.Layer.CornerRadius = Radius;
             uiView.Layer.BorderWidth = BorderWidth;
-            byte b = (byte)(borderColor / 256 / 256 % 256);
-            byte g = (byte)(borderColor / 256 % 256);
-            byte r = (byte)(borderColor % 256);
-            byte a = (byte)(borderColor / 256 / 256 / 256 % 256);
-            uiView.Layer.BorderColor = new CoreGraphics.CGColor(b/255f,g/255f,r/255f,a/255f);
+            byte red = (byte)(borderColor / 256 / 256 % 256);
+            byte green = (byte)(borderColor / 256 % 256);
+            byte blue = (byte)(borderColor % 256);
+            byte alpha = (byte)(borderColor / 256 / 256 / 256 % 256);
+            uiView.Layer.BorderColor = new CoreGraphics.CGColor(red/255f,green/255f,blue/255f,alpha/255f);
         }
         uint borderWidth;
         public uint BorderWidth
@@ -609,7 +608,7 @@ namespace Shared
             if (bShow)
             {
                 uiView.Layer.ShadowOffset = new CoreGraphics.CGSize(0, mOffsetY);
-                uiView.Layer.ShadowOpacity = (float)0.5;
+                uiView.Layer.ShadowOpacity = 0.5f;
                 uiView.Layer.ShadowColor = UIKit.UIColor.Gray.CGColor;
                 // A shadow is drawn outside the bounds, so clipping must be off; hiding it turns
                 // clipping back on.

@@ -26,7 +26,7 @@ namespace Shared
 			}
 		}
 
-		UIImageView backgroundImage = new UIImageView() { Tag = (nint)int.MinValue };
+		UIImageView backgroundImage = new UIImageView() { Tag = int.MinValue };
 		string backgroundImagePath;
 
 		/// <summary>
@@ -102,15 +102,15 @@ namespace Shared
 		{
 			if (view is ViewGroup)
 			{
-				var viewGroup = view as ViewGroup;
-				for (int i = 0; i < viewGroup.viewList.Count; i++)
+				var group = view as ViewGroup;
+				for (int i = 0; i < group.viewList.Count; i++)
 				{
-					var item = viewGroup.viewList[i];
+					var item = group.viewList[i];
 					if (item == null)
 					{
 						continue;
 					}
-					item.Parent = viewGroup;
+					item.Parent = group;
 					addParentToAllSubViews(item);
 				}
 			}
