@@ -12,7 +12,7 @@ namespace Shared
         /// <summary>
         /// True once a cancel button exists; then index 0 is cancel and index 1 is OK.
         /// </summary>
-        private bool flag = false;
+        private bool hasCancelButton = false;
 
         public Action<Alert, bool> ResultEventHandler;
 
@@ -31,7 +31,7 @@ namespace Shared
                     // reports true.
                     if (e.ButtonIndex == 0)
                     {
-                        if (flag)
+                        if (hasCancelButton)
                         {
                             ResultEventHandler?.Invoke(this, false);
                         }
@@ -50,7 +50,7 @@ namespace Shared
             if (cancelButtonText != null)
             {
                 myUIAlertView.AddButton(cancelButtonText);
-                flag = true;
+                hasCancelButton = true;
             }
             myUIAlertView.AddButton(okButtonText);
         }

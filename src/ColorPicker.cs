@@ -112,19 +112,19 @@ namespace Shared
 
                 // Scales by image size over frame size, e.g. x 50 in a 100-wide frame on a
                 // 400-wide image gives pixel 200.
-                var ppint = checked((int)((point.X * Image.Size.Width) / Frame.Width));
-                var ppiny = checked((int)((point.Y * Image.Size.Height) / Frame.Height));
+                var pixelX = (int)((point.X * Image.Size.Width) / Frame.Width);
+                var pixelY = (int)((point.Y * Image.Size.Height) / Frame.Height);
 
                 // Touches at or past the right or bottom edge are clamped to the last pixel;
                 // negative values are not clamped.
-                if (Image.Size.Width <= ppint)
+                if (Image.Size.Width <= pixelX)
                 {
-                    ppint = (int)Image.Size.Width - 1;
+                    pixelX = (int)Image.Size.Width - 1;
                 }
 
-                if (Image.Size.Height <= ppiny)
+                if (Image.Size.Height <= pixelY)
                 {
-                    ppiny = (int)Image.Size.Height - 1;
+                    pixelY = (int)Image.Size.Height - 1;
                 }
 
                 var cgImage = Image.CGImage;
@@ -141,15 +141,15 @@ namespace Shared
                 // Copy mode writes the source pixel as is, without blending against the empty
                 // buffer.
                 context.SetBlendMode(CoreGraphics.CGBlendMode.Copy);
-                // Shifts the image so pixel (ppint, ppiny) sits at the origin; the Y term flips
+                // Shifts the image so pixel (pixelX, pixelY) sits at the origin; the Y term flips
                 // from UIKit's top-down rows to CoreGraphics' bottom-up space.
-                context.TranslateCTM(-ppint, ppiny + 1 - Image.Size.Height);
+                context.TranslateCTM(-pixelX, pixelY + 1 - Image.Size.Height);
                 context.DrawImage(new CoreGraphics.CGRect(0, 0, Image.Size.Width, Image.Size.Height), cgImage);
 
-                float red = (float)pixelData[0] / 255.0f;
-                float green = (float)pixelData[1] / 255.0f;
-                float blue = (float)pixelData[2] / 255.0f;
-                float alpha = (float)pixelData[3] / 255.0f;
+                float red = pixelData[0] / 255.0f;
+                float green = pixelData[1] / 255.0f;
+                float blue = pixelData[2] / 255.0f;
+                float alpha = pixelData[3] / 255.0f;
                 context.Dispose();
                 colorSpace.Dispose();
 

@@ -94,12 +94,11 @@ namespace Shared
                 {
                     // Parts are read in the device's current calendar, so Year follows that
                     // calendar and may not be Gregorian.
-                    NSCalendar nSCalendar = NSCalendar.CurrentCalendar;
-                    NSDateComponents dat = nSCalendar.Components(NSCalendarUnit.Year |
+                    NSCalendar calendar = NSCalendar.CurrentCalendar;
+                    return calendar.Components(NSCalendarUnit.Year |
                         NSCalendarUnit.Month |
                         NSCalendarUnit.Day,
                         Date);
-                    return dat;
                 }
             }
         }

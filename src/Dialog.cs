@@ -11,15 +11,15 @@ namespace Shared
     /// </summary>
     public class Dialog
     {
-        private Button tempButton;
+        private Button backdropButton;
         private FrameLayout mainFrameLayout;
 
         public Dialog()
         {
             // Full-screen semi-transparent backdrop; being a Button, it takes touches aimed at
             // views beneath it.
-            tempButton = new Button() { Visible = false, Width = LayoutParams.MatchParent, Height = LayoutParams.MatchParent, BackgroundColor = 0x88323232 };
-            Application.MainPage.AddChidren(tempButton);
+            backdropButton = new Button() { Visible = false, Width = LayoutParams.MatchParent, Height = LayoutParams.MatchParent, BackgroundColor = 0x88323232 };
+            Application.MainPage.AddChidren(backdropButton);
 
             mainFrameLayout = new FrameLayout() { Visible = false };
             Application.MainPage.AddChidren(mainFrameLayout);
@@ -128,12 +128,12 @@ namespace Shared
 
         public void Show()
         {
-            tempButton.Visible = true;
+            backdropButton.Visible = true;
             mainFrameLayout.Visible = true;
             // Gravity is applied on show, so the content frame is centred within the main page.
             mainFrameLayout.Gravity = Gravity.Center;
             // Order matters: the backdrop is raised first so the content frame ends up above it.
-            tempButton.BringToFront();
+            backdropButton.BringToFront();
             mainFrameLayout.BringToFront();
         }
 
@@ -141,7 +141,7 @@ namespace Shared
         {
             // Removes both views; the dialog has no re-attach step, so it cannot be shown again
             // after Close.
-            tempButton.RemoveFromParent();
+            backdropButton.RemoveFromParent();
             mainFrameLayout.RemoveFromParent();
         }
     }

@@ -30,7 +30,7 @@ namespace Shared
         public Action<View> EditorEnterAction;
 
 
-        private MyEditText iosUITextView
+        private MyEditText iosUITextField
         {
             set { uiView = value; }
             get { return this.uiView as MyEditText; }
@@ -40,12 +40,12 @@ namespace Shared
         {
             get
             {
-                return (float)iosUITextView.Font.PointSize;
+                return (float)iosUITextField.Font.PointSize;
             }
             set
             {
                 // Always switches to the system font at the new size.
-                iosUITextView.Font = UIFont.SystemFontOfSize(value);
+                iosUITextField.Font = UIFont.SystemFontOfSize(value);
             }
         }
 
@@ -54,16 +54,16 @@ namespace Shared
             set {
                 if (value)
                 {
-                    iosUITextView.BecomeFirstResponder();
+                    iosUITextField.BecomeFirstResponder();
 
                 }
                 else
                 {
-                    iosUITextView.ResignFirstResponder();
+                    iosUITextField.ResignFirstResponder();
                 }
             }
             get {
-                return iosUITextView.IsFirstResponder;
+                return iosUITextField.IsFirstResponder;
             }
         }
 
@@ -84,11 +84,11 @@ namespace Shared
         {
             set
             {
-                iosUITextView.Enabled = value;
+                iosUITextField.Enabled = value;
             }
             get
             {
-                return iosUITextView.Enabled;
+                return iosUITextField.Enabled;
             }
         }
 
@@ -99,7 +99,7 @@ namespace Shared
         public string PlaceholderText
         {
             // Reads back the native placeholder string, not the stored field.
-            get => iosUITextView.Placeholder;
+            get => iosUITextField.Placeholder;
             set
             {
                 this._placeholderText = value;
@@ -114,13 +114,12 @@ namespace Shared
             }
             set {
                 this.placeholderTextColor = value;
-                // Same 0xAABBGGRR reading as TextColor: the low byte goes to FromRGBA's first
-                // argument.
-                byte b = (byte)((this.placeholderTextColor / (256 * 256)) % 256);
-                byte g = (byte)((this.placeholderTextColor / (256)) % 256);
-                byte r = (byte)((this.placeholderTextColor / (1)) % 256);
-                byte a = (byte)((this.placeholderTextColor / (256 * 256 * 256)) % 256);
-                _placeholderTextUIColor = UIColor.FromRGBA(b, g, r, a);
+                // Same 0xAARRGGBB reading as TextColor.
+                byte red = (byte)((this.placeholderTextColor / (256 * 256)) % 256);
+                byte green = (byte)((this.placeholderTextColor / (256)) % 256);
+                byte blue = (byte)(this.placeholderTextColor % 256);
+                byte alpha = (byte)((this.placeholderTextColor / (256 * 256 * 256)) % 256);
+                _placeholderTextUIColor = UIColor.FromRGBA(red, green, blue, alpha);
                 setPlaceholderTextAndColor();
             }
            
@@ -133,14 +132,14 @@ namespace Shared
         {
             // Rebuilt on every change so the text and colour stay in step; a null colour leaves
             // the system default.
-            NSAttributedString s = new NSAttributedString(_placeholderText, (UIFont)null, _placeholderTextUIColor, (UIColor)null, (UIColor)null, (NSParagraphStyle)null, NSLigatureType.Default, 0.0F, NSUnderlineStyle.None, (NSShadow)null, 0.0F, NSUnderlineStyle.None);
-            this.iosUITextView.AttributedPlaceholder = s;
+            NSAttributedString s = new NSAttributedString(_placeholderText, null, _placeholderTextUIColor, null, null, null, NSLigatureType.Default, 0.0F, NSUnderlineStyle.None, null, 0.0F, NSUnderlineStyle.None);
+            this.iosUITextField.AttributedPlaceholder = s;
         }
 
         public bool SecureTextEntry
         {
-            get => iosUITextView.SecureTextEntry;
-            set => iosUITextView.SecureTextEntry = value;
+            get => iosUITextField.SecureTextEntry;
+            set => iosUITextField.SecureTextEntry = value;
         }
 
         public void ResetTextContentType()
@@ -150,7 +149,7 @@ namespace Shared
             {
                 if (Application.IsEditTextContentTypePassword)
                 {
-                    iosUITextView.SetTextContentType(UITextContentType.Password);
+                    iosUITextField.SetTextContentType(UITextContentType.Password);
                 }
             }
         }
@@ -163,11 +162,11 @@ namespace Shared
                 isNumberKeyboardType = value;
                 if (value)
                 {
-                    iosUITextView.KeyboardType = UIKeyboardType.NumberPad;
+                    iosUITextField.KeyboardType = UIKeyboardType.NumberPad;
                 }
                 else
                 {
-                    iosUITextView.KeyboardType = UIKeyboardType.Default;
+                    iosUITextField.KeyboardType = UIKeyboardType.Default;
                 }
             }
             get
@@ -183,7 +182,7 @@ namespace Shared
         private TextAlignment textAlignment = TextAlignment.Center;
 
      
-        public new TextAlignment TextAlignment
+        public TextAlignment TextAlignment
         {
             get
             {
@@ -203,13 +202,13 @@ namespace Shared
                     case TextAlignment.TopRight:
                         break;
                     case TextAlignment.CenterLeft:
-                        iosUITextView.TextAlignment = UITextAlignment.Left;
+                        iosUITextField.TextAlignment = UITextAlignment.Left;
                         break;
                     case TextAlignment.Center:
-                        iosUITextView.TextAlignment = UITextAlignment.Center;
+                        iosUITextField.TextAlignment = UITextAlignment.Center;
                         break;
                     case TextAlignment.CenterRight:
-                        iosUITextView.TextAlignment = UITextAlignment.Right;
+                        iosUITextField.TextAlignment = UITextAlignment.Right;
                         break;
                     case TextAlignment.BottomLeft:
                         break;
@@ -223,7 +222,7 @@ namespace Shared
 
         public EditText()
         {
-            iosUITextView = new MyEditText(this);
+            iosUITextField = new MyEditText(this);
             ResetTextContentType();
 
         }
@@ -242,13 +241,13 @@ namespace Shared
         {
             set
             {
-                iosUITextView.Text = value;
+                iosUITextField.Text = value;
                 // Fires for programmatic sets too, as does EditingChanged for typed input.
                 TextChangeEventHandler?.Invoke(this, value);
             }
             get
             {
-                return iosUITextView.Text;
+                return iosUITextField.Text;
             }
         }
 
@@ -261,11 +260,11 @@ namespace Shared
             set
             {
                 textColor = value;
-                byte b = (byte)((textColor / (256 * 256)) % 256);
-                byte g = (byte)((textColor / (256)) % 256);
-                byte r = (byte)((textColor / (1)) % 256);
-                byte a = (byte)((textColor / (256 * 256 * 256)) % 256);
-                iosUITextView.TextColor = UIColor.FromRGBA(b, g, r, a);
+                byte red = (byte)((textColor / (256 * 256)) % 256);
+                byte green = (byte)((textColor / (256)) % 256);
+                byte blue = (byte)(textColor % 256);
+                byte alpha = (byte)((textColor / (256 * 256 * 256)) % 256);
+                iosUITextField.TextColor = UIColor.FromRGBA(red, green, blue, alpha);
             }
         }
 
@@ -290,19 +289,19 @@ namespace Shared
                 {
                     if (SelectedImagePath == null)
                     {
-                        byte b = (byte)((SelectedBackgroundColor / (256 * 256)) % 256);
-                        byte g = (byte)((SelectedBackgroundColor / (256)) % 256);
-                        byte r = (byte)((SelectedBackgroundColor / (1)) % 256);
-                        byte a = (byte)((SelectedBackgroundColor / (256 * 256 * 256)) % 256);
+                        byte red = (byte)((SelectedBackgroundColor / (256 * 256)) % 256);
+                        byte green = (byte)((SelectedBackgroundColor / (256)) % 256);
+                        byte blue = (byte)(SelectedBackgroundColor % 256);
+                        byte alpha = (byte)((SelectedBackgroundColor / (256 * 256 * 256)) % 256);
 
-                        uiView.BackgroundColor = UIColor.FromRGBA(b, g, r, a);
-                        iosUITextView.Background = null;
+                        uiView.BackgroundColor = UIColor.FromRGBA(red, green, blue, alpha);
+                        iosUITextField.Background = null;
                     }
                     else
                     {
                         // An image path takes precedence over the colour, and is set as the
                         // field's Background.
-                        iosUITextView.Background = UIImage.FromFile(Shared.IO.FileUtils.GetImageFilePath(SelectedImagePath));
+                        iosUITextField.Background = UIImage.FromFile(Shared.IO.FileUtils.GetImageFilePath(SelectedImagePath));
                     }
                 }
                 else
@@ -310,17 +309,17 @@ namespace Shared
 
                     if (UnSelectedImagePath == null)
                     {
-                        byte b = (byte)((BackgroundColor / (256 * 256)) % 256);
-                        byte g = (byte)((BackgroundColor / (256)) % 256);
-                        byte r = (byte)((BackgroundColor / (1)) % 256);
-                        byte a = (byte)((BackgroundColor / (256 * 256 * 256)) % 256);
+                        byte red = (byte)((BackgroundColor / (256 * 256)) % 256);
+                        byte green = (byte)((BackgroundColor / (256)) % 256);
+                        byte blue = (byte)(BackgroundColor % 256);
+                        byte alpha = (byte)((BackgroundColor / (256 * 256 * 256)) % 256);
 
-                        uiView.BackgroundColor = UIColor.FromRGBA(b, g, r, a);
-                        iosUITextView.Background = null;
+                        uiView.BackgroundColor = UIColor.FromRGBA(red, green, blue, alpha);
+                        iosUITextField.Background = null;
                     }
                     else
                     {
-                        iosUITextView.Background = UIImage.FromFile(Shared.IO.FileUtils.GetImageFilePath(UnSelectedImagePath));
+                        iosUITextField.Background = UIImage.FromFile(Shared.IO.FileUtils.GetImageFilePath(UnSelectedImagePath));
                     }
                     
                 }
@@ -346,18 +345,18 @@ namespace Shared
         {
             get
             {
-                return iosUITextView.IsFirstResponder;
+                return iosUITextField.IsFirstResponder;
             }
             set
             {
                 if (value)
                 {
-                    iosUITextView.BecomeFirstResponder();
+                    iosUITextField.BecomeFirstResponder();
 
                 }
                 else
                 {
-                    iosUITextView.ResignFirstResponder();
+                    iosUITextField.ResignFirstResponder();
                 }
             }
         }

@@ -65,11 +65,11 @@ namespace Shared
                 // The colour is packed as a uint and unpacked per byte: bits 0-7, 8-15, 16-23 and
                 // 24-31. For example, 0xFF336699 gives 0x99, 0x66, 0x33 and alpha 0xFF. Those
                 // bytes are passed to FromRGBA in the order shown.
-                byte Blue3 = (byte)(placeholderTextColor / 256 / 256 % 256);
-                byte Green3 = (byte)(placeholderTextColor / 256 % 256);
-                byte Red3 = (byte)(placeholderTextColor % 256);
-                byte Alpha3 = (byte)(placeholderTextColor / 256 / 256 / 256 % 256);
-                _placeholderTextUIColor = UIColor.FromRGBA(Blue3, Green3, Red3, Alpha3);
+                byte red = (byte)(placeholderTextColor / 256 / 256 % 256);
+                byte green = (byte)(placeholderTextColor / 256 % 256);
+                byte blue = (byte)(placeholderTextColor % 256);
+                byte alpha = (byte)(placeholderTextColor / 256 / 256 / 256 % 256);
+                _placeholderTextUIColor = UIColor.FromRGBA(red, green, blue, alpha);
                 iosUITextView.placeholderUILabel.TextColor = _placeholderTextUIColor;
             }
         }
@@ -141,11 +141,11 @@ namespace Shared
             set
             {
                 textColor = value;
-                byte Blue3 = (byte)(textColor / 256 / 256 % 256);
-                byte Green3 = (byte)(textColor / 256 % 256);
-                byte Red3 = (byte)(textColor % 256);
-                byte Alpha3 = (byte)(textColor / 256 / 256 / 256 % 256);
-                iosUITextView.TextColor = UIColor.FromRGBA(Blue3, Green3, Red3, Alpha3);
+                byte red = (byte)(textColor / 256 / 256 % 256);
+                byte green = (byte)(textColor / 256 % 256);
+                byte blue = (byte)(textColor % 256);
+                byte alpha = (byte)(textColor / 256 / 256 / 256 % 256);
+                iosUITextView.TextColor = UIColor.FromRGBA(red, green, blue, alpha);
             }
         }
 
@@ -161,19 +161,19 @@ namespace Shared
                 if (!IsCanRefresh) return;
                 if (isSelected)
                 {
-                    byte Blue3 = (byte)(SelectedBackgroundColor / 256 / 256 % 256);
-                    byte Green3 = (byte)(SelectedBackgroundColor / 256 % 256);
-                    byte Red3 = (byte)(SelectedBackgroundColor % 256);
-                    byte Alpha3 = (byte)(SelectedBackgroundColor / 256 / 256 / 256 % 256);
-                    iosUITextView.BackgroundColor = UIColor.FromRGBA(Blue3, Green3, Red3, Alpha3);
+                    byte red = (byte)(SelectedBackgroundColor / 256 / 256 % 256);
+                    byte green = (byte)(SelectedBackgroundColor / 256 % 256);
+                    byte blue = (byte)(SelectedBackgroundColor % 256);
+                    byte alpha = (byte)(SelectedBackgroundColor / 256 / 256 / 256 % 256);
+                    iosUITextView.BackgroundColor = UIColor.FromRGBA(red, green, blue, alpha);
                 }
                 else
                 {
-                    byte Blue3 = (byte)(BackgroundColor / 256 / 256 % 256);
-                    byte Green3 = (byte)(BackgroundColor / 256 % 256);
-                    byte Red3 = (byte)(BackgroundColor % 256);
-                    byte Alpha3 = (byte)(BackgroundColor / 256 / 256 / 256 % 256);
-                    iosUITextView.BackgroundColor = UIColor.FromRGBA(Blue3, Green3, Red3, Alpha3);
+                    byte red = (byte)(BackgroundColor / 256 / 256 % 256);
+                    byte green = (byte)(BackgroundColor / 256 % 256);
+                    byte blue = (byte)(BackgroundColor % 256);
+                    byte alpha = (byte)(BackgroundColor / 256 / 256 / 256 % 256);
+                    iosUITextView.BackgroundColor = UIColor.FromRGBA(red, green, blue, alpha);
                 }
             }
         }
@@ -231,12 +231,12 @@ namespace Shared
         /// </summary>
         public void InitIosPlaceholderUILabelWithHeight(int mHeight)
         {
-            var iosUITextViewFrame = iosUITextView.placeholderUILabel.Frame;
-            iosUITextViewFrame.X = 5;
-            iosUITextViewFrame.Y = 0;
-            iosUITextViewFrame.Height = mHeight;
-            iosUITextViewFrame.Width = iosUITextView.Frame.Size.Width-20;
-            iosUITextView.placeholderUILabel.Frame = iosUITextViewFrame;
+            var placeholderFrame = iosUITextView.placeholderUILabel.Frame;
+            placeholderFrame.X = 5;
+            placeholderFrame.Y = 0;
+            placeholderFrame.Height = mHeight;
+            placeholderFrame.Width = iosUITextView.Frame.Size.Width-20;
+            iosUITextView.placeholderUILabel.Frame = placeholderFrame;
         }
         public void HideSoftInput()
         {
@@ -247,11 +247,11 @@ namespace Shared
         {
             public UILabel placeholderUILabel;
             [Weak]
-            EditTextView EditTextView;
+            EditTextView editTextView;
             internal Action EditorEnterAction;
-            public MyEditTextView(EditTextView EditTextView)
+            public MyEditTextView(EditTextView editTextView)
             {
-                this.EditTextView = EditTextView;
+                this.editTextView = editTextView;
                 TextColor = UIColor.White;
                 // Frame is still empty at this point, so the placeholder starts with a negative
                 // width until InitIosPlaceholderUILabelWithHeight resizes it.
@@ -264,7 +264,7 @@ namespace Shared
                 Delegate = this;
                 EditorEnterAction += () =>
                 {
-                    this.EditTextView?.EditorEnterAction?.Invoke(this.EditTextView);
+                    this.editTextView?.EditorEnterAction?.Invoke(this.editTextView);
                 };
             }
             public override void MovedToSuperview()
@@ -285,13 +285,13 @@ namespace Shared
                 base.DeleteBackward();
                 // "Del" is reported after every backspace press, including when the text is
                 // already empty.
-                EditTextView?.KeyEventAction?.Invoke(EditTextView,"Del");
+                editTextView?.KeyEventAction?.Invoke(editTextView,"Del");
             }
 
             [Export("textViewDidChange:")]
             public void Changed(UITextView textView)
             {
-                EditTextView?.TextChangeEventHandler?.Invoke(EditTextView, Text);
+                editTextView?.TextChangeEventHandler?.Invoke(editTextView, Text);
                 // The placeholder is shown only when the text is empty; the Text setter does the
                 // same for text set in code.
                 if (textView.Text.Length == 0)
@@ -318,34 +318,34 @@ namespace Shared
             [Export("textViewDidBeginEditing:")]
             public void EditingStarted(UITextView textView)
             {
-                Shared.EditTextView.Instance = EditTextView;
-                EditTextView?.FoucsChanged?.Invoke(EditTextView, new FocusEventArgs { Focus = true});
+                Shared.EditTextView.Instance = editTextView;
+                editTextView?.FoucsChanged?.Invoke(editTextView, new FocusEventArgs { Focus = true});
                 
             }
             [Export("textViewDidEndEditing:")]
             public void EditingEnded(UITextView textView)
             {
-                EditTextView?.FoucsChanged?.Invoke(EditTextView, new FocusEventArgs { Focus = false});
+                editTextView?.FoucsChanged?.Invoke(editTextView, new FocusEventArgs { Focus = false});
             }
 
             public override void TouchesBegan(NSSet touches, UIEvent evt)
             {
-                EditTextView?.TouchEvent(EventActions.Down, (touches.AnyObject as UITouch).LocationInView(this));
+                editTextView?.TouchEvent(EventActions.Down, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void TouchesMoved(NSSet touches, UIEvent evt)
             {
-                EditTextView?.TouchEvent(EventActions.Move, (touches.AnyObject as UITouch).LocationInView(this));
+                editTextView?.TouchEvent(EventActions.Move, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void TouchesEnded(NSSet touches, UIEvent evt)
             {
-                EditTextView?.TouchEvent(EventActions.Up, (touches.AnyObject as UITouch).LocationInView(this));
+                editTextView?.TouchEvent(EventActions.Up, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void TouchesCancelled(NSSet touches, UIEvent evt)
             {
-                EditTextView?.TouchEvent(EventActions.Cancel, (touches.AnyObject as UITouch).LocationInView(this));
+                editTextView?.TouchEvent(EventActions.Cancel, (touches.AnyObject as UITouch).LocationInView(this));
             }
         }
 

@@ -134,15 +134,15 @@ namespace Shared
         public class OnLockVerifyListener : SSGestureLockViewDelegate
         {
             [Weak]
-            GestureLockView _GestureLockView;
+            GestureLockView gestureLockView;
             public OnLockVerifyListener(GestureLockView view)
             {
-                _GestureLockView = view;
+                gestureLockView = view;
             }
 
             public override void onDidSelectedGestureLockView(string selectNumStr, int selectCount)
             {
-                _GestureLockView.OnLockVerifyEvent?.Invoke(selectNumStr, selectCount);
+                gestureLockView.OnLockVerifyEvent?.Invoke(selectNumStr, selectCount);
             }
         }
     }

@@ -27,7 +27,7 @@ namespace Shared
 
         private void RefreshFrame()
         {
-            (uiView as GradientButton).InitWithFrameArc(new CGRect((nfloat)X, (nfloat)Y, (nfloat)Width, (nfloat)Height));
+            mGradientButton.InitWithFrameArc(new CGRect(X, Y, Width, Height));
         }
 
         public override int Width { get => base.Width; set
@@ -144,7 +144,7 @@ namespace Shared
             public override void Draw(CGRect rect)
             {
                 base.Draw(rect);
-                if (isShow == true)
+                if (isShow)
                 {
                     CGContext context = UIGraphics.GetCurrentContext();
                     if (context == null)
@@ -162,15 +162,15 @@ namespace Shared
             /// <param name="ctx">CGContext</param>
             /// <param name="rect">Rect.</param>
             private void DrawWithGradient (CGContext ctx, CGRect rect) {
-				CGColorSpace colorspace1 = CGColorSpace.CreateDeviceRGB ();
-				var gradient1 = new CGGradient (colorspace1, mGradientColors);
-				colorspace1.Dispose ();
-				colorspace1 = null;
+				CGColorSpace colorSpace = CGColorSpace.CreateDeviceRGB ();
+				var gradient = new CGGradient (colorSpace, mGradientColors);
+				colorSpace.Dispose ();
+				colorSpace = null;
 				// Clip with no path set, then draw the top-to-bottom gradient over the whole rect.
 				ctx.Clip ();
-				ctx.DrawLinearGradient (gradient1, new CGPoint (rect.X, rect.Top), new CGPoint (rect.X, rect.Bottom), CGGradientDrawingOptions.None);
-				gradient1.Dispose ();
-                gradient1 = null;
+				ctx.DrawLinearGradient (gradient, new CGPoint (rect.X, rect.Top), new CGPoint (rect.X, rect.Bottom), CGGradientDrawingOptions.None);
+				gradient.Dispose ();
+                gradient = null;
                 // The restore and save here balance each other inside the SaveState/RestoreState
                 // pair in Draw.
                 ctx.RestoreState();

@@ -9,7 +9,7 @@ namespace Shared
     public class Loading : View
     {
         private uint mTextColor;
-        new internal IosLoading iosLoading
+        internal IosLoading iosLoading
         {
             get
             {
@@ -113,21 +113,21 @@ namespace Shared
             Frame = frame;
             this.Hidden = true;
             this.AutoresizingMask = UIViewAutoresizing.FlexibleWidth | UIViewAutoresizing.FlexibleLeftMargin | UIViewAutoresizing.FlexibleRightMargin | UIViewAutoresizing.FlexibleTopMargin | UIViewAutoresizing.FlexibleBottomMargin | UIViewAutoresizing.FlexibleHeight;
-            var btFrame = backUIView.Frame;
+            var boxFrame = backUIView.Frame;
 
-            btFrame.Width = frame.Width;
-            backUIView.Frame = btFrame;
-            var btCeter = backUIView.Center;
-            btCeter.X = this.Frame.Width / 2;
-            btCeter.Y = this.Frame.Height / 2;
-            backUIView.Center = btCeter;
+            boxFrame.Width = frame.Width;
+            backUIView.Frame = boxFrame;
+            var boxCenter = backUIView.Center;
+            boxCenter.X = this.Frame.Width / 2;
+            boxCenter.Y = this.Frame.Height / 2;
+            backUIView.Center = boxCenter;
             AddSubview(backUIView);
-            var frameActSpinner = activitySpinner.Center;
-            frameActSpinner.X = (backUIView.Frame.Width) / 2;
+            var spinnerCenter = activitySpinner.Center;
+            spinnerCenter.X = (backUIView.Frame.Width) / 2;
             // Puts the spinner centre at 49 in a 120-high box, above the label placed at 78 to
             // 100.
-            frameActSpinner.Y = (backUIView.Frame.Height - 62) / 2 + 20;
-            activitySpinner.Center = frameActSpinner;
+            spinnerCenter.Y = (backUIView.Frame.Height - 62) / 2 + 20;
+            activitySpinner.Center = spinnerCenter;
             backUIView.AddSubview(activitySpinner);
             activitySpinner.BackgroundColor = UIColor.Clear;
             activitySpinner.Color = UIColor.Gray;
@@ -166,15 +166,14 @@ namespace Shared
             set
             {
                 loadingBackgroundColor = value;
-                // Uses the same blue, green, red byte order as the seek bar colours, so a
-                // 0xAARRGGBB value maps to the expected colour.
+                // Read as 0xAARRGGBB, like the seek bar colours.
                 if (this.GetType() != typeof(ImageView))
                 {
-                    byte Blue = (byte)(loadingBackgroundColor / (256 * 256) % 256);
-                    byte Green = (byte)(loadingBackgroundColor / (256) % 256);
-                    byte Red = (byte)(loadingBackgroundColor % 256);
-                    byte Alpha = (byte)(loadingBackgroundColor / (256 * 256 * 256) % 256);
-                    backUIView.BackgroundColor = UIColor.FromRGBA(Blue, Green, Red, Alpha);
+                    byte red = (byte)(loadingBackgroundColor / (256 * 256) % 256);
+                    byte green = (byte)(loadingBackgroundColor / (256) % 256);
+                    byte blue = (byte)(loadingBackgroundColor % 256);
+                    byte alpha = (byte)(loadingBackgroundColor / (256 * 256 * 256) % 256);
+                    backUIView.BackgroundColor = UIColor.FromRGBA(red, green, blue, alpha);
                     backUIView.Layer.MasksToBounds = true;
                     backUIView.Layer.CornerRadius = 6;
                     backUIView.Layer.BorderWidth = 0;
@@ -207,24 +206,24 @@ namespace Shared
             {
                 width = 120;
             }
-            CGRect rect = backUIView.Frame;
+            CGRect boxFrame = backUIView.Frame;
             // When the width is unchanged, re-centring is skipped.
-            if ((int)rect.Width == width)
+            if ((int)boxFrame.Width == width)
             {
                 return;
             }
-            rect.Width = width;
-            backUIView.Frame = rect;
-            CGPoint p = backUIView.Center;
-            p.X = this.Frame.Width / 2;
-            p.Y = this.Frame.Height / 2;
-            backUIView.Center = p;
-            CGPoint p1 = activitySpinner.Center;
-            p1.X = backUIView.Frame.Width / 2;
-            activitySpinner.Center = p1;
-            CGRect rect1 = uiLabel.Frame;
-            rect1.Width = backUIView.Frame.Width;
-            uiLabel.Frame = rect1;
+            boxFrame.Width = width;
+            backUIView.Frame = boxFrame;
+            CGPoint boxCenter = backUIView.Center;
+            boxCenter.X = this.Frame.Width / 2;
+            boxCenter.Y = this.Frame.Height / 2;
+            backUIView.Center = boxCenter;
+            CGPoint spinnerCenter = activitySpinner.Center;
+            spinnerCenter.X = backUIView.Frame.Width / 2;
+            activitySpinner.Center = spinnerCenter;
+            CGRect labelFrame = uiLabel.Frame;
+            labelFrame.Width = backUIView.Frame.Width;
+            uiLabel.Frame = labelFrame;
         }
         /// <summary>
         /// Returns 0 when the text cannot be measured, for example when it is null, so the box

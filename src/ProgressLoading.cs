@@ -41,10 +41,10 @@ namespace Shared
                 // two threads never drive Progress at once.
                 EndLoading();
                 mProgressLoadingView.BackgroundColor = mLoadingBackgroundColor;
-                float PP = 0f;
+                float progress = 0f;
                 // The fill runs in about 100 steps of 0.01, so each step sleeps mTime / 100 ms.
                 // For example, 3000 ms gives 30 ms per step, about 3 s in total.
-                int count = (int)(mTime* 0.01f);
+                int stepDelay = (int)(mTime* 0.01f);
                 mLoadingThead = new Thread((obj) =>
                 {
                     try
@@ -52,16 +52,16 @@ namespace Shared
                         // The loop keeps running only while this flag stays true. EndLoading
                         // clears it to stop the loop early.
                         IsStartLoading = true;
-                        while (PP <= 1f && IsStartLoading)
+                        while (progress <= 1f && IsStartLoading)
                         {
-                            PP += 0.01f;
+                            progress += 0.01f;
                             // Progress touches a UIView, so the update is marshalled to the main
                             // thread. The view clamps any overshoot past 1.
                             Application.RunOnMainThread(() => 
                             {
-                                Progress = PP;
+                                Progress = progress;
                             });
-                            Thread.Sleep(count);
+                            Thread.Sleep(stepDelay);
                         }
                     }
                     catch
@@ -79,7 +79,7 @@ namespace Shared
                             {
                                 Progress = 0f;
                                 mProgressLoadingView.BackgroundColor = UIColor.Clear;
-                                SetIsNeedRemove();
+                                RemoveIfNeeded();
                             });
                         }
                     }
@@ -107,7 +107,7 @@ namespace Shared
         /// The control removes itself only when IsNeedRemove is true, which is the default.
         /// Otherwise it stays in its parent, hidden by its clear background and zero progress.
         /// </summary>
-        void SetIsNeedRemove()
+        void RemoveIfNeeded()
         {
             if (IsNeedRemove)
             {
@@ -117,7 +117,7 @@ namespace Shared
         public void HideLoading()
         {
             EndLoading();
-            SetIsNeedRemove();
+            RemoveIfNeeded();
         }
 
         /// <summary>
@@ -126,7 +126,7 @@ namespace Shared
         /// </summary>
         private void RefreshFrame()
         {
-            (uiView as Shared.ProgressLoading.ProgressLoadingView).InitWithFrameArc(new CGRect(X, Y, Width, Height));
+            mProgressLoadingView.InitWithFrameArc(new CGRect(X, Y, Width, Height));
         }
         public override int Width
         {
@@ -310,8 +310,8 @@ namespace Shared
                                                     //CGLineCap.Round(1)
                                                     //CGLineCap.Square(2)
 
-                    nfloat EndAngle = (nfloat)(StartAngle + mProgress* Math.PI * 2);
-                    ctx.AddArc(centerX, centerY, Radius, StartAngle, EndAngle, false);
+                    nfloat endAngle = (nfloat)(StartAngle + mProgress* Math.PI * 2);
+                    ctx.AddArc(centerX, centerY, Radius, StartAngle, endAngle, false);
                     ctx.StrokePath();//Draws as a outlined path, using the current stroke color and line width
                     ctx.RestoreState();
                 }

@@ -17,15 +17,15 @@ namespace Shared {
 				if(AdapterStr == null || AdapterStr.Length == 0) return;
 				UIScrollView backView = new UIScrollView();
 				backView.BackgroundColor = UIColor.Clear;
-				CGRect bounds = backView.Frame;
-				bounds.Width = Application.CurrentWidth;
-				bounds.Height = Application.CurrentHeight;
-				backView.Frame = bounds;
+				CGRect frame = backView.Frame;
+				frame.Width = Application.CurrentWidth;
+				frame.Height = Application.CurrentHeight;
+				backView.Frame = frame;
 				backView.Alpha = 0.94f;
 				// A tap on the overlay outside any row slides it down and removes it, so this
 				// serves as cancel.
 				UITapGestureRecognizer gesture = new UITapGestureRecognizer(() => {
-					remoteFromSuperview(backView);
+					removeOverlay(backView);
 				});
 				backView.AddGestureRecognizer(gesture);
 				int itemHeight = 30 + 10;
@@ -53,7 +53,7 @@ namespace Shared {
 					button.BackgroundColor = UIColor.White;
 					button.Tag = i;
 					button.TouchUpInside += (sender, ee) => {
-						remoteFromSuperview(backView);
+						removeOverlay(backView);
 						// The row index is read from Tag, not the loop variable, so each handler
 						// maps back to its own item.
 						CurrentRow = (int)button.Tag;
@@ -104,18 +104,18 @@ namespace Shared {
 		/// <summary>
 		/// The overlay is removed only when the slide-down animation reports completion.
 		/// </summary>
-		private void remoteFromSuperview(UIScrollView uIScrollView) {
+		private void removeOverlay(UIScrollView overlay) {
 			UIView.AnimateNotify(0.6f, 0.01f, UIViewAnimationOptions.CurveLinear, () => {
-				CGRect bounds = uIScrollView.Frame;
-				bounds.Y = Application.CurrentHeight;
-				uIScrollView.Frame = bounds;
-			}, (b) => {
-				if(b)
-					uIScrollView.RemoveFromSuperview();
+				CGRect frame = overlay.Frame;
+				frame.Y = Application.CurrentHeight;
+				overlay.Frame = frame;
+			}, (finished) => {
+				if(finished)
+					overlay.RemoveFromSuperview();
 			});
 		}
 		private int currentRow;
-		private string[] value;
+		private string[] adapterStr;
 
 		/// <summary>
 		/// The stored row is reapplied so that Text matches AdapterStr after a refresh.
@@ -141,10 +141,10 @@ namespace Shared {
 
 		public string[] AdapterStr {
 			get {
-				return value;
+				return adapterStr;
 			}
 			set {
-				this.value = value;
+				adapterStr = value;
 			}
 		}
 		public Action<View, int> SelectedItemChanged;

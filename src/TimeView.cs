@@ -68,9 +68,7 @@ namespace Shared
                 {
                     var calendar = Foundation.NSCalendar.CurrentCalendar;
                     // Seconds are fetched too, but only Hour and Minute are exposed.
-                    var dateComponents = calendar.Components(Foundation.NSCalendarUnit.Hour | Foundation.NSCalendarUnit.Minute | Foundation.NSCalendarUnit.Second, Date);
-
-                    return dateComponents;
+                    return calendar.Components(Foundation.NSCalendarUnit.Hour | Foundation.NSCalendarUnit.Minute | Foundation.NSCalendarUnit.Second, Date);
                 }
             }
         }

@@ -16,11 +16,11 @@ namespace Shared
         public uint BackgroundColor { get; set; }
         public void Show(View view)
         {
-            AMPopTip ap = AMPopTip.PopTip();
-            ap.PopoverColor = new UIColor((float)(BackgroundColor >> 16 & 0xff) / 0xff, (float)(BackgroundColor >> 8 & 0xff) / 0xff, (float)(BackgroundColor & 0xff) / 0xff, (float)(BackgroundColor >> 24 & 0xff) / 0xff);
+            AMPopTip popTip = AMPopTip.PopTip();
+            popTip.PopoverColor = new UIColor((float)(BackgroundColor >> 16 & 0xff) / 0xff, (float)(BackgroundColor >> 8 & 0xff) / 0xff, (float)(BackgroundColor & 0xff) / 0xff, (float)(BackgroundColor >> 24 & 0xff) / 0xff);
             // The target's bounds are converted into root-layout coordinates so the bubble points
             // at the view wherever it is nested.
-            ap.ShowText(Text, Direction, MaxWidth, Application.RootFrameLayout, view.RealView.ConvertRectToView(view.RealView.Bounds, Application.RootFrameLayout), CloseTime);
+            popTip.ShowText(Text, Direction, MaxWidth, Application.RootFrameLayout, view.RealView.ConvertRectToView(view.RealView.Bounds, Application.RootFrameLayout), CloseTime);
         }
     }
 }

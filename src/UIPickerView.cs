@@ -133,11 +133,11 @@ namespace Shared
         /// </summary>
         public void setTextColorCenter(uint mColor, int indexID)
         {
-            var cb = (byte)((mColor / 256 / 256) % 256);
-            var cg = (byte)((mColor / 256) % 256);
-            var cr = (byte)((mColor) % 256);
-            var ca = (byte)((mColor / 256 / 256 / 256) % 256);
-            mRENVETOPickerView.SetTextColorCenter(UIColor.FromRGBA(cb, cg, cr, ca), indexID);
+            var red = (byte)((mColor / 256 / 256) % 256);
+            var green = (byte)((mColor / 256) % 256);
+            var blue = (byte)((mColor) % 256);
+            var alpha = (byte)((mColor / 256 / 256 / 256) % 256);
+            mRENVETOPickerView.SetTextColorCenter(UIColor.FromRGBA(red, green, blue, alpha), indexID);
         }
         public float TextSize { set => mRENVETOPickerView.SetPickerTextSize(value); }
         private uint pickerBackgroundColor;
@@ -151,21 +151,21 @@ namespace Shared
             {
                 pickerBackgroundColor = value;
 
-                var cb = (byte)((pickerBackgroundColor / 256 / 256) % 256);
-                var cg = (byte)((pickerBackgroundColor / 256) % 256);
-                var cr = (byte)((pickerBackgroundColor) % 256);
-                var ca = (byte)((pickerBackgroundColor / 256 / 256 / 256) % 256);
-                mRENVETOPickerView.BackgroundColor = UIColor.FromRGBA(cb, cg, cr, ca);
+                var red = (byte)((pickerBackgroundColor / 256 / 256) % 256);
+                var green = (byte)((pickerBackgroundColor / 256) % 256);
+                var blue = (byte)((pickerBackgroundColor) % 256);
+                var alpha = (byte)((pickerBackgroundColor / 256 / 256 / 256) % 256);
+                mRENVETOPickerView.BackgroundColor = UIColor.FromRGBA(red, green, blue, alpha);
             }
         }
 
         public class OnSelectChangeListener : Shared.IOS.TBL.RENVETOPickerviewChangedDelegate
         {
             [Weak]
-            UIPickerView _UIPickerView;
+            UIPickerView pickerView;
             public OnSelectChangeListener(UIPickerView view) : base()
             {
-                _UIPickerView = view;
+                pickerView = view;
             }
 
             /// <summary>
@@ -173,7 +173,7 @@ namespace Shared
             /// </summary>
             public override void SelectIndex2(nint selectIndex1, nint selectIndex2, nint selectIndex3)
             {
-                _UIPickerView.OnSelectChangeEvent?.Invoke((int)selectIndex1, (int)selectIndex2, (int)selectIndex3);
+                pickerView.OnSelectChangeEvent?.Invoke((int)selectIndex1, (int)selectIndex2, (int)selectIndex3);
             }
         }
     }
