@@ -118,18 +118,18 @@ namespace Shared
         /// <param name="endColor"></param>
         public void SetProgressBarColors(uint startColor, uint endColor)
         {
-            byte red = (byte)(startColor / 256 / 256 % 256);
-            byte green = (byte)(startColor / 256 % 256);
-            byte blue = (byte)(startColor % 256);
-            byte alpha = (byte)(startColor / 256 / 256 / 256 % 256);
-            var startColorNS = UIColor.FromRGBA(red, green, blue, alpha);
+            byte startRed = (byte)(startColor / 256 / 256 % 256);
+            byte startGreen = (byte)(startColor / 256 % 256);
+            byte startBlue = (byte)(startColor % 256);
+            byte startAlpha = (byte)(startColor / 256 / 256 / 256 % 256);
+            var startUIColor = UIColor.FromRGBA(startRed, startGreen, startBlue, startAlpha);
 
-            byte red1 = (byte)(endColor / 256 / 256 % 256);
-            byte green1 = (byte)(endColor / 256 % 256);
-            byte blue1 = (byte)(endColor % 256);
-            byte alpha1 = (byte)(endColor / 256 / 256 / 256 % 256);
-            var endColorNS = UIColor.FromRGBA(red1, green1, blue1, alpha1);
-            mRENVETOArcScaleSeekBar.SetProgressBarColors(startColorNS, endColorNS);
+            byte endRed = (byte)(endColor / 256 / 256 % 256);
+            byte endGreen = (byte)(endColor / 256 % 256);
+            byte endBlue = (byte)(endColor % 256);
+            byte endAlpha = (byte)(endColor / 256 / 256 / 256 % 256);
+            var endUIColor = UIColor.FromRGBA(endRed, endGreen, endBlue, endAlpha);
+            mRENVETOArcScaleSeekBar.SetProgressBarColors(startUIColor, endUIColor);
             mRENVETOArcScaleSeekBar.SetNeedsDisplay();
         }
         public bool IsOffline

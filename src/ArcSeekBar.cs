@@ -129,27 +129,27 @@ namespace Shared
         }
 
         /// <summary>
-        /// The value is read as 0xAARRGGBB whatever the local names say. Bits 16–23 go to the first
+        /// The value is read as 0xAARRGGBB. Bits 16–23 go to the first
         /// FromRGBA argument (red), 8–15 to green, 0–7 to blue and 24–31 to alpha. 0xFF336699 gives
         /// red 0x33, green 0x66, blue 0x99 and alpha 0xFF.
         /// </summary>
         public uint ArcColor { set {
-                var cb = (byte)((value / 256 / 256) % 256);
-                var cg = (byte)((value / 256) % 256);
-                var cr = (byte)((value) % 256);
-                var ca = (byte)((value / 256 / 256 / 256) % 256);
-                mRENVETOArcSeekBar.MArcBackBarColor = UIColor.FromRGBA(cb, cg, cr, ca);
+                var red = (byte)((value / 256 / 256) % 256);
+                var green = (byte)((value / 256) % 256);
+                var blue = (byte)((value) % 256);
+                var alpha = (byte)((value / 256 / 256 / 256) % 256);
+                mRENVETOArcSeekBar.MArcBackBarColor = UIColor.FromRGBA(red, green, blue, alpha);
             } }
 
         public uint ProgressBarColor
         {
             set
             {
-                var cb = (byte)((value / 256 / 256) % 256);
-                var cg = (byte)((value / 256) % 256);
-                var cr = (byte)((value) % 256);
-                var ca = (byte)((value / 256 / 256 / 256) % 256);
-                mRENVETOArcSeekBar.SetProgressBarColor(UIColor.FromRGBA(cb, cg, cr, ca));
+                var red = (byte)((value / 256 / 256) % 256);
+                var green = (byte)((value / 256) % 256);
+                var blue = (byte)((value) % 256);
+                var alpha = (byte)((value / 256 / 256 / 256) % 256);
+                mRENVETOArcSeekBar.SetProgressBarColor(UIColor.FromRGBA(red, green, blue, alpha));
             }
         }
 
@@ -163,11 +163,11 @@ namespace Shared
             set
             {
                 thumbColor = value;
-                var cb = (byte)((thumbColor / 256 / 256) % 256);
-                var cg = (byte)((thumbColor / 256) % 256);
-                var cr = (byte)((thumbColor) % 256);
-                var ca = (byte)((thumbColor / 256 / 256 / 256) % 256);
-                mRENVETOArcSeekBar.MThumbColor = UIColor.FromRGBA(cb, cg, cr, ca);
+                var red = (byte)((thumbColor / 256 / 256) % 256);
+                var green = (byte)((thumbColor / 256) % 256);
+                var blue = (byte)((thumbColor) % 256);
+                var alpha = (byte)((thumbColor / 256 / 256 / 256) % 256);
+                mRENVETOArcSeekBar.MThumbColor = UIColor.FromRGBA(red, green, blue, alpha);
             }
         }
 
@@ -203,11 +203,11 @@ namespace Shared
         {
             set
             {
-                var cb = (byte)((value / 256 / 256) % 256);
-                var cg = (byte)((value / 256) % 256);
-                var cr = (byte)((value) % 256);
-                var ca = (byte)((value / 256 / 256 / 256) % 256);
-                mRENVETOArcSeekBar.MProgressTextColor = UIColor.FromRGBA(cb, cg, cr, ca);
+                var red = (byte)((value / 256 / 256) % 256);
+                var green = (byte)((value / 256) % 256);
+                var blue = (byte)((value) % 256);
+                var alpha = (byte)((value / 256 / 256 / 256) % 256);
+                mRENVETOArcSeekBar.MProgressTextColor = UIColor.FromRGBA(red, green, blue, alpha);
             }
         }
         public int ProgressTextSize
@@ -231,17 +231,17 @@ namespace Shared
         /// </summary>
         public void SetProgressBarColors(uint startColor, uint endColor)
         {
-            var cb = (byte)((startColor / 256 / 256) % 256);
-            var cg = (byte)((startColor / 256) % 256);
-            var cr = (byte)((startColor) % 256);
-            var ca = (byte)((startColor / 256 / 256 / 256) % 256);
-            var Color1 = UIColor.FromRGBA(cb, cg, cr, ca);
-            var cb2 = (byte)((endColor / 256 / 256) % 256);
-            var cg2 = (byte)((endColor / 256) % 256);
-            var cr2 = (byte)((endColor) % 256);
-            var ca2 = (byte)((endColor / 256 / 256 / 256) % 256);
-            var Color2 = UIColor.FromRGBA(cb2, cg2, cr2, ca2);
-            mRENVETOArcSeekBar.SetProgressBarColors(Color1, Color2);
+            var startRed = (byte)((startColor / 256 / 256) % 256);
+            var startGreen = (byte)((startColor / 256) % 256);
+            var startBlue = (byte)((startColor) % 256);
+            var startAlpha = (byte)((startColor / 256 / 256 / 256) % 256);
+            var startUIColor = UIColor.FromRGBA(startRed, startGreen, startBlue, startAlpha);
+            var endRed = (byte)((endColor / 256 / 256) % 256);
+            var endGreen = (byte)((endColor / 256) % 256);
+            var endBlue = (byte)((endColor) % 256);
+            var endAlpha = (byte)((endColor / 256 / 256 / 256) % 256);
+            var endUIColor = UIColor.FromRGBA(endRed, endGreen, endBlue, endAlpha);
+            mRENVETOArcSeekBar.SetProgressBarColors(startUIColor, endUIColor);
         }
         /// <summary>
         /// Asks for a redraw so the new angle is drawn.

@@ -133,11 +133,11 @@ namespace Shared
         public class OnProgressChangeListener : RENVETOSeekBarProgressChangedDelegate
         {
             [Weak]
-            CurtainSeekBarOn _CurtainSeekBar;
+            CurtainSeekBarOn _CurtainSeekBarOn;
 
             public OnProgressChangeListener(CurtainSeekBarOn view)
             {
-                this._CurtainSeekBar = view;
+                this._CurtainSeekBarOn = view;
             }
 
             /// <summary>
@@ -145,12 +145,12 @@ namespace Shared
             /// </summary>
             public override void OnProgressChanged(int mProgress)
             {
-                _CurtainSeekBar.OnProgressChangedEvent?.Invoke(this, mProgress);
+                _CurtainSeekBarOn.OnProgressChangedEvent?.Invoke(this, mProgress);
             }
 
             public override void OnStartTrackingTouch()
             {
-                _CurtainSeekBar.OnStartTrackingTouchEvent?.Invoke(this, true);
+                _CurtainSeekBarOn.OnStartTrackingTouchEvent?.Invoke(this, true);
             }
 
             /// <summary>
@@ -159,8 +159,8 @@ namespace Shared
             /// </summary>
             public override void OnStopTrackingTouch(int mProgress)
             {
-                _CurtainSeekBar.OnProgressChangedEvent?.Invoke(this, mProgress);
-                _CurtainSeekBar.OnStopTrackingTouchEvent?.Invoke(this, mProgress);
+                _CurtainSeekBarOn.OnProgressChangedEvent?.Invoke(this, mProgress);
+                _CurtainSeekBarOn.OnStopTrackingTouchEvent?.Invoke(this, mProgress);
             }
         }
         #endregion

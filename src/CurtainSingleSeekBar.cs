@@ -15,21 +15,21 @@ namespace Shared
 		public class OnProgressChangeListener : RENVETOSeekBarProgressChangedDelegate
 		{
 			[Weak]
-			private CurtainSingleSeekBar _CurtainSeekBar;
+			private CurtainSingleSeekBar _CurtainSingleSeekBar;
 
 			public OnProgressChangeListener(CurtainSingleSeekBar view)
 			{
-				_CurtainSeekBar = view;
+				_CurtainSingleSeekBar = view;
 			}
 
 			public override void OnProgressChanged(int mProgress)
 			{
-				_CurtainSeekBar.OnProgressChangedEvent?.Invoke(this, mProgress);
+				_CurtainSingleSeekBar.OnProgressChangedEvent?.Invoke(this, mProgress);
 			}
 
 			public override void OnStartTrackingTouch()
 			{
-				_CurtainSeekBar.OnStartTrackingTouchEvent?.Invoke(this, true);
+				_CurtainSingleSeekBar.OnStartTrackingTouchEvent?.Invoke(this, true);
 			}
 
 			/// <summary>
@@ -37,8 +37,8 @@ namespace Shared
 			/// </summary>
 			public override void OnStopTrackingTouch(int mProgress)
 			{
-				_CurtainSeekBar.OnProgressChangedEvent?.Invoke(this, mProgress);
-				_CurtainSeekBar.OnStopTrackingTouchEvent?.Invoke(this, mProgress);
+				_CurtainSingleSeekBar.OnProgressChangedEvent?.Invoke(this, mProgress);
+				_CurtainSingleSeekBar.OnStopTrackingTouchEvent?.Invoke(this, mProgress);
 			}
 		}
 
@@ -188,11 +188,11 @@ namespace Shared
 			set
 			{
 				// The uint is read as 0xAARRGGBB; alpha sits in the top byte.
-				byte b3 = (byte)((value / 256 / 256) % 256);
-				byte b2 = (byte)((value / 256) % 256);
-				byte b1 = (byte)(value % 256);
-				byte b4 = (byte)((value / 256 / 256 / 256) % 256);
-				mHDLOACSingleCurtainSeekBar.MProgressTextColor = UIColor.FromRGBA(b3, b2, b1, b4);
+				byte red = (byte)((value / 256 / 256) % 256);
+				byte green = (byte)((value / 256) % 256);
+				byte blue = (byte)(value % 256);
+				byte alpha = (byte)((value / 256 / 256 / 256) % 256);
+				mHDLOACSingleCurtainSeekBar.MProgressTextColor = UIColor.FromRGBA(red, green, blue, alpha);
 			}
 		}
 

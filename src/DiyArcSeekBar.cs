@@ -190,11 +190,11 @@ namespace Shared
 				// The uint is read as 0xAARRGGBB: for 0x80FF2010, red is 0xFF, green 0x20, blue
 				// 0x10 and alpha 0x80. A value with no alpha byte, such as 0xFF0000, comes out
 				// fully transparent.
-				byte b3 = (byte)((value / 256 / 256) % 256);
-				byte b2 = (byte)((value / 256) % 256);
-				byte b1 = (byte)(value % 256);
-				byte b4 = (byte)((value / 256 / 256 / 256) % 256);
-				mRENVETODiyArcSeekBar.MArcBackBarColor = UIColor.FromRGBA(b3, b2, b1, b4);
+				byte red = (byte)((value / 256 / 256) % 256);
+				byte green = (byte)((value / 256) % 256);
+				byte blue = (byte)(value % 256);
+				byte alpha = (byte)((value / 256 / 256 / 256) % 256);
+				mRENVETODiyArcSeekBar.MArcBackBarColor = UIColor.FromRGBA(red, green, blue, alpha);
 			}
 		}
 
@@ -202,11 +202,11 @@ namespace Shared
 		{
 			set
 			{
-				byte b3 = (byte)((value / 256 / 256) % 256);
-				byte b2 = (byte)((value / 256) % 256);
-				byte b1 = (byte)(value % 256);
-				byte b4 = (byte)((value / 256 / 256 / 256) % 256);
-				mRENVETODiyArcSeekBar.SetProgressBarColor(UIColor.FromRGBA(b3, b2, b1, b4));
+				byte red = (byte)((value / 256 / 256) % 256);
+				byte green = (byte)((value / 256) % 256);
+				byte blue = (byte)(value % 256);
+				byte alpha = (byte)((value / 256 / 256 / 256) % 256);
+				mRENVETODiyArcSeekBar.SetProgressBarColor(UIColor.FromRGBA(red, green, blue, alpha));
 			}
 		}
 
@@ -221,17 +221,17 @@ namespace Shared
 		public void SetProgressBarColors(uint startColor, uint endColor)
 		{
 			// Both colours use the same 0xAARRGGBB layout as ArcColor.
-			byte b3 = (byte)((startColor / 256 / 256) % 256);
-			byte b2 = (byte)((startColor / 256) % 256);
-			byte b1 = (byte)(startColor % 256);
-			byte b4 = (byte)((startColor / 256 / 256 / 256) % 256);
-			UIColor mStartColor = UIColor.FromRGBA(b3, b2, b1, b4);
-			byte b6 = (byte)((endColor / 256 / 256) % 256);
-			byte b5 = (byte)((endColor / 256) % 256);
-			byte b7 = (byte)(endColor % 256);
-			byte b8 = (byte)((endColor / 256 / 256 / 256) % 256);
-			UIColor mEndColor = UIColor.FromRGBA(b6, b5, b7, b8);
-			mRENVETODiyArcSeekBar.SetProgressBarColors(mStartColor, mEndColor);
+			byte startRed = (byte)((startColor / 256 / 256) % 256);
+			byte startGreen = (byte)((startColor / 256) % 256);
+			byte startBlue = (byte)(startColor % 256);
+			byte startAlpha = (byte)((startColor / 256 / 256 / 256) % 256);
+			UIColor startUIColor = UIColor.FromRGBA(startRed, startGreen, startBlue, startAlpha);
+			byte endRed = (byte)((endColor / 256 / 256) % 256);
+			byte endGreen = (byte)((endColor / 256) % 256);
+			byte endBlue = (byte)(endColor % 256);
+			byte endAlpha = (byte)((endColor / 256 / 256 / 256) % 256);
+			UIColor endUIColor = UIColor.FromRGBA(endRed, endGreen, endBlue, endAlpha);
+			mRENVETODiyArcSeekBar.SetProgressBarColors(startUIColor, endUIColor);
 		}
 
 		public bool IsClickable
@@ -277,11 +277,11 @@ namespace Shared
 			set
 			{
 				thumbImagePath = value;
-				UIImage mImage = UIImage.FromFile(FileUtils.GetImageFilePath(thumbImagePath));
+				UIImage thumbImage = UIImage.FromFile(FileUtils.GetImageFilePath(thumbImagePath));
 				// If the file cannot be loaded, the path is still stored but the current thumb
 				// image is kept.
-				if (mImage == null) return;
-				mRENVETODiyArcSeekBar.SetThumbImgBtnImg(mImage);
+				if (thumbImage == null) return;
+				mRENVETODiyArcSeekBar.SetThumbImgBtnImg(thumbImage);
 			}
 		}
 
@@ -297,11 +297,11 @@ namespace Shared
 		{
 			set
 			{
-				byte b3 = (byte)((value / 256 / 256) % 256);
-				byte b2 = (byte)((value / 256) % 256);
-				byte b1 = (byte)(value % 256);
-				byte b4 = (byte)((value / 256 / 256 / 256) % 256);
-				mRENVETODiyArcSeekBar.SetOfflineProgressBarColor(UIColor.FromRGBA(b3, b2, b1, b4));
+				byte red = (byte)((value / 256 / 256) % 256);
+				byte green = (byte)((value / 256) % 256);
+				byte blue = (byte)(value % 256);
+				byte alpha = (byte)((value / 256 / 256 / 256) % 256);
+				mRENVETODiyArcSeekBar.SetOfflineProgressBarColor(UIColor.FromRGBA(red, green, blue, alpha));
 			}
 		}
 

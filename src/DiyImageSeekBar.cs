@@ -24,7 +24,7 @@ namespace Shared
 
         private void RefreshFrame()
         {
-			mRENVETODiyImageSeekBar.InitWithFrameSeekBar(new CGRect((nfloat)X, (nfloat)Y, (nfloat)Width, (nfloat)Height));
+			mRENVETODiyImageSeekBar.InitWithFrameSeekBar(new CGRect(X, Y, Width, Height));
 		}
 
         public override int Width
@@ -103,7 +103,7 @@ namespace Shared
 			set
 			{
 				maxValue = value;
-				mRENVETODiyImageSeekBar.SetMinAndMaxValue((nfloat)minValue, (nfloat)maxValue);
+				mRENVETODiyImageSeekBar.SetMinAndMaxValue(minValue, maxValue);
 			}
 		}
 
@@ -117,7 +117,7 @@ namespace Shared
 			set
 			{
 				minValue = value;
-				mRENVETODiyImageSeekBar.SetMinAndMaxValue((nfloat)minValue, (nfloat)maxValue);
+				mRENVETODiyImageSeekBar.SetMinAndMaxValue(minValue, maxValue);
 			}
 		}
 
@@ -216,12 +216,12 @@ namespace Shared
 				thumbImagePath = value;
 				// If the image cannot be loaded, the path is still stored but the thumb keeps its
 				// previous image.
-				var tempImage = UIImage.FromFile(FileUtils.GetImageFilePath(thumbImagePath));
-                if (tempImage == null)
+				var thumbImage = UIImage.FromFile(FileUtils.GetImageFilePath(thumbImagePath));
+                if (thumbImage == null)
                 {
 					return;
                 }
-				mRENVETODiyImageSeekBar.SetBgBitmapButton(tempImage);
+				mRENVETODiyImageSeekBar.SetBgBitmapButton(thumbImage);
 			}
 		}
 

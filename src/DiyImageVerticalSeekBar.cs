@@ -142,9 +142,9 @@ namespace Shared
                 thumbImagePath = value;
                 // If the image file cannot be loaded, the thumb is left unchanged, but the path is
                 // still stored.
-                UIImage mBitmapButton = UIImage.FromFile(FileUtils.GetImageFilePath(thumbImagePath));
-                if (mBitmapButton == null) return;
-                mRENVETODiyImageVerticalSeekBar.SetBgBitmapButton(mBitmapButton);
+                UIImage thumbImage = UIImage.FromFile(FileUtils.GetImageFilePath(thumbImagePath));
+                if (thumbImage == null) return;
+                mRENVETODiyImageVerticalSeekBar.SetBgBitmapButton(thumbImage);
             }
         }
         public bool IsOffline

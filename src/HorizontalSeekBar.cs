@@ -105,14 +105,13 @@ namespace Shared
             set
             {
                 this.progressColor = value;
-                // The bytes are given to FromRGBA as blue, green, red, so a 0xAARRGGBB value lands
-                // in the expected channels. For 0xFFEB642C: Blue=0xEB, Green=0x64, Red=0x2C,
-                // Alpha=0xFF.
-                int Blue = (byte)(this.progressColor / (256 * 256) % 256);
-                int Green = (byte)(this.progressColor / (256) % 256);
-                int Red = (byte)(this.progressColor % 256);
-                int Alpha = (byte)(this.progressColor / (256 * 256 * 256) % (256));
-                currentRealView.MinimumTrackTintColor = UIColor.FromRGBA(Blue, Green, Red, Alpha);
+                // The value is read as 0xAARRGGBB. For 0xFFEB642C: red=0xEB, green=0x64,
+                // blue=0x2C, alpha=0xFF.
+                int red = (byte)(this.progressColor / (256 * 256) % 256);
+                int green = (byte)(this.progressColor / (256) % 256);
+                int blue = (byte)(this.progressColor % 256);
+                int alpha = (byte)(this.progressColor / (256 * 256 * 256) % (256));
+                currentRealView.MinimumTrackTintColor = UIColor.FromRGBA(red, green, blue, alpha);
             }
         }
 
@@ -125,11 +124,11 @@ namespace Shared
             set
             {
                 backgroundColor = value;
-                int Blue = (byte)(backgroundColor / (256 * 256) % 256);
-                int Green = (byte)(backgroundColor / (256) % 256);
-                int Red = (byte)(backgroundColor % 256);
-                int Alpha = (byte)(backgroundColor / (256 * 256 * 256) % (256));
-                currentRealView.MaximumTrackTintColor = UIColor.FromRGBA(Blue, Green, Red, Alpha);
+                int red = (byte)(backgroundColor / (256 * 256) % 256);
+                int green = (byte)(backgroundColor / (256) % 256);
+                int blue = (byte)(backgroundColor % 256);
+                int alpha = (byte)(backgroundColor / (256 * 256 * 256) % (256));
+                currentRealView.MaximumTrackTintColor = UIColor.FromRGBA(red, green, blue, alpha);
             }
         }
         public uint ThumbColor
@@ -142,11 +141,11 @@ namespace Shared
             {
                 thumbColor = value;
 
-                int Blue = (byte)(thumbColor / (256 * 256) % 256);
-                int Green = (byte)(thumbColor / (256) % 256);
-                int Red = (byte)(thumbColor % 256);
-                int Alpha = (byte)(thumbColor / (256 * 256 * 256) % (256));
-                currentRealView.SetThumbImage(createImageWithColor(UIColor.FromRGBA(Blue, Green, Red, Alpha)), UIControlState.Normal);
+                int red = (byte)(thumbColor / (256 * 256) % 256);
+                int green = (byte)(thumbColor / (256) % 256);
+                int blue = (byte)(thumbColor % 256);
+                int alpha = (byte)(thumbColor / (256 * 256 * 256) % (256));
+                currentRealView.SetThumbImage(createImageWithColor(UIColor.FromRGBA(red, green, blue, alpha)), UIControlState.Normal);
             }
         }
 
@@ -215,7 +214,7 @@ namespace Shared
                     // Resets the window so the next move starts a new SleepTime interval.
                     dateTime = DateTime.MinValue;
                     delayDateTime = DateTime.Now;
-                    ProgressChanged((HorizontalSeekBar)this, (int)this.currentRealView.Value);
+                    ProgressChanged(this, (int)this.currentRealView.Value);
                 }
             }
         }
@@ -230,11 +229,11 @@ namespace Shared
             {
                 // The thumb image is redrawn because its size depends on the radius.
                 thumbRadius = value;
-                int Blue = (byte)(thumbColor / (256 * 256) % 256);
-                int Green = (byte)(thumbColor / (256) % 256);
-                int Red = (byte)(thumbColor % 256);
-                int Alpha = (byte)(thumbColor / (256 * 256 * 256) % (256));
-                currentRealView.SetThumbImage(createImageWithColor(UIColor.FromRGBA(Blue, Green, Red, Alpha)), UIControlState.Normal);
+                int red = (byte)(thumbColor / (256 * 256) % 256);
+                int green = (byte)(thumbColor / (256) % 256);
+                int blue = (byte)(thumbColor % 256);
+                int alpha = (byte)(thumbColor / (256 * 256 * 256) % (256));
+                currentRealView.SetThumbImage(createImageWithColor(UIColor.FromRGBA(red, green, blue, alpha)), UIControlState.Normal);
             }
         }
 
@@ -259,9 +258,9 @@ namespace Shared
         {
             CGRect rect = new CGRect(0, 0, ThumbRadius * 2, ThumbRadius * 2);
             UIGraphics.BeginImageContext(rect.Size);
-            CGContext ctxR = UIGraphics.GetCurrentContext();
-            ctxR.SetFillColor(color.CGColor);
-            ctxR.FillRect(rect);
+            CGContext context = UIGraphics.GetCurrentContext();
+            context.SetFillColor(color.CGColor);
+            context.FillRect(rect);
             UIImage img = UIGraphics.GetImageFromCurrentImageContext();
             UIGraphics.EndImageContext();
             // A scale of 0 uses the screen scale, so the clipped image is drawn at device
@@ -276,8 +275,7 @@ namespace Shared
 
         private class MySlide : UISlider
         {
-            [System.WeakAttribute()]
-
+            [Weak]
             private View view;
             public MySlide(View view)
             {

@@ -299,10 +299,10 @@ namespace Shared {
 				view?.TouchEvent(EventActions.Cancel, (touches.AnyObject as UITouch).LocationInView(this));
 			}
 
-			private void parentScrolled(bool b) {
-				for(UIView scrollViews = Superview; scrollViews != null; scrollViews = scrollViews.Superview) {
-					if(scrollViews.GetType() == typeof(UIScrollView)) {
-						(scrollViews as UIScrollView).ScrollEnabled = b;
+			private void parentScrolled(bool enabled) {
+				for(UIView ancestor = Superview; ancestor != null; ancestor = ancestor.Superview) {
+					if(ancestor.GetType() == typeof(UIScrollView)) {
+						(ancestor as UIScrollView).ScrollEnabled = enabled;
 					}
 				}
 			}

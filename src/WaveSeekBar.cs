@@ -127,17 +127,17 @@ namespace Shared
         /// </summary>
         public void SetProgressBarColors(uint startColor, uint endColor)
         {
-            var cb = (byte)((startColor / 256 / 256) % 256);
-            var cg = (byte)((startColor / 256) % 256);
-            var cr = (byte)((startColor) % 256);
-            var ca = (byte)((startColor / 256 / 256 / 256) % 256);
-            var startUIColor = UIColor.FromRGBA(cb, cg, cr, ca);
+            var startRed = (byte)((startColor / 256 / 256) % 256);
+            var startGreen = (byte)((startColor / 256) % 256);
+            var startBlue = (byte)((startColor) % 256);
+            var startAlpha = (byte)((startColor / 256 / 256 / 256) % 256);
+            var startUIColor = UIColor.FromRGBA(startRed, startGreen, startBlue, startAlpha);
 
-            var cb2 = (byte)((endColor / 256 / 256) % 256);
-            var cg2 = (byte)((endColor / 256) % 256);
-            var cr2 = (byte)((endColor) % 256);
-            var ca2 = (byte)((endColor / 256 / 256 / 256) % 256);
-            var endUIColor = UIColor.FromRGBA(cb2, cg2, cr2, ca2);
+            var endRed = (byte)((endColor / 256 / 256) % 256);
+            var endGreen = (byte)((endColor / 256) % 256);
+            var endBlue = (byte)((endColor) % 256);
+            var endAlpha = (byte)((endColor / 256 / 256 / 256) % 256);
+            var endUIColor = UIColor.FromRGBA(endRed, endGreen, endBlue, endAlpha);
 
             mRENVETOWaveSeekbar.SetProgressBarColors(startUIColor, endUIColor);
             mRENVETOWaveSeekbar.SetNeedsDisplay();
@@ -150,11 +150,11 @@ namespace Shared
         {
             set
             {
-                var cb = (byte)((value / 256 / 256) % 256);
-                var cg = (byte)((value / 256) % 256);
-                var cr = (byte)((value) % 256);
-                var ca = (byte)((value / 256 / 256 / 256) % 256);
-                mRENVETOWaveSeekbar.MWaveBorderColor = UIColor.FromRGBA(cb, cg, cr, ca);
+                var red = (byte)((value / 256 / 256) % 256);
+                var green = (byte)((value / 256) % 256);
+                var blue = (byte)((value) % 256);
+                var alpha = (byte)((value / 256 / 256 / 256) % 256);
+                mRENVETOWaveSeekbar.MWaveBorderColor = UIColor.FromRGBA(red, green, blue, alpha);
                 mRENVETOWaveSeekbar.SetNeedsDisplay();
             }
         }
@@ -179,11 +179,11 @@ namespace Shared
         {
             set
             {
-                var cb = (byte)((value / 256 / 256) % 256);
-                var cg = (byte)((value / 256) % 256);
-                var cr = (byte)((value) % 256);
-                var ca = (byte)((value / 256 / 256 / 256) % 256);
-                mRENVETOWaveSeekbar.MProgressTextColor = UIColor.FromRGBA(cb, cg, cr, ca);
+                var red = (byte)((value / 256 / 256) % 256);
+                var green = (byte)((value / 256) % 256);
+                var blue = (byte)((value) % 256);
+                var alpha = (byte)((value / 256 / 256 / 256) % 256);
+                mRENVETOWaveSeekbar.MProgressTextColor = UIColor.FromRGBA(red, green, blue, alpha);
             }
         }
         public int ProgressTextSize

@@ -14,21 +14,21 @@ namespace Shared
 		public class OnProgressChangeListener : RENVETOSeekBarProgressChangedDelegate
 		{
 			[Weak]
-			private WaveSeekBarOn _WaveSeekBar;
+			private WaveSeekBarOn _WaveSeekBarOn;
 
 			public OnProgressChangeListener(WaveSeekBarOn view)
 			{
-				_WaveSeekBar = view;
+				_WaveSeekBarOn = view;
 			}
 
 			public override void OnProgressChanged(int mProgress)
 			{
-				_WaveSeekBar.OnProgressChangedEvent?.Invoke(this, mProgress);
+				_WaveSeekBarOn.OnProgressChangedEvent?.Invoke(this, mProgress);
 			}
 
 			public override void OnStartTrackingTouch()
 			{
-				_WaveSeekBar.OnStartTrackingTouchEvent?.Invoke(this, true);
+				_WaveSeekBarOn.OnStartTrackingTouchEvent?.Invoke(this, true);
 			}
 
 			/// <summary>
@@ -37,8 +37,8 @@ namespace Shared
 			/// </summary>
 			public override void OnStopTrackingTouch(int mProgress)
 			{
-				_WaveSeekBar.OnProgressChangedEvent?.Invoke(this, mProgress);
-				_WaveSeekBar.OnStopTrackingTouchEvent?.Invoke(this, mProgress);
+				_WaveSeekBarOn.OnProgressChangedEvent?.Invoke(this, mProgress);
+				_WaveSeekBarOn.OnStopTrackingTouchEvent?.Invoke(this, mProgress);
 			}
 		}
 
@@ -179,17 +179,17 @@ namespace Shared
 		{
 			// Colours use 0xAARRGGBB, so 0xFF00FF00 is opaque green. A value without an alpha byte
 			// comes out fully transparent.
-			byte b3 = (byte)((startColor / 256 / 256) % 256);
-			byte b2 = (byte)((startColor / 256) % 256);
-			byte b1 = (byte)(startColor % 256);
-			byte b4 = (byte)((startColor / 256 / 256 / 256) % 256);
-			UIColor mStartColor = UIColor.FromRGBA(b3, b2, b1, b4);
-			byte b6 = (byte)((endColor / 256 / 256) % 256);
-			byte b5 = (byte)((endColor / 256) % 256);
-			byte b7 = (byte)(endColor % 256);
-			byte b8 = (byte)((endColor / 256 / 256 / 256) % 256);
-			UIColor mEndColor = UIColor.FromRGBA(b6, b5, b7, b8);
-			mRENVETOOnWaveSeekbar.SetProgressBarColors(mStartColor, mEndColor);
+			byte startRed = (byte)((startColor / 256 / 256) % 256);
+			byte startGreen = (byte)((startColor / 256) % 256);
+			byte startBlue = (byte)(startColor % 256);
+			byte startAlpha = (byte)((startColor / 256 / 256 / 256) % 256);
+			UIColor startUIColor = UIColor.FromRGBA(startRed, startGreen, startBlue, startAlpha);
+			byte endRed = (byte)((endColor / 256 / 256) % 256);
+			byte endGreen = (byte)((endColor / 256) % 256);
+			byte endBlue = (byte)(endColor % 256);
+			byte endAlpha = (byte)((endColor / 256 / 256 / 256) % 256);
+			UIColor endUIColor = UIColor.FromRGBA(endRed, endGreen, endBlue, endAlpha);
+			mRENVETOOnWaveSeekbar.SetProgressBarColors(startUIColor, endUIColor);
 			// The redraw is requested because changing the colours alone does not repaint the
 			// wave.
 			mRENVETOOnWaveSeekbar.SetNeedsDisplay();
@@ -210,11 +210,11 @@ namespace Shared
 		{
 			set
 			{
-				byte b3 = (byte)((value / 256 / 256) % 256);
-				byte b2 = (byte)((value / 256) % 256);
-				byte b1 = (byte)(value % 256);
-				byte b4 = (byte)((value / 256 / 256 / 256) % 256);
-				mRENVETOOnWaveSeekbar.MProgressTextColor = UIColor.FromRGBA(b3, b2, b1, b4);
+				byte red = (byte)((value / 256 / 256) % 256);
+				byte green = (byte)((value / 256) % 256);
+				byte blue = (byte)(value % 256);
+				byte alpha = (byte)((value / 256 / 256 / 256) % 256);
+				mRENVETOOnWaveSeekbar.MProgressTextColor = UIColor.FromRGBA(red, green, blue, alpha);
 			}
 		}
 
@@ -264,11 +264,11 @@ namespace Shared
 		{
 			set
 			{
-				byte b3 = (byte)((value / 256 / 256) % 256);
-				byte b2 = (byte)((value / 256) % 256);
-				byte b1 = (byte)(value % 256);
-				byte b4 = (byte)((value / 256 / 256 / 256) % 256);
-				mRENVETOOnWaveSeekbar.SetOfflineProgressBarColor(UIColor.FromRGBA(b3, b2, b1, b4));
+				byte red = (byte)((value / 256 / 256) % 256);
+				byte green = (byte)((value / 256) % 256);
+				byte blue = (byte)(value % 256);
+				byte alpha = (byte)((value / 256 / 256 / 256) % 256);
+				mRENVETOOnWaveSeekbar.SetOfflineProgressBarColor(UIColor.FromRGBA(red, green, blue, alpha));
 			}
 		}
 
@@ -292,11 +292,11 @@ namespace Shared
 		{
 			set
 			{
-				byte b3 = (byte)((value / 256 / 256) % 256);
-				byte b2 = (byte)((value / 256) % 256);
-				byte b1 = (byte)(value % 256);
-				byte b4 = (byte)((value / 256 / 256 / 256) % 256);
-				mRENVETOOnWaveSeekbar.ThumbBtnColor = UIColor.FromRGBA(b3, b2, b1, b4);
+				byte red = (byte)((value / 256 / 256) % 256);
+				byte green = (byte)((value / 256) % 256);
+				byte blue = (byte)(value % 256);
+				byte alpha = (byte)((value / 256 / 256 / 256) % 256);
+				mRENVETOOnWaveSeekbar.ThumbBtnColor = UIColor.FromRGBA(red, green, blue, alpha);
 			}
 		}
 
@@ -304,11 +304,11 @@ namespace Shared
 		{
 			set
 			{
-				byte b3 = (byte)((value / 256 / 256) % 256);
-				byte b2 = (byte)((value / 256) % 256);
-				byte b1 = (byte)(value % 256);
-				byte b4 = (byte)((value / 256 / 256 / 256) % 256);
-				mRENVETOOnWaveSeekbar.MWaveBackgroundColor = UIColor.FromRGBA(b3, b2, b1, b4);
+				byte red = (byte)((value / 256 / 256) % 256);
+				byte green = (byte)((value / 256) % 256);
+				byte blue = (byte)(value % 256);
+				byte alpha = (byte)((value / 256 / 256 / 256) % 256);
+				mRENVETOOnWaveSeekbar.MWaveBackgroundColor = UIColor.FromRGBA(red, green, blue, alpha);
 			}
 		}
 	}
