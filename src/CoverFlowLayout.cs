@@ -58,7 +58,7 @@ namespace Shared
                 {
                     return;
                 }
-                var tempInt = pageIndex;
+                var oldPageIndex = pageIndex;
                  pageIndex = value;
                 // The index is stored even when a refresh is not possible, so a later refresh can
                 // use it.
@@ -71,16 +71,16 @@ namespace Shared
                 {
                     // Pages after the first are scrolled to their own left edge minus RowPadding,
                     // so the neighbouring pages peek in on both sides.
-                    var xx = iosUIScrolView.Subviews[pageIndex].Frame.X - _RowPadding;
-                    frame = new CGRect(xx, 0, size.Width, size.Height);
-                    RENVETOUtils.WriteLine($"CGRect xx-------{xx}");
+                    var pageX = iosUIScrolView.Subviews[pageIndex].Frame.X - _RowPadding;
+                    frame = new CGRect(pageX, 0, size.Width, size.Height);
+                    RENVETOUtils.WriteLine($"CGRect xx-------{pageX}");
                 
                 }
                 RENVETOUtils.WriteLine($"pageIndex xx-------{pageIndex}");
                 iosUIScrolView.ScrollRectToVisible(frame, false);
                 // Dots and PageChange fire only on a real change, not when the same index is set
                 // again.
-                if (tempInt != pageIndex)
+                if (oldPageIndex != pageIndex)
                 {
                     iosUIPageControl.CurrentPage = pageIndex;
                     PageChange?.Invoke(this, pageIndex);
@@ -133,9 +133,9 @@ namespace Shared
             iosUIScrolView.Subviews[0].Frame = itemFrame;
             for (int i = 1; i < iosUIScrolView.Subviews.Length; i++)
             {
-                CGRect itemFrame1 = iosUIScrolView.Subviews[i].Frame;
-                itemFrame1.X = iosUIScrolView.Subviews[i-1].Frame.Right +  _PagePadding;
-                iosUIScrolView.Subviews[i].Frame = itemFrame1;
+                CGRect nextFrame = iosUIScrolView.Subviews[i].Frame;
+                nextFrame.X = iosUIScrolView.Subviews[i-1].Frame.Right +  _PagePadding;
+                iosUIScrolView.Subviews[i].Frame = nextFrame;
             }
             iosUIScrolView.ContentSize = new CGSize(iosUIScrolView.Subviews[ iosUIScrolView.Subviews.Length-1].Frame.Right + _RowPadding, iosUIScrolView.Frame.Height);
         }
@@ -192,42 +192,42 @@ namespace Shared
         class MyCoverFlowLayout : UIScrollView
         {
             [Weak]
-            CoverFlowLayout CoverFlowLayout;
-            public MyCoverFlowLayout(CoverFlowLayout CoverFlowLayout)
+            CoverFlowLayout coverFlowLayout;
+            public MyCoverFlowLayout(CoverFlowLayout coverFlowLayout)
             {
-                this.CoverFlowLayout = CoverFlowLayout;
+                this.coverFlowLayout = coverFlowLayout;
                 DecelerationEnded += (object s, EventArgs e) => {
-                    var uiscrollview = s as MyCoverFlowLayout;
+                    var scrollView = s as MyCoverFlowLayout;
                     // Estimates the page by dividing the offset by the frame width minus
                     // RowPadding, rounding to the nearest whole number.
-                    var pageIndex1 = Convert.ToInt32(uiscrollview.ContentOffset.X / (uiscrollview.Frame.Width - this.CoverFlowLayout._RowPadding));
-                    if (this.CoverFlowLayout.PageIndex != pageIndex1)
+                    var newPageIndex = Convert.ToInt32(scrollView.ContentOffset.X / (scrollView.Frame.Width - this.coverFlowLayout._RowPadding));
+                    if (this.coverFlowLayout.PageIndex != newPageIndex)
                     {
-                        this.CoverFlowLayout.PageIndex = pageIndex1;
-                        RENVETOUtils.WriteLine($"pageIndex-------{pageIndex1}");
-                        this.CoverFlowLayout.iosUIPageControl.CurrentPage = pageIndex1;
+                        this.coverFlowLayout.PageIndex = newPageIndex;
+                        RENVETOUtils.WriteLine($"pageIndex-------{newPageIndex}");
+                        this.coverFlowLayout.iosUIPageControl.CurrentPage = newPageIndex;
                     }
                     
                 };
             }
             public override void TouchesBegan(NSSet touches, UIEvent evt)
             {
-                CoverFlowLayout?.TouchEvent(EventActions.Down, (touches.AnyObject as UITouch).LocationInView(this));
+                coverFlowLayout?.TouchEvent(EventActions.Down, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void TouchesMoved(NSSet touches, UIEvent evt)
             {
-                CoverFlowLayout?.TouchEvent(EventActions.Move, (touches.AnyObject as UITouch).LocationInView(this));
+                coverFlowLayout?.TouchEvent(EventActions.Move, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void TouchesEnded(NSSet touches, UIEvent evt)
             {
-                CoverFlowLayout?.TouchEvent(EventActions.Up, (touches.AnyObject as UITouch).LocationInView(this));
+                coverFlowLayout?.TouchEvent(EventActions.Up, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void TouchesCancelled(NSSet touches, UIEvent evt)
             {
-                CoverFlowLayout?.TouchEvent(EventActions.Cancel, (touches.AnyObject as UITouch).LocationInView(this));
+                coverFlowLayout?.TouchEvent(EventActions.Cancel, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void AddSubview(UIView view)

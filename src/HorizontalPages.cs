@@ -76,11 +76,11 @@ namespace Shared
         class MyHorizontalPages : UIScrollView
         {
 			[Weak]
-			private HorizontalPages HorizontalPages;
+			private HorizontalPages horizontalPages;
 
-			public MyHorizontalPages(HorizontalPages HorizontalPages)
+			public MyHorizontalPages(HorizontalPages horizontalPages)
             {
-				this.HorizontalPages = HorizontalPages;
+				this.horizontalPages = horizontalPages;
             }
 
 			public override void AddSubview(UIView view)
@@ -164,7 +164,7 @@ namespace Shared
 		/// sends the end event.
 		/// </summary>
 		private void GetMovePageIndex () {
-			if (mTouchSlop < Math.Abs ((double)moveX)) {
+			if (mTouchSlop < Math.Abs (moveX)) {
 				if (moveX < 0) {
 					PageIndex = PageIndex - 1;
 				} else if (moveX > 0) {
@@ -248,21 +248,21 @@ namespace Shared
 			// Pages whose centre is MaxDistance or more from the middle get the full inset JMBJ;
 			// closer pages shrink linearly. Example: MaxDistance 225, JMBJ 50, distance 90 gives
 			// an inset of 20 at top and bottom.
-			MaxDistance = (int)Width - (2 * TCBJ) - JMBJ;
+			MaxDistance = Width - (2 * TCBJ) - JMBJ;
 			var scrollMidX = iosUIScrolView.ContentOffset.X + (iosUIScrolView.Frame.Width * 0.5f);//获取滚动视图中心点
 			foreach (var view in iosUIScrolView.Subviews) {
 				var actureDistance = Math.Abs (view.Center.X - scrollMidX);
-				int t = 0;
+				int inset = 0;
 				if (actureDistance <= 0) {
-					t = 0;//当前视图的中心点等于滚动视图的中心点
+					inset = 0;//当前视图的中心点等于滚动视图的中心点
 				} else if (actureDistance >= MaxDistance) {
-					t = JMBJ;
+					inset = JMBJ;
 				} else {
-					t = (int)((actureDistance / MaxDistance) * JMBJ);
+					inset = (int)((actureDistance / MaxDistance) * JMBJ);
 				}
 				CGRect viewFrame = view.Frame;
-				viewFrame.Height = Height - t * 2;
-				viewFrame.Y = t;
+				viewFrame.Height = Height - inset * 2;
+				viewFrame.Y = inset;
 				view.Frame = viewFrame;
 			}
 		}
@@ -277,21 +277,21 @@ namespace Shared
 					{
 						if (mViewGroup.GetChildren(i) is ViewGroup)
 						{
-							var mViewGroup2 = (ViewGroup)mViewGroup.GetChildren(i);
-							for (int j = 0; j < mViewGroup2.ChildrenCount; j++)
+							var childGroup = (ViewGroup)mViewGroup.GetChildren(i);
+							for (int j = 0; j < childGroup.ChildrenCount; j++)
 							{
 								// Only children tagged "R", searched two levels deep, follow the
 								// page height; the first match in a group ends the search, and any
 								// exception is ignored.
-								if (mViewGroup2.GetChildren(j) is ImageView && mViewGroup2.GetChildren(j).Tag.ToString() == "R")
+								if (childGroup.GetChildren(j) is ImageView && childGroup.GetChildren(j).Tag.ToString() == "R")
                                 {
-									mViewGroup2.GetChildren(j).Height= (int)height;
+									childGroup.GetChildren(j).Height= (int)height;
 									break;
                                 }
 							}
-							if (mViewGroup2.Tag.ToString() == "R")
+							if (childGroup.Tag.ToString() == "R")
 							{
-								mViewGroup2.Height = (int)height;
+								childGroup.Height = (int)height;
 								break;
 							}
 						}
@@ -313,32 +313,32 @@ namespace Shared
 			if (PageIndex > ChildrenCount - 1) {
 				PageIndex = ChildrenCount - 1;
 			}
-			MaxDistance = (int)Width - (2 * TCBJ) - JMBJ;
+			MaxDistance = Width - (2 * TCBJ) - JMBJ;
 			var scrollMidX = iosUIScrolView.ContentOffset.X + (iosUIScrolView.Frame.Width * 0.5f);//获取滚动视图中心点
 			for (int i = 0; i < ChildrenCount; i++)
 			{
 				var view = GetChildren(i).RealView;
-				var viewb = GetChildren(i);
+				var child = GetChildren(i);
 				var actureDistance = Math.Abs(view.Center.X - scrollMidX);
-				int t = 0;
+				int inset = 0;
 				if (actureDistance <= 0)
 				{
-					t = 0;//当前视图的中心点等于滚动视图的中心点
+					inset = 0;//当前视图的中心点等于滚动视图的中心点
 				}
 				else if (actureDistance >= MaxDistance)
 				{
-					t = JMBJ;
+					inset = JMBJ;
 				}
 				else
 				{
-					t = (int)((actureDistance / MaxDistance) * JMBJ);
+					inset = (int)((actureDistance / MaxDistance) * JMBJ);
 				}
 				CGRect viewFrame = view.Frame;
-				viewFrame.Height = Height - t * 2;
-				viewFrame.Y = t;
+				viewFrame.Height = Height - inset * 2;
+				viewFrame.Y = inset;
 				view.Frame = viewFrame;
 				//子控件也要改变高度
-				RefreshSubviewHeight(viewb, viewFrame.Height);
+				RefreshSubviewHeight(child, viewFrame.Height);
 			}
 		}
 		private int pageIndex;//当前第几页Page
@@ -379,8 +379,8 @@ namespace Shared
 				RefreshPageView ();//刷新视图
 				CGRect scrollRect = new CGRect (scrollSize.Width * pageIndex, 0, scrollSize.Width, scrollSize.Height);
 				if (pageIndex != 0) {
-					var mView = GetChildren(pageIndex).RealView;
-					var x = mView.Frame.X - rowPadding;//滚动location:相当于父控件的左上角位置
+					var pageView = GetChildren(pageIndex).RealView;
+					var x = pageView.Frame.X - rowPadding;//滚动location:相当于父控件的左上角位置
 					scrollRect = new CGRect(x, 0, scrollSize.Width, scrollSize.Height);
 				}
 				iosUIScrolView.ScrollRectToVisible (scrollRect, true);
@@ -431,13 +431,13 @@ namespace Shared
 		/// <summary>
 		/// 用来判断是否滚动
 		/// </summary>
-		/// <param name="bSctolling">滚动的标识.</param>
-		private void SetIsScrolling(bool bSctolling) {
-			if (isScrolling == bSctolling) {
+		/// <param name="scrolling">滚动的标识.</param>
+		private void SetIsScrolling(bool scrolling) {
+			if (isScrolling == scrolling) {
 				return;
 			}
-			RENVETOUtils.WriteLine (String.Format("HorizontalPages StartScroll: {0}", bSctolling));
-			isScrolling = bSctolling;
+			RENVETOUtils.WriteLine (String.Format("HorizontalPages StartScroll: {0}", scrolling));
+			isScrolling = scrolling;
 		}
 
         /// <summary>
@@ -466,15 +466,15 @@ namespace Shared
                 viewOneRect.Height = iosUIScrolView.Frame.Height;
                 GetChildren (0).RealView.Frame = viewOneRect;
                 for (int i = 1; i < ChildrenCount; i++) {
-                    CGRect temp = GetChildren (i).RealView.Frame;
-                    temp.Width =mPageWidth;
-                    temp.Height = iosUIScrolView.Frame.Height;
-                    temp.Y = 0;
+                    CGRect pageRect = GetChildren (i).RealView.Frame;
+                    pageRect.Width =mPageWidth;
+                    pageRect.Height = iosUIScrolView.Frame.Height;
+                    pageRect.Y = 0;
                     // Page i starts at rowPadding + i*(pageWidth+gap), so every page centres in
                     // the frame when ContentOffset.X is its X minus rowPadding, which is what the
                     // PageIndex setter scrolls to.
-                    temp.X = rowPadding + (mPageWidth + pagePadding) * i;
-                    GetChildren (i).RealView.Frame = temp;
+                    pageRect.X = rowPadding + (mPageWidth + pagePadding) * i;
+                    GetChildren (i).RealView.Frame = pageRect;
                 }
                 // Content ends one rowPadding past the last page so that the last page can also
                 // sit centred.
@@ -483,20 +483,20 @@ namespace Shared
                 {
                     // The two side images are Subviews 0 and 1, where SetLeftAndRightImageView
                     // inserts them.
-                    var LeftImageViewRect = iosUIScrolView.Subviews[0].Frame;
+                    var leftImageRect = iosUIScrolView.Subviews[0].Frame;
                     // The left image sits one page width before TCBJ, and the right one takes the
                     // slot a page at index ChildrenCount would have.
-                    LeftImageViewRect.X = TCBJ - mPageWidth;
-                    LeftImageViewRect.Y = JMBJ;
-                    LeftImageViewRect.Width = mPageWidth;
-                    LeftImageViewRect.Height = Height - JMBJ * 2;
-                    iosUIScrolView.Subviews[0].Frame = LeftImageViewRect;
-                    var RightImageViewRect = iosUIScrolView.Subviews[1].Frame;
-                    RightImageViewRect.X = rowPadding + (mPageWidth + pagePadding) * ChildrenCount;
-                    RightImageViewRect.Y = JMBJ;
-                    RightImageViewRect.Width = mPageWidth;
-                    RightImageViewRect.Height = Height - JMBJ * 2;
-                    iosUIScrolView.Subviews[1].Frame = RightImageViewRect;
+                    leftImageRect.X = TCBJ - mPageWidth;
+                    leftImageRect.Y = JMBJ;
+                    leftImageRect.Width = mPageWidth;
+                    leftImageRect.Height = Height - JMBJ * 2;
+                    iosUIScrolView.Subviews[0].Frame = leftImageRect;
+                    var rightImageRect = iosUIScrolView.Subviews[1].Frame;
+                    rightImageRect.X = rowPadding + (mPageWidth + pagePadding) * ChildrenCount;
+                    rightImageRect.Y = JMBJ;
+                    rightImageRect.Width = mPageWidth;
+                    rightImageRect.Height = Height - JMBJ * 2;
+                    iosUIScrolView.Subviews[1].Frame = rightImageRect;
                 }
                 RefreshPageView ();
 			} catch {

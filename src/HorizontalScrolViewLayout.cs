@@ -13,7 +13,7 @@ namespace Shared
         public HorizontalScrolViewLayout()
         {
             viewGroup = new MyHorizontalScrolViewLayout(this);
-            realViewGroup = (UIKit.UIView)viewGroup;
+            realViewGroup = viewGroup;
             HorizontalScrollBarEnabled = false;
         }
         public override void AddChidren(View view)
@@ -93,10 +93,10 @@ namespace Shared
         /// </summary>
         public void ScrollToX(int viewX)
         {
-            nfloat maxNfloat = ((MyHorizontalScrolViewLayout)realViewGroup).ContentSize.Width - this.Width;
-            if (viewX > maxNfloat)
+            nfloat maxOffsetX = ((MyHorizontalScrolViewLayout)realViewGroup).ContentSize.Width - this.Width;
+            if (viewX > maxOffsetX)
             {
-                viewX = (int)maxNfloat;
+                viewX = (int)maxOffsetX;
             }
             if (viewX < 0)
             {
@@ -110,10 +110,10 @@ namespace Shared
             // children.
             if (viewList.Count == 0) return;
             int viewX = viewList[viewIndex].X;
-            nfloat maxNfloat = ((MyHorizontalScrolViewLayout)realViewGroup).ContentSize.Width - this.Width;
-            if (viewX > maxNfloat)
+            nfloat maxOffsetX = ((MyHorizontalScrolViewLayout)realViewGroup).ContentSize.Width - this.Width;
+            if (viewX > maxOffsetX)
             {
-                viewX = (int)maxNfloat;
+                viewX = (int)maxOffsetX;
             }
             if (viewX < 0)
             {
@@ -127,8 +127,7 @@ namespace Shared
             /// Weak so the native scroll view does not keep the owning layout alive; the
             /// null-conditional calls below cover the case where it has already been collected.
             /// </summary>
-            [System.WeakAttribute()]
-
+            [Weak]
             internal HorizontalScrolViewLayout horizontalScrolViewLayout;
             public MyHorizontalScrolViewLayout(HorizontalScrolViewLayout horizontalScrolViewLayout)
             {

@@ -15,7 +15,7 @@ namespace Shared
         /// True when the last move ended over another tile, so on release the dragged tile keeps
         /// its swapped position.
         /// </summary>
-        bool contain = false;
+        bool swapped = false;
         UIKit.UIView selectedUIView;
         public LongPressMoveVerticalScrolViewLayout()
         {
@@ -114,7 +114,7 @@ namespace Shared
                 UIKit.UIView replaceUIView = replaceUIViewOfPoint(selectedUIView.Center, selectedUIView);
                 if (replaceUIView == null)
                 {
-                    contain = false;
+                    swapped = false;
                 }
                 else
                 {
@@ -122,39 +122,39 @@ namespace Shared
                     // be raised repeatedly during one drag.
                     UIKit.UIView.Animate(1, () =>
                     {
-                        var ppoint = replaceUIView.Center;
+                        var targetCenter = replaceUIView.Center;
                         replaceUIView.Center = originPoint;
-                        selectedUIView.Center = ppoint;
+                        selectedUIView.Center = targetCenter;
                         // The target's old centre becomes the new home, so a later release snaps
                         // the dragged tile there.
                         originPoint = selectedUIView.Center;
 
-                        contain = true;
+                        swapped = true;
                     },()=> {
 
-                        // Despite the names, replaceView holds the dragged tile and selectView the
-                        // tile it swapped with; either is null if not found in viewList.
-                        View replaceView = null;
+                        // draggedView is the dragged tile and targetView the tile it swapped with;
+                        // either is null if not found in viewList.
+                        View draggedView = null;
                         foreach (var item in viewList)
                         {
                             if (item.RealView == selectedUIView)
                             {
-                                replaceView = item;
+                                draggedView = item;
                                 break;
                             }
                         }
-                        View selectView = null;
+                        View targetView = null;
                         foreach (var item in viewList)
                         {
                             if (item.RealView == replaceUIView)
                             {
-                                selectView = item;
+                                targetView = item;
                                 break;
                             }
                         }
                         if(ReplaceChanged != null)
                         {
-                            ReplaceChanged(replaceView, selectView);
+                            ReplaceChanged(draggedView, targetView);
                         }
                     });
 
@@ -175,7 +175,7 @@ namespace Shared
                     selectedUIView.Alpha = 1f;
                     // After a swap the tile stays where it is; otherwise it springs back to its
                     // home.
-                    if (contain)
+                    if (swapped)
                     {
                     }
                     else

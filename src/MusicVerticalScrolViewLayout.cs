@@ -17,7 +17,7 @@ namespace Shared
         /// <summary>
         /// Set once the hover highlight has played, so it runs only once per drag.
         /// </summary>
-        bool isFirst;
+        bool hoverHighlighted;
         public MusicVerticalScrolViewLayout()
         {
             viewGroup = new MyMusicVerticalScrolViewLayout(this);
@@ -96,7 +96,7 @@ namespace Shared
                 viewGroup.BringSubviewToFront(selectedUIView);
 
                 originPoint = selectedUIView.Center;
-                isFirst = false;
+                hoverHighlighted = false;
                 UIKit.UIView.Animate(1, () =>
                 {
                     selectedUIView.Transform = CoreGraphics.CGAffineTransform.MakeScale(0.8f, 0.8f);
@@ -111,25 +111,25 @@ namespace Shared
                     return;
                 }
                 selectedUIView.Center = sender.LocationInView(sender.View);
-                var temReplaceUIView = replaceUIViewOfPoint(selectedUIView.Center, selectedUIView);
+                var hoverUIView = replaceUIViewOfPoint(selectedUIView.Center, selectedUIView);
                 // Remembers only the latest hover target; moving off all tiles clears it before
                 // release.
-                replaceUIView = temReplaceUIView;
+                replaceUIView = hoverUIView;
 
-                if (temReplaceUIView != null)
+                if (hoverUIView != null)
                 {
-                    if (isFirst)
+                    if (hoverHighlighted)
                     {
                         return;
                     }
-                    isFirst = true;
+                    hoverHighlighted = true;
                     UIKit.UIView.Animate(1, () =>
                     {
-                        temReplaceUIView.Transform = CoreGraphics.CGAffineTransform.MakeScale(1.1f, 1.1f);
+                        hoverUIView.Transform = CoreGraphics.CGAffineTransform.MakeScale(1.1f, 1.1f);
 
                     }, () =>
                     {
-                        temReplaceUIView.Transform = CoreGraphics.CGAffineTransform.MakeScale(1, 1);
+                        hoverUIView.Transform = CoreGraphics.CGAffineTransform.MakeScale(1, 1);
                     });
                 }
             }

@@ -165,18 +165,17 @@ namespace Shared
         }
         private class MyPageLayout : UIScrollView
         {
-            [System.WeakAttribute()]
-
+            [Weak]
             private PageLayout pageLayout;
             public MyPageLayout(PageLayout pageLayout)
             {
                 this.pageLayout = pageLayout;
-                this.DecelerationEnded += new EventHandler((s, e) =>
+                this.DecelerationEnded += (s, e) =>
                 {
-                    MyPageLayout us = s as MyPageLayout;
+                    MyPageLayout scrollView = s as MyPageLayout;
                     // Rounds offset divided by width to the nearest page. With offset 640 and
                     // width 320 this gives page 2.
-                    int newPage = Convert.ToInt32((double)(us.ContentOffset.X / us.Frame.Width));
+                    int newPage = Convert.ToInt32(scrollView.ContentOffset.X / scrollView.Frame.Width);
                     // Writes the field directly, skipping the PageIndex setter and its extra
                     // scroll.
                     if (pageLayout.pageIndex != newPage)
@@ -188,7 +187,7 @@ namespace Shared
                             pageLayout.PageChange(pageLayout, pageLayout.pageIndex);
                         }
                     }
-                });
+                };
             }
 
             /// <summary>

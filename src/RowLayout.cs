@@ -295,7 +295,7 @@ namespace Shared
 		{
 			// Swipes of 20 points or less snap back to the current state instead of opening or
 			// closing a menu.
-			if (20 < Math.Abs((double)moveX))
+			if (20 < Math.Abs(moveX))
 			{
 				if (moveX < 0)
 				{

@@ -12,10 +12,10 @@ namespace Shared
     /// </summary>
     public class UICoverFlowView : View
     {
-        UIView[] mAndroidViewsList;
+        UIView[] mNativeViews;
         int pageIndex;
         List<View> viewList = new List<View>();
-        private ViewGroup Parents;
+        private ViewGroup sharedParent;
         OnSelectChangeListener mOnSelectChangeListener;
         public Action<int> OnCoverFlowViewClickEvent;
         public Action<int> OnSelectChangeEvent;
@@ -27,7 +27,7 @@ namespace Shared
             mRENVETOCoverFlow = new IOS.TBL.RENVETOCoverFlow();
             mRENVETOCoverFlow.Delegate = mOnSelectChangeListener = new OnSelectChangeListener(this);
             // One shared parent that every added child receives.
-            Parents = new ViewGroup();
+            sharedParent = new ViewGroup();
         }
 
         private void RefreshFrame()
@@ -81,13 +81,13 @@ namespace Shared
         /// </summary>
         private void UpdateViewsList()
         {
-            mAndroidViewsList = new UIView[viewList.Count];
+            mNativeViews = new UIView[viewList.Count];
             for (int i = 0; i < viewList.Count; i++)
             {
-                mAndroidViewsList[i] = viewList[i].RealView;
+                mNativeViews[i] = viewList[i].RealView;
 
             }
-            mRENVETOCoverFlow.AddCoverFlowViewDatas(mAndroidViewsList);
+            mRENVETOCoverFlow.AddCoverFlowViewDatas(mNativeViews);
             // The native view keeps its selection inside the new list, and the index follows it.
             pageIndex = Math.Max(0, Math.Min(pageIndex, viewList.Count - 1));
         }
@@ -124,7 +124,7 @@ namespace Shared
         /// </summary>
         public void AddChidren(View view)
         {
-            view.Parent = Parents;
+            view.Parent = sharedParent;
             view.Refresh();
             viewList.Add(view);
             UpdateViewsList();
@@ -165,21 +165,21 @@ namespace Shared
         public class OnSelectChangeListener : Shared.IOS.TBL.SelectItemDelegate
         {
             [Weak]
-            UICoverFlowView _UICoverFlowView;
+            UICoverFlowView coverFlowView;
             public OnSelectChangeListener(UICoverFlowView view) : base()
             {
-                _UICoverFlowView = view;
+                coverFlowView = view;
             }
 
             public override void OnSelectItem(nint mSelectIndex)
             {
-                _UICoverFlowView.pageIndex = (int)mSelectIndex;
-                _UICoverFlowView.OnSelectChangeEvent?.Invoke((int)mSelectIndex);
+                coverFlowView.pageIndex = (int)mSelectIndex;
+                coverFlowView.OnSelectChangeEvent?.Invoke((int)mSelectIndex);
             }
 
             public override void OnClickItem(nint mClickIndex)
             {
-                _UICoverFlowView.OnCoverFlowViewClickEvent?.Invoke((int)mClickIndex);
+                coverFlowView.OnCoverFlowViewClickEvent?.Invoke((int)mClickIndex);
             }
         }
 

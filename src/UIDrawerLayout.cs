@@ -17,7 +17,7 @@ namespace Shared
         UIView mainView;
         MyMaskUIView maskUIView;
         View leftChildView;
-        bool isDrawerLockModei;
+        bool isDrawerLockMode;
         bool isDrawerOpen=false;
         nfloat mLastX, mLastY, deltaX;
         int mTouchSlop=3;
@@ -139,10 +139,10 @@ namespace Shared
         /// MYTouchEvent ignores gestures while it is set.
         /// </summary>
         public bool IsDrawerLockMode { 
-            get { return isDrawerLockModei; }
+            get { return isDrawerLockMode; }
             set { 
-                isDrawerLockModei = value;
-                mUIDrawerLayout.IsDrawerLockMode = isDrawerLockModei;
+                isDrawerLockMode = value;
+                mUIDrawerLayout.IsDrawerLockMode = isDrawerLockMode;
             } 
         }
 
@@ -179,10 +179,10 @@ namespace Shared
             }
         }
 
-        void ShowLeftView(bool bShow)
+        void ShowLeftView(bool show)
         {
             CoreGraphics.CGRect leftframe = leftView.Frame;
-            leftframe.X = bShow ? 0 : -mUIDrawerLayout.Frame.Size.Width;
+            leftframe.X = show ? 0 : -mUIDrawerLayout.Frame.Size.Width;
             RefreshLeftViewFrame(leftframe, true);
         }
 
@@ -233,12 +233,12 @@ namespace Shared
         class MyUIDrawerLayout : UIView
         {
             [Weak]
-            internal UIDrawerLayout mUIDrawerLayout;
+            internal UIDrawerLayout drawerLayout;
             public bool IsDrawerOpen = false;
             public bool IsDrawerLockMode = false;
-            public MyUIDrawerLayout(UIDrawerLayout mUIDrawerLayout)
+            public MyUIDrawerLayout(UIDrawerLayout drawerLayout)
             {
-                this.mUIDrawerLayout = mUIDrawerLayout;
+                this.drawerLayout = drawerLayout;
             }
 
             /// <summary>
@@ -274,26 +274,26 @@ namespace Shared
             {
                 // Each touch goes first to the shared TouchEvent and then to the drawer's own drag
                 // handling.
-                mUIDrawerLayout?.TouchEvent(EventActions.Down, (touches.AnyObject as UITouch).LocationInView(this));
-                mUIDrawerLayout?.MYTouchEvent(EventActions.Down, (touches.AnyObject as UITouch).LocationInView(this));
+                drawerLayout?.TouchEvent(EventActions.Down, (touches.AnyObject as UITouch).LocationInView(this));
+                drawerLayout?.MYTouchEvent(EventActions.Down, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void TouchesMoved(NSSet touches, UIEvent evt)
             {
-                mUIDrawerLayout?.TouchEvent(EventActions.Move, (touches.AnyObject as UITouch).LocationInView(this));
-                mUIDrawerLayout?.MYTouchEvent(EventActions.Move, (touches.AnyObject as UITouch).LocationInView(this));
+                drawerLayout?.TouchEvent(EventActions.Move, (touches.AnyObject as UITouch).LocationInView(this));
+                drawerLayout?.MYTouchEvent(EventActions.Move, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void TouchesEnded(NSSet touches, UIEvent evt)
             {
-                mUIDrawerLayout?.TouchEvent(EventActions.Up, (touches.AnyObject as UITouch).LocationInView(this));
-                mUIDrawerLayout?.MYTouchEvent(EventActions.Up, (touches.AnyObject as UITouch).LocationInView(this));
+                drawerLayout?.TouchEvent(EventActions.Up, (touches.AnyObject as UITouch).LocationInView(this));
+                drawerLayout?.MYTouchEvent(EventActions.Up, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void TouchesCancelled(NSSet touches, UIEvent evt)
             {
-                mUIDrawerLayout?.TouchEvent(EventActions.Cancel, (touches.AnyObject as UITouch).LocationInView(this));
-                mUIDrawerLayout?.MYTouchEvent(EventActions.Cancel, (touches.AnyObject as UITouch).LocationInView(this));
+                drawerLayout?.TouchEvent(EventActions.Cancel, (touches.AnyObject as UITouch).LocationInView(this));
+                drawerLayout?.MYTouchEvent(EventActions.Cancel, (touches.AnyObject as UITouch).LocationInView(this));
             }
 
             public override void AddSubview(UIView view)
@@ -309,7 +309,7 @@ namespace Shared
         }
         void MYTouchEvent(EventActions eventAction, CoreGraphics.CGPoint point)
         {
-            if (isDrawerLockModei) return;
+            if (isDrawerLockMode) return;
             switch (eventAction)
             {
                 case EventActions.Down:
@@ -353,10 +353,9 @@ namespace Shared
 
         void moveWithPoint(CoreGraphics.CGPoint movePoint)
         {
-            nfloat x = movePoint.X;
             // deltaX is measured from the touch-down point, not from the previous move. It is also
             // kept for the Up decision.
-            deltaX = x - mLastX;
+            deltaX = movePoint.X - mLastX;
             // Squared comparison: movement of 3 points or less either way is ignored as jitter.
             if (deltaX * deltaX > mTouchSlop * mTouchSlop)
             {

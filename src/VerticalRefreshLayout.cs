@@ -35,11 +35,10 @@ namespace Shared
             MJRefreshNormalHeader header = new MJRefreshNormalHeader();
             header.LastUpdatedTimeLabel.Hidden = true; //将上次刷新时间隐藏
             mUIScrollView.SetMj_header(header);
-            _ = header.RefreshingBlock
-             = () =>
-             {
-                 BeginHeaderRefreshingAction?.Invoke();
-             };
+            header.RefreshingBlock = () =>
+            {
+                BeginHeaderRefreshingAction?.Invoke();
+            };
         }
 #endif
         private bool IsCanHeaderRefresh
@@ -97,15 +96,15 @@ namespace Shared
         {
             if (viewList.Count == 0) return;
             //给第一个控件定顶部位置
-            CoreGraphics.CGRect f = viewList[0].RealView.Frame;
-            f.Y = 0;
-            viewList[0].RealView.Frame = f;
+            CoreGraphics.CGRect firstFrame = viewList[0].RealView.Frame;
+            firstFrame.Y = 0;
+            viewList[0].RealView.Frame = firstFrame;
             for (int i = 1; i < viewList.Count; i++)
             {
                 //设置上面控件能够铺满
-                CoreGraphics.CGRect f1 = viewList[i].RealView.Frame;
-                f1.Y = viewList[i - 1].RealView.Frame.Bottom;
-                viewList[i].RealView.Frame = f1;
+                CoreGraphics.CGRect childFrame = viewList[i].RealView.Frame;
+                childFrame.Y = viewList[i - 1].RealView.Frame.Bottom;
+                viewList[i].RealView.Frame = childFrame;
             }
             //重新设置scrollView的大小
             (realViewGroup as MyRefreshScrolViewLayout).ContentSize = new CGSize(0, (viewList[viewList.Count - 1].Bottom <= Height ? Height + 1 : viewList[viewList.Count - 1].Bottom));

@@ -26,13 +26,13 @@ namespace Shared {
 		/// </summary>
 		public virtual void ReLocation() {
 			if(viewList.Count == 0) return;
-			CGRect viewListFrame = viewList[0].RealView.Frame;
-			viewListFrame.Y = 0;
-			viewList[0].RealView.Frame = viewListFrame;
+			CGRect childFrame = viewList[0].RealView.Frame;
+			childFrame.Y = 0;
+			viewList[0].RealView.Frame = childFrame;
 			for(int i = 1; i < viewList.Count; i++) {
-				viewListFrame = viewList[i].RealView.Frame;
-				viewListFrame.Y = viewList[i - 1].RealView.Frame.Bottom;
-				viewList[i].RealView.Frame = viewListFrame;
+				childFrame = viewList[i].RealView.Frame;
+				childFrame.Y = viewList[i - 1].RealView.Frame.Bottom;
+				viewList[i].RealView.Frame = childFrame;
 			}
 			(realViewGroup as MyVerticalScrolViewLayout).ContentSize = new CGSize(0, viewList[viewList.Count - 1].Bottom <= Height ? Height + 1 : viewList[viewList.Count - 1].Bottom);
 		}
@@ -80,9 +80,9 @@ namespace Shared {
 		/// jump is not animated.
 		/// </summary>
 		public void ScrollToY(int viewY) {
-			nfloat contentViewHeight = (realViewGroup as MyVerticalScrolViewLayout).ContentSize.Height - Height;
-			if(viewY > contentViewHeight)
-				viewY = (int)contentViewHeight;
+			nfloat maxOffsetY = (realViewGroup as MyVerticalScrolViewLayout).ContentSize.Height - Height;
+			if(viewY > maxOffsetY)
+				viewY = (int)maxOffsetY;
 			if(viewY < 0)
 				viewY = 0;
 			(viewGroup as MyVerticalScrolViewLayout).SetContentOffset(new CGPoint(0, viewY),false);
@@ -94,9 +94,9 @@ namespace Shared {
 		public void ScrollToViewIndex(int viewIndex) {
 			if(viewList.Count == 0) return;
 			int viewY = viewList[viewIndex].Y;
-			nfloat contentViewHeight = (realViewGroup as MyVerticalScrolViewLayout).ContentSize.Height - Height;
-			if(viewY > contentViewHeight)
-				viewY = (int)contentViewHeight;
+			nfloat maxOffsetY = (realViewGroup as MyVerticalScrolViewLayout).ContentSize.Height - Height;
+			if(viewY > maxOffsetY)
+				viewY = (int)maxOffsetY;
 			if(viewY < 0)
 				viewY = 0;
 			(viewGroup as MyVerticalScrolViewLayout).SetContentOffset(new CGPoint(0, viewY), false);
