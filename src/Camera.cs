@@ -95,9 +95,7 @@ namespace Shared
         {
             get
             {
-                UIViewController vc = UIApplication.SharedApplication.KeyWindow.RootViewController;
-                UIViewController fromView = getCurrentVCFrom(vc);
-                return fromView;
+                return getCurrentVCFrom(UIApplication.SharedApplication.KeyWindow.RootViewController);
             }
         }
 
@@ -113,20 +111,20 @@ namespace Shared
             {
                 rootVC = rootVC.PresentedViewController;
             }
-            UIViewController fromView;
+            UIViewController currentVC;
             if (rootVC.GetType() == typeof(UITabBarController))
             {
-                fromView = getCurrentVCFrom((rootVC as UITabBarController).SelectedViewController);
+                currentVC = getCurrentVCFrom((rootVC as UITabBarController).SelectedViewController);
             }
             else if (rootVC.GetType() == typeof(UINavigationController))
             {
-                fromView = getCurrentVCFrom((rootVC as UINavigationController).VisibleViewController);
+                currentVC = getCurrentVCFrom((rootVC as UINavigationController).VisibleViewController);
             }
             else
             {
-                fromView = rootVC;
+                currentVC = rootVC;
             }
-            return fromView;
+            return currentVC;
         }
 
         class MyCameraDelegate : UIImagePickerControllerDelegate
@@ -135,13 +133,13 @@ namespace Shared
             {
                 picker.DismissModalViewController(true);
                 _popover?.Dismiss(true);
-                UIImage uIImage = info.ValueForKey(new NSString("UIImagePickerControllerOriginalImage")) as UIImage;
+                UIImage pickedImage = info.ValueForKey(UIImagePickerController.OriginalImage) as UIImage;
                 // Draws the pixels upright so the crop below works on what the user saw.
-                uIImage = rotateImage(uIImage);//转换旋转
+                pickedImage = rotateImage(pickedImage);//转换旋转
                                                //裁剪
-                var sz = uIImage.CGImage.Width;
-                var sh = uIImage.CGImage.Height;
-                nfloat scale = (nfloat)sz / sh;
+                var imageWidth = pickedImage.CGImage.Width;
+                var imageHeight = pickedImage.CGImage.Height;
+                nfloat scale = (nfloat)imageWidth / imageHeight;
                 // With zoom on the image is cropped centred to 16:9; with zoom off the ratio
                 // equals the image's own, so nothing is cut.
                 nfloat imageScale = 16 / 9f;
@@ -151,35 +149,35 @@ namespace Shared
                 }
                 nfloat x = 0;
                 nfloat y = 0;
-                nfloat w = sz;
-                nfloat h = sh;
+                nfloat w = imageWidth;
+                nfloat h = imageHeight;
                 // A wider image loses width, e.g. 4000x2000 keeps 3556 wide from x 222; a taller
                 // one loses height, e.g. 3000x4000 keeps 1688 high from y 1156.
                 if (imageScale < scale)
                 {
-                    w = sh * imageScale;
-                    x = (sz - w) / 2;
+                    w = imageHeight * imageScale;
+                    x = (imageWidth - w) / 2;
                 }
                 else
                 {
-                    h = sz / imageScale;
-                    y = (sh - h) / 2;
+                    h = imageWidth / imageScale;
+                    y = (imageHeight - h) / 2;
                 }
-                var startTag = uIImage.CGImage.WithImageInRect(new CGRect(x, y, w, h));
-                UIImage image = UIImage.FromImage(startTag);
+                var croppedCGImage = pickedImage.CGImage.WithImageInRect(new CGRect(x, y, w, h));
+                UIImage image = UIImage.FromImage(croppedCGImage);
                 // The file is saved under the app root path; the callback gets this full path, or
                 // null, as on a cancel, if saving failed.
                 string fileName = Path.Combine(Application.RootPath, _fileName);
                 NSError error = null;
                 // Quality starts at 0.1 and rises in 0.1 steps until the JPEG exceeds 204800 bytes
                 // or quality reaches 1.
-                float size = 0.1f;
-                var data = image.AsJPEG(size); //jpg压缩
-                while (size < 1)
+                float quality = 0.1f;
+                var data = image.AsJPEG(quality); //jpg压缩
+                while (quality < 1)
                 {
                     if (204800 < data.Length) break;
-                    size += 0.1f;
-                    data = image.AsJPEG(size);
+                    quality += 0.1f;
+                    data = image.AsJPEG(quality);
                 }
                 if (!data.Save(fileName, false, out error))
                 {
@@ -200,7 +198,7 @@ namespace Shared
                 nint width = imgRef.Width;
                 nint height = imgRef.Height;
                 CGAffineTransform transform = CGAffineTransform.MakeIdentity();
-                CGRect bounds = new CGRect(0, 0, (float)width, (float)height);
+                CGRect bounds = new CGRect(0, 0, width, height);
                 nfloat scaleRatio = 1;
                 nfloat boundHeight;
                 UIImageOrientation orient = aImage.Orientation;

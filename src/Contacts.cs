@@ -26,15 +26,15 @@ namespace Shared
                 case ABAuthorizationStatus.NotDetermined:
                     NSError e = null;
                     ABAddressBook.Create(out e)
-                        .RequestAccess((b, ss) =>
+                        .RequestAccess((granted, error) =>
                         {
                             Application.RunOnMainThread(() =>
                             {
-                                if (b)
+                                if (granted)
                                 {
                                     ABPeoplePickerNavigationController newPicker = new ABPeoplePickerNavigationController();
-                                    newPicker.Cancelled += new EventHandler(Picker_Cancelled);
-                                    newPicker.SelectPerson2 += new EventHandler<ABPeoplePickerSelectPerson2EventArgs>(Picker_SelectPerson2);
+                                    newPicker.Cancelled += Picker_Cancelled;
+                                    newPicker.SelectPerson2 += Picker_SelectPerson2;
                                     BaseViewController.Instance.PresentViewController(newPicker, true, null);
                                 }
                                 else
@@ -45,10 +45,9 @@ namespace Shared
                         });
                     break;
                 case ABAuthorizationStatus.Authorized:
-                    ABPeoplePickerNavigationController picker;
-                    picker = new ABPeoplePickerNavigationController();
-                    picker.Cancelled += new EventHandler(Picker_Cancelled);
-                    picker.SelectPerson2 += new EventHandler<ABPeoplePickerSelectPerson2EventArgs>(Picker_SelectPerson2);
+                    ABPeoplePickerNavigationController picker = new ABPeoplePickerNavigationController();
+                    picker.Cancelled += Picker_Cancelled;
+                    picker.SelectPerson2 += Picker_SelectPerson2;
                     BaseViewController.Instance.PresentViewController(picker, true, null);
                     break;
                 default:

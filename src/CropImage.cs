@@ -10,26 +10,21 @@ namespace Shared
 {
     public static class CropImage
     {
-        internal static readonly int TypeCamera;
-        internal static readonly int TypePicture;
+        internal static readonly int TypeCamera = 101;
+        internal static readonly int TypePicture = 102;
 #if __IOS__
         private static CropImageUtlis mCropImageUtlis;
 #endif
-        static CropImage()
-        {
-            TypeCamera = 101;
-            TypePicture = 102;
-        }
 
         public static void TakePicture(Action<string> callback, string fileName, int mRATIO_X = 1, int mRATIO_Y = 1, int OutputYSize = 200)
         {
 #if __IOS__
             mCropImageUtlis = new CropImageUtlis(Application.currentVC, TypeCamera, fileName, mRATIO_X, mRATIO_Y, OutputYSize,
-                 obj =>
+                 path =>
                  {
-                     if (obj != null && obj.Length > 0)
+                     if (path != null && path.Length > 0)
                      {
-                         callback?.Invoke((string)obj);
+                         callback?.Invoke(path);
                      }
                      else
                      {
@@ -45,11 +40,11 @@ namespace Shared
         {
 #if __IOS__
             mCropImageUtlis = new CropImageUtlis(Application.currentVC, TypePicture, fileName, mRATIO_X, mRATIO_Y, OutputYSize,
-                  obj =>
+                  path =>
                   {
-                      if (obj != null && obj.Length > 0)
+                      if (path != null && path.Length > 0)
                       {
-                          callback?.Invoke((string)obj);
+                          callback?.Invoke(path);
                       }
                       else
                       {

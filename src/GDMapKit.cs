@@ -15,22 +15,22 @@ namespace Shared
             string titleName = "", string saveName = "保存", bool bSetHome = false,
             double mLatitude = 0.0, double mLongitude = 0.0, int mRadius = 500)
         {
-            var mGDMapViewController = new GDMapViewController();
-            mGDMapViewController.TitleName = titleName;
-            mGDMapViewController.Gd_save = saveName;
-            mGDMapViewController.MSaveButtonCallBack += (mmLatitude, mmLongitude, mmRadius, addressName) =>
+            var mapViewController = new GDMapViewController();
+            mapViewController.TitleName = titleName;
+            mapViewController.Gd_save = saveName;
+            mapViewController.MSaveButtonCallBack += (latitude, longitude, radius, addressName) =>
             {
-                action?.Invoke(mmLatitude, mmLongitude, mmRadius, addressName);
+                action?.Invoke(latitude, longitude, radius, addressName);
             };
             // Needs Application.currentVC to sit inside a navigation controller.
-            Application.currentVC.NavigationController.PushViewController(mGDMapViewController, true);
+            Application.currentVC.NavigationController.PushViewController(mapViewController, true);
             if (bSetHome)
             {
                 // Zero in either coordinate counts as no home, so the point and radius are
                 // ignored. For example, (0.0, 120.5) is skipped.
                 if (mLatitude != 0.0 && mLongitude != 0.0)
                 {
-                    mGDMapViewController.SetmHomeCoordinate(mLatitude, mLongitude, mRadius);
+                    mapViewController.SetmHomeCoordinate(mLatitude, mLongitude, mRadius);
                     RENVETOUtils.WriteLine("GDMapKitShow: " + mLongitude + "-" + mLatitude);
                 }
             }

@@ -37,23 +37,23 @@ namespace Shared
 
 		private string optionJsonString;
 
-		private WKWebView uIWebView;
+		private WKWebView webView;
 
 		private bool IsLoadEchartsNew = false;
 
 		public MyEchartsViewOn()
 		{
-			CGRect fm = new CGRect(X, Y, 10, 10);
-			uIWebView = new WKWebView(fm, new WKWebViewConfiguration());
-			uiView = uIWebView;
-			uIWebView.ScrollView.Bounces = false;
-			uIWebView.ScrollView.ScrollEnabled = false;
-			uIWebView.NavigationDelegate = new OnWKNavigationDelegate(this);
+			CGRect frame = new CGRect(X, Y, 10, 10);
+			webView = new WKWebView(frame, new WKWebViewConfiguration());
+			uiView = webView;
+			webView.ScrollView.Bounces = false;
+			webView.ScrollView.ScrollEnabled = false;
+			webView.NavigationDelegate = new OnWKNavigationDelegate(this);
 			// The echartsNew page is loaded at construction, but IsLoadEchartsNew stays false
 			// until ShowWithOption is called.
 			string path = NSBundle.MainBundle.PathForResource("echartsNew", "html");
 			NSUrl url = new NSUrl(path, false);
-			uIWebView.LoadFileUrl(url, url);
+			webView.LoadFileUrl(url, url);
 		}
 
 		public void LoadFileUrl()
@@ -62,7 +62,7 @@ namespace Shared
 			NSUrl url = new NSUrl(path, false);
 			// The same file URL is also given as the read-access URL, so the page may read only
 			// that file.
-			uIWebView.LoadFileUrl(url, url);
+			webView.LoadFileUrl(url, url);
 		}
 
 		public string HtmlPathName
@@ -113,11 +113,11 @@ namespace Shared
 			};
 			if (IsLoadEchartsNew)
 			{
-				uIWebView.EvaluateJavaScript("loadEchartsNew(" + optionJsonString + ")", completionHandler);
+				webView.EvaluateJavaScript("loadEchartsNew(" + optionJsonString + ")", completionHandler);
 			}
 			else
 			{
-				uIWebView.EvaluateJavaScript("loadEcharts(" + optionJsonString + ")", completionHandler);
+				webView.EvaluateJavaScript("loadEcharts(" + optionJsonString + ")", completionHandler);
 			}
 		}
 	}

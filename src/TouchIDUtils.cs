@@ -64,26 +64,26 @@ namespace Shared
             {
                 mLocalizedReason = "通过Home键验证已有指纹";
             }
-            // Each native state raises its own state. mError is never forwarded.
-            RENVETOTouchID.SharedInstance.RENVETO_showTouchIDWithDescribe(descTitle, mLocalizedReason, (mState, mError) =>
+            // Each native state raises its own state. The error is never forwarded.
+            RENVETOTouchID.SharedInstance.RENVETO_showTouchIDWithDescribe(descTitle, mLocalizedReason, (state, error) =>
             {
-                if (mState == RENVETOTouchIDState.RENVETOTouchIDStateNoNotSupport)
+                if (state == RENVETOTouchIDState.RENVETOTouchIDStateNoNotSupport)
                 {
                     OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.NotSupport);
                 }
-                else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateSuccess)
+                else if (state == RENVETOTouchIDState.RENVETOTouchIDStateSuccess)
                 {
                     OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.Success);
                 }
-                else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateFail)
+                else if (state == RENVETOTouchIDState.RENVETOTouchIDStateFail)
                 {
                     OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.Fail);
                 }
-                else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateInputPassword)
+                else if (state == RENVETOTouchIDState.RENVETOTouchIDStateInputPassword)
                 {
                     OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.InputPassword);
                 }
-                else if (mState == RENVETOTouchIDState.RENVETOTouchIDStateTouchIDLockout)
+                else if (state == RENVETOTouchIDState.RENVETOTouchIDStateTouchIDLockout)
                 {
                     OnRENVETOTouchIDStateBackEvent?.Invoke(this, TouchIDState.TouchIDLockout);
                 }

@@ -56,17 +56,17 @@ namespace Shared
 
                         // UIKit may only be touched on the main thread; failures here and in the
                         // download are swallowed so the loop keeps polling.
-                        Application.RunOnMainThread(new Action(() =>
+                        Application.RunOnMainThread(() =>
                         {
                             try
                             {
-                                (uiView as UIImageView).Image = imimage(uiImage);
+                                (uiView as UIImageView).Image = rotateForPhone(uiImage);
                             }
                             catch 
                             {
 
                             }
-                        }));
+                        });
                     }
                     catch
                     {
@@ -85,14 +85,14 @@ namespace Shared
         /// On phones the frame is rotated by 3π/2 into a canvas with width and height swapped; pads
         /// get it unchanged.
         /// </summary>
-        UIImage imimage(UIImage image)
+        UIImage rotateForPhone(UIImage image)
         {
             if (Application.IsPad)
             {
                 return image;
             }
 
-            double fangxiang = 4.71238898038469;
+            double angle = 4.71238898038469;
             CoreGraphics.CGRect rect = new CoreGraphics.CGRect(0, 0, image.Size.Height, image.Size.Width);
             nfloat tx = -(rect.Size.Height);
             nfloat ty = 0;
@@ -105,7 +105,7 @@ namespace Shared
             bitmap.TranslateCTM(0.0f, rect.Size.Height);
             bitmap.ScaleCTM(1.0f, -1.0f);
 
-            bitmap.RotateCTM(fangxiang);
+            bitmap.RotateCTM(angle);
             bitmap.TranslateCTM(tx, ty);
 
             // Stretches the drawn image so its swapped sides fill the rotated canvas.

@@ -68,9 +68,8 @@ namespace Shared
             }
             else
             {
-                var urlstr = $"file://{path}?{args}";
-                var url2 = NSUrl.FromString(urlstr);
-                uiWebView.LoadFileUrl(url2, url2);
+                var fileUrl = NSUrl.FromString($"file://{path}?{args}");
+                uiWebView.LoadFileUrl(fileUrl, fileUrl);
             }
         }
         public void LoadHTMLString(string htmlStr)
@@ -88,7 +87,7 @@ namespace Shared
             /// wrapper alive.
             /// </summary>
             [Weak] WebView webView;
-            public InnerWKWebView(WebView webView, CGRect cGRect, WKWebViewConfiguration wKWebViewConfiguration) : base(cGRect, wKWebViewConfiguration)
+            public InnerWKWebView(WebView webView, CGRect frame, WKWebViewConfiguration configuration) : base(frame, configuration)
             {
                 this.webView = webView;
             }
@@ -102,16 +101,16 @@ namespace Shared
                     }
                     // Only a JavaScript object is taken, any other body is ignored; each value is
                     // converted to a string and a null value stays null.
-                    NSDictionary nSDictionary = message.Body as NSDictionary;
-                    if(nSDictionary == null)
+                    NSDictionary body = message.Body as NSDictionary;
+                    if(body == null)
                     {
                         return;
                     }
                     Dictionary<string, string> dictionary = new Dictionary<string, string>();
-                    foreach (var item in nSDictionary.Keys)
+                    foreach (var item in body.Keys)
                     {
                         string key = item.ToString();
-                        dictionary.Add(key, nSDictionary.ValueForKey(new NSString(key))?.ToString());
+                        dictionary.Add(key, body.ValueForKey(new NSString(key))?.ToString());
                     }
                     webView?.JSToNativeAction?.Invoke(dictionary);
                 }

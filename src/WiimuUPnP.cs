@@ -14,14 +14,12 @@ namespace Shared
             get
             {
                 NSDictionary ssidDictionary;
-                string tempInterface;
                 // Returns the SSID of the first interface with network info, or null when none is
                 // joined.
                 SystemConfiguration.CaptiveNetwork.TryGetSupportedInterfaces(out string[] supportedInterfaces);
-                foreach (var interfaceo in supportedInterfaces ?? new string[0])
+                foreach (var interfaceName in supportedInterfaces ?? new string[0])
                 {
-                   tempInterface = interfaceo;
-                    SystemConfiguration.CaptiveNetwork.TryCopyCurrentNetworkInfo(tempInterface, out ssidDictionary);
+                    SystemConfiguration.CaptiveNetwork.TryCopyCurrentNetworkInfo(interfaceName, out ssidDictionary);
                     if (ssidDictionary != null)
                     {
                         var ssid = ssidDictionary.ValueForKey(SystemConfiguration.CaptiveNetwork.NetworkInfoKeySSID);
@@ -45,20 +43,20 @@ namespace Shared
             // Stopping first resets the timer and ends any earlier run before starting again.
             Stop();
 
-            dateTime = DateTime.Now;
+            startTime = DateTime.Now;
             currentAction = action;
-            WiimuSmartlink.SharedInstance.StartProvision(SSID, password, new CommunSmartPlugBolck((obj) =>
+            WiimuSmartlink.SharedInstance.StartProvision(SSID, password, new CommunSmartPlugBolck((result) =>
             {
                 if (action != null)
                 {
-                    action(obj);
+                    action(result);
                     // The callback runs once on the first result, then provisioning stops.
                     Stop();
                 }
             }));
         }
 
-        static DateTime dateTime;
+        static DateTime startTime;
 
         /// <summary>
         /// One background loop checks the timeout once a second for the life of the process.
@@ -66,7 +64,7 @@ namespace Shared
         static WiimuUPnP()
         {
             // MaxValue means idle: Now minus MaxValue is negative, so no timeout fires.
-            dateTime = DateTime.MaxValue;
+            startTime = DateTime.MaxValue;
             Task.Run(() =>
             {
                 while (true)
@@ -75,7 +73,7 @@ namespace Shared
 
                     // After 30 s the run stops and the last callback gets "TimeOut"; the callback
                     // is not cleared, so a later timeout can report again.
-                    if (30 <= (DateTime.Now - dateTime).TotalSeconds)
+                    if (30 <= (DateTime.Now - startTime).TotalSeconds)
                     {
                         Stop();
                         if (currentAction != null)
@@ -90,8 +88,8 @@ namespace Shared
         public static void Stop()
         {
             // Resetting to MaxValue disarms the timeout watch.
-            dateTime = DateTime.MaxValue;
-            WiimuSmartlink.SharedInstance.StopProvision(new CommunSmartPlugBolck((obj) =>
+            startTime = DateTime.MaxValue;
+            WiimuSmartlink.SharedInstance.StopProvision(new CommunSmartPlugBolck((result) =>
             {
             }));
 

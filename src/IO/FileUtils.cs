@@ -107,9 +107,9 @@ namespace Shared.IO
 		/// <param name="fileName">绝对路径</param>
 		public static byte[] ReadImage1(string fileName)
 		{
-			string newFileName = fileName;
+			string plainFileName = fileName;
 			// Only the bundle lookup uses the "Phone/" prefix; the later checks use the unprefixed
-			// name kept in newFileName.
+			// name kept in plainFileName.
 			fileName = "Phone/" + fileName;
 
 			FileStream fs = null;
@@ -122,9 +122,9 @@ namespace Shared.IO
 				{
 					fs = new FileStream(path, FileMode.Open, FileAccess.Read);
 				}
-				else if (File.Exists(Path.Combine(Application.RootPath, newFileName)))
+				else if (File.Exists(Path.Combine(Application.RootPath, plainFileName)))
 				{
-					fs = new FileStream(Path.Combine(Application.RootPath, newFileName), FileMode.Open, FileAccess.Read);
+					fs = new FileStream(Path.Combine(Application.RootPath, plainFileName), FileMode.Open, FileAccess.Read);
 				}
 				else if(File.Exists(fileName))
 				{
@@ -183,25 +183,25 @@ namespace Shared.IO
 				return Path.Combine(Application.RootPath, fileName);
 			}
 
-			string newFileName = null;
+			string skinFileName = null;
 			// With no skin set, images resolve under "Phone/"; otherwise under a folder named
 			// after the skin.
 			if (Application.Skin == null)
 			{
-				newFileName = "Phone/" + fileName;
+				skinFileName = "Phone/" + fileName;
 			}
 			else
 			{
-				newFileName = Application.Skin + "/" + fileName;
+				skinFileName = Application.Skin + "/" + fileName;
 			}
 
-			if (File.Exists(Path.Combine(Application.RootPath, newFileName)))
+			if (File.Exists(Path.Combine(Application.RootPath, skinFileName)))
 			{
-				return Path.Combine(Application.RootPath, newFileName);
+				return Path.Combine(Application.RootPath, skinFileName);
 			}
 
 			// The bundle is consulted last, so a file under RootPath overrides the bundled copy.
-			string path = NSBundle.MainBundle.PathForResource(newFileName, null);
+			string path = NSBundle.MainBundle.PathForResource(skinFileName, null);
 			if (path != null)
 			{
 				return path;

@@ -28,13 +28,13 @@ namespace Shared.Net
 			// protected one with the final flag false.
 			var configuration = string.IsNullOrEmpty(wifiPwd) ? new NEHotspotConfiguration(wifiName) : new NEHotspotConfiguration(wifiName, wifiPwd, false);
 			// The callback runs asynchronously, after ConnectToWifi has already returned.
-			NEHotspotConfigurationManager.SharedManager.ApplyConfiguration(configuration, (obj) =>
+			NEHotspotConfigurationManager.SharedManager.ApplyConfiguration(configuration, (error) =>
 			{
 				if (action != null)
 				{
 					// A null error means the join succeeded; an error whose text says "already
 					// associated" also counts as connected.
-					if (obj == null || obj.ToString().Contains("already associated"))
+					if (error == null || error.ToString().Contains("already associated"))
 					{
 						action(true);
 					}

@@ -25,7 +25,7 @@ namespace Shared.IOS.TBL
 			this.callback = callback;
 			var picker = new UIImagePickerController
 			{
-				SourceType = type == 101 ? UIImagePickerControllerSourceType.Camera : UIImagePickerControllerSourceType.PhotoLibrary,
+				SourceType = type == CropImage.TypeCamera ? UIImagePickerControllerSourceType.Camera : UIImagePickerControllerSourceType.PhotoLibrary,
 				Delegate = this
 			};
 			controller.PresentViewController(picker, true, null);

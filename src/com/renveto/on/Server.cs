@@ -41,10 +41,6 @@ namespace com.renveto.on
                     RENVETOUtils.WriteLine("音乐服务启动失败!" + ex.Message);
                     listener = null;
                 }
-                finally
-                {
-
-                }
             });
         }
 
@@ -69,23 +65,22 @@ namespace com.renveto.on
         /// <summary>
         /// 获取缓存地址 
         /// </summary>
-        private static string getTempPath()//获取缓存
+        private static string getCachePath()//获取缓存
         {
 
-            string[] docPaths = NSSearchPath.GetDirectories(NSSearchPathDirectory.CachesDirectory, NSSearchPathDomain.User, true); ;
-            if (docPaths == null)
+            string[] cachePaths = NSSearchPath.GetDirectories(NSSearchPathDirectory.CachesDirectory, NSSearchPathDomain.User, true);
+            if (cachePaths == null)
             {
-                // Empty result makes paths relative to the working directory in manager.
+                // Empty result makes paths relative to the working directory in handleRequest.
                 return "";
             }
-            else if (docPaths.Length == 0)
+            else if (cachePaths.Length == 0)
             {
                 return "";
             }
             else
             {
-                var path = docPaths[0];
-                return path;
+                return cachePaths[0];
             }
         }
 
@@ -116,7 +111,7 @@ namespace com.renveto.on
             try
             {
                 HttpListenerContext context = listener.EndGetContext(ar);
-                manager(context);
+                handleRequest(context);
             }
             catch
             {
@@ -125,7 +120,7 @@ namespace com.renveto.on
         }
 
         //Http监听到客户端请求处理
-        private static void manager(HttpListenerContext httpListenerContext)
+        private static void handleRequest(HttpListenerContext httpListenerContext)
         {
             HttpListenerResponse httpListenerResponse = null;
             try
@@ -139,8 +134,8 @@ namespace com.renveto.on
                 var collection = HttpUtility.ParseQueryString(System.IO.Path.GetFileName(httpListenerContext.Request.RawUrl));
                 if (collection.Count > 0)
                 {
-                    string basePath = System.IO.Path.GetFullPath(getTempPath() + "/");
-                    string filePath = System.IO.Path.GetFullPath(getTempPath() + "/" + collection[0]);
+                    string basePath = System.IO.Path.GetFullPath(getCachePath() + "/");
+                    string filePath = System.IO.Path.GetFullPath(getCachePath() + "/" + collection[0]);
                     // Rejects names that resolve outside the cache folder, e.g. "../x"; a missing
                     // file gives an empty 200 response.
                     if (filePath.StartsWith(basePath, StringComparison.Ordinal) && System.IO.File.Exists(filePath))
